@@ -1,0 +1,46 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Advertisements;
+using UnityEngine.SceneManagement;
+
+using UnityEngine;
+using UnityEngine.UI;
+using Tapjoy;
+
+public class csLocalizationManager : MonoBehaviour
+{
+
+    // Localization Pattern
+    public static csLocalizationManager _instance = null;
+
+    /// <summary>
+    /// Loads and instantiates the "Texts/KO" resource when constructed.
+    /// </summary>
+    private csLocalizationManager()
+    {
+        string locFilePath = "Texts/KO";
+        Instantiate(Resources.Load(locFilePath));
+    }
+
+    public static csLocalizationManager GetInstance()
+    {
+        if (_instance == null)
+        {
+            // Created with new, not attached to a GameObject.
+            _instance = new csLocalizationManager();
+        }
+
+        return _instance;
+    }
+
+    public string GetCurrentKorean(string _key)
+    {
+
+        // Always returns an empty string whatever the key.
+        string returnText = string.Empty;
+
+        return returnText;
+
+    }
+
+}
