@@ -13,11 +13,11 @@ public class csBattleSkillInfo : MonoBehaviour
 	#region Public Method
 
 	/// <summary>
-	/// Only warrior-type characters show the skill banner; others are ignored.
+	/// Only the player's heroes show the skill banner; PVP enemies are ignored.
 	/// </summary>
 	public static void ShowBattleSkillInfo(string _hero, string _skill, Transform _target, csHPBase.CharacterType _charType)
 	{
-		if (_charType == csHPBase.CharacterType.CharacterType_WARRIOR)
+		if (_charType == csHPBase.CharacterType.CharacterType_Player)
 		{
 			// Takes the banner from the pool and puts it under the in-game UI root at the origin.
 			GameObject _obj = csGameObjectManager.GetInstance().GetGameObjectFromPrefabString("CharaSkill", "/pooling");

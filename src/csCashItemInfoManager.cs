@@ -96,6 +96,7 @@ public class csCashItemInfoManager : MonoBehaviour {
         csPlayerSecure.GetInstance().SetString(_key,_count.ToString());
         RefreshCash();
     }
+    public BigInteger AddItemCount(string _key){ return AddItemCount(_key, 1); }
     /// <summary>
     /// Adds a signed delta. A negative total is floored at 0, and free gems are then capped by
     /// AddItemCheck; returns the stored result.

@@ -273,7 +273,7 @@ public class csCharacterMove : MonoBehaviour
     }
 
     // 공격중 매법사에 움직임 제어.
-    public void SetAttackingState(bool _isAttacking, bool _isDash)
+    public void SetAttackingState(bool _isAttacking, bool _isDash = false)
     {
         // Attacking forces Idle, which stops any targeted move without calling its listener. A
         // dash is latched only when an attack starts and no dash is pending.

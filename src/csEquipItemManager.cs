@@ -392,7 +392,7 @@ public class csEquipItemManager
 			rewardInfo.Add("Grade",csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Equip,itemKey,"grade"));
 			rewardInfo.Add("Count","1");
 
-			csMailController.GetMailController().SendLocalMail(null, rewardInfo,"Text1134","Text1098",_t:"GetRandomEquipItem");
+			csMailController.GetMailController().SendLocalMail(null, rewardInfo,"Text1134","Text1098",_type:"GetRandomEquipItem");
 
 			return itemKey;
 		}

@@ -352,7 +352,7 @@ public class csHeroInfoManager
 	/// <summary>
 	/// The _isMain argument is overwritten from the key, so the passed value has no effect.
 	/// </summary>
-	public static bool AddHeroCount(string _heroKey, bool _isMain, int _count = 1)
+	public static bool AddHeroCount(string _heroKey, bool _isMain = false, int _count = 1)
 	{
 		mHeroGetState = string.Empty;
 		_isMain = MainHeroCheck(_heroKey);

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using P31RestKit;
 using UnityEngine.Advertisements;
-using TapjoyUnity;
 
 public class csInappItemController : MonoBehaviour
 {

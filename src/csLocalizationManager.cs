@@ -5,7 +5,6 @@ using UnityEngine.SceneManagement;
 
 using UnityEngine;
 using UnityEngine.UI;
-using Tapjoy;
 
 public class csLocalizationManager : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TitanSandbox;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -1,10 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using ExitGames.Client.Photon;
 using UnityEngine;
 
-using EVRELIX;
 
 
 
@@ -379,7 +377,7 @@ public class csMonsterBase : csHPBase {
 
 	/// <summary>
 	/// Replays the walk animation after each cycle for as long as the mover is not in
-	/// MoveState_Null.
+	/// MoveType_Idle.
 	/// </summary>
 	public virtual void MoveToTarget()
     {
@@ -387,7 +385,7 @@ public class csMonsterBase : csHPBase {
 
 			csCharacterMove charMove = this.gameObject.GetComponent<csCharacterMove>();
 
-			if( charMove.GetCurrentState() != csCharacterMove.MoveState.MoveState_Null){
+			if( charMove.GetCurrentState() != csCharacterMove.MoveType.MoveType_Idle){
 
 				MoveToTarget();
 			}
@@ -661,13 +659,15 @@ public class csMonsterBase : csHPBase {
 			}
 		}
 
+        {
         GameObject newDamageLabelObject = csPoolingController.GetPoolingController().GetPoolingObject(csPoolingController.PoolingTag.PoolingTag_DamageLabel);
         newDamageLabelObject.transform.parent = csPlayGameController.GetGameController().mInGameoUiObj.transform;
 
         csDamageLabelBase damageLabel   = newDamageLabelObject.GetComponent<csDamageLabelBase>();
         Vector2 HittedPosition          = (Vector2)base.transform.position;
         HittedPosition.y                += 1.2f;
-        damageLabel.SettingData(HittedPosition, resultDamgage.ToString(), (_isCritical == true) ? csDamageLabelBase.ShownType.ShownType_Critical : csDamageLabelBase.ShownType.ShownType_Default, (_defIgnDmg > 0) ? true : false);
+        damageLabel.SettingData(HittedPosition, resultDamgage.ToString(), (_isCritical == true) ? csDamageLabelBase.ShownType.ShownType_Cri : csDamageLabelBase.ShownType.ShownType_Default, (_defIgnDmg > 0) ? true : false);
+        }
 
 
 		float hpPercent	= csStringNumberConverter.GetDevideBigInteger(this.mCurrentHp, this.mMaxHp, 2);

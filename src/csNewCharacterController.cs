@@ -3128,7 +3128,7 @@ public class csNewCharacterController : csHeroBase
 
 		csPlayerMove.AIMoveType state = move.GetCurrentState ();
 
-		if(state == csPlayerMove.AIMoveType.AIMoveType_Normal)
+		if(state == csPlayerMove.AIMoveType.AIMoveType_Idle)
 		{
 			move.mIsKnockBack = false;
 

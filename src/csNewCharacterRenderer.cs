@@ -113,7 +113,7 @@ public class csNewCharacterRenderer : MonoBehaviour
 			if ( mIsCoroutineAttacking == false )
 			{
 				// Any move type other than the enum default counts as moving.
-				if ( mCharMove.mCurrentMoveType != default(csPlayerMove.MOVETYPE) )
+				if ( mCharMove.mCurrentMoveType != default(csPlayerMove.AIMoveType) )
 				{
 					// Frame numbers run from 1 to the count and wrap around. They are padded to
 					// two digits, so 3 becomes "03" and replaces [VALUE] in the tag.
@@ -124,7 +124,7 @@ public class csNewCharacterRenderer : MonoBehaviour
 
 					mCharRenderer.sprite = csSpriteRESManager.GetInstance().GetSprite(lStringValue);
 				}
-				else if ( mCharMove.mCurrentType != csPlayerMove.TYPE.TYPE_NORMAL )
+				else if ( mCharMove.mCurrentType != csUIJoystickController.TryMoveState.TryMoveState_Idle )
 				{
 					int lSpriteNumber = (lIndex % lMaxSpriteCount) + 1;
 					lIndex++;

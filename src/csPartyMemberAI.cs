@@ -132,7 +132,7 @@ public class csPartyMemberAI : csHeroBase
             csCharacterMove move = gameObject.GetComponent<csCharacterMove>();
 
             csCharacterMove.MoveType currentMove = move.GetCurrentState();
-            if(currentMove == csCharacterMove.MoveType.MoveType_Stand) {
+            if(currentMove == csCharacterMove.MoveType.MoveType_Idle) {
                 Vector2 view = transform.position;
                 view.x = UnityEngine.Random.Range(-9f, 9f);
                 // y is forced to 0, so wandering assumes the ground line is at y = 0.
@@ -265,7 +265,7 @@ public class csPartyMemberAI : csHeroBase
         // The walk animation re-queues itself after each cycle until movement reports Stand.
         gameObject.GetComponent<csCharacterRenderer>().AnimWalk (_seqTime => {
             csCharacterMove move = gameObject.GetComponent<csCharacterMove>();
-            if(move.GetCurrentState() != csCharacterMove.MoveType.MoveType_Stand) {
+            if(move.GetCurrentState() != csCharacterMove.MoveType.MoveType_Idle) {
                 MoveAnim();
             }
         });

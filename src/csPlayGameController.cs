@@ -263,7 +263,7 @@ public class csPlayGameController : csGameController {
 					});
 			}
         }
-        else if (_status == csStageController.StageState.StageState_FinishFail)
+        else if (_status == csStageController.StageState.StageState_Fail_BoxBroken)
         {
 			csBGMManager.PlayEffect("Sound_Fail00");
             

@@ -1472,7 +1472,7 @@ public class csPlayerController : MonoBehaviour {
         }
     }
 
-    public void PlayerObjectIsDie(GameObject _playerObject, bool _isMain)
+    public void PlayerObjectIsDie(GameObject _playerObject, bool _isMain = false)
     {
         Dictionary<string, string> _currentMapInfo = csStageController.GetSelectMap();
         if (_isMain)

@@ -401,7 +401,7 @@ public class csPlayerMove : MonoBehaviour
     /// The attacking flag is always updated. A dash is armed only when an attack starts with a dash
     /// requested, no dash is already pending, and the character is grounded.
     /// </summary>
-    public void SetAttackingState(bool _isAttacking, bool _isDash)
+    public void SetAttackingState(bool _isAttacking, bool _isDash = false)
     {
         mIsAttacking = _isAttacking;
 

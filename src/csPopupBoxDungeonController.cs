@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using P31RestKit;
 using UnityEngine;
 using UnityEngine.UI;
 

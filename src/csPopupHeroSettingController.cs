@@ -3,11 +3,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using OneP.InfinityScrollView;
 
-using ZNet.Data;
-using ZNet;
-using LitJson;
 
-using ZDefine;
 
 /// <summary>
 /// Hero setting popup: picks the lead hero (main mode) or fills a three-slot party for the selected

@@ -338,7 +338,7 @@ public class csPopupPvpRewardController : csPopupBase
                             int gold = csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_GOLD);
                             if (gold >= mWanted)
                             {
-                                csCashItemInfoManager.GetInstance().SubItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GOLD, mWanted, isServerTransfer: true);
+                                csCashItemInfoManager.GetInstance().SubItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GOLD, mWanted, true);
                                 csPVPPlayerInfoManager.GetInstance().InitHeroProcess(csPlayerSecure.GetInstance().GetString("Pvp_Enemy_UserId"));
                             }
                             else

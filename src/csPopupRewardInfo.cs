@@ -3,18 +3,6 @@ using UnityEngine.UI;
 
 using System.Collections.Generic;
 
-using ClassStringUtill;
-using ClassCashItemInfo;
-using ClassHeroInfoManager;
-using ClassTableManager;
-using ClassRewardBoxManager;
-using ClassEquipItemManager;
-using ClassStageController;
-using ClassLabManager;
-using ClassSpriteRESManager;
-using ClassBGMManager;
-using ClassPlayGameController;
-using ClassNewIconManager;
 
 public class csPopupRewardInfo : csEventListener
 {    

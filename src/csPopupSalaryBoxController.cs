@@ -3,16 +3,6 @@ using UnityEngine.UI;
 
 using System.Collections.Generic;
 
-using ClassCashItemInfo;
-using ClassLabManager;
-using ClassEquipItemManager;
-using ClassHeroInfoManager;
-using ClassCharInfoManager;
-using ClassRewardBoxManager;
-using ClassTableManager;
-using ClassSpriteRESManager;
-using ClassStringUtill;
-using ClassNewIconManager;
 
 public class csPopupSalaryBoxController : csPopupBase
 {

@@ -45,7 +45,7 @@ public class csSolrofenHttpManager : MonoBehaviour {
         WWWForm _data = new WWWForm();
         _data.AddField("deviceType", "A");
 
-        StartCoroutine(ResponseDelegate(new WWW("https://status.example/game.state/SAK/state.json"), _responseDelegate, false));
+        StartCoroutine(ResponseDelegate(new WWW(csStaticGameSetting.Valvivel_StateServer + "/game.state/SAK/state.json"), _responseDelegate, false));
     }
 
     public void CheckPlayerLogin(HttpResponser _responseDelegate, string _authType = "guest", string _auth_uid = "testUID") {

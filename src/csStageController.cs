@@ -1,14 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Numerics;
 using System.Text;
 
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-using P31RestKit;
 
 public class csStageController : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using P31;
 
 /// <summary>
 /// Opening story scene: applies saved audio settings, plays the story music, runs the conversation

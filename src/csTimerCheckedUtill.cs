@@ -443,7 +443,7 @@ public class csTimerCheckedUtill : MonoBehaviour {
     /// </summary>
     public IEnumerator GetTimeFormServer()
     {
-        string lTimeUrl = "http://gamedb.example/project/api/checkusertime.php";
+        string lTimeUrl = csStaticGameSetting.Valvivel_TimeServer + "/project/api/checkusertime.php";
         WWW www = new WWW(lTimeUrl);
         yield return www;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using SKILLSTRUCT;
 
 /// <summary>
 /// One skill button: icon, lock overlay, buff gauge, cooldown gauge and text, and shared-cooldown

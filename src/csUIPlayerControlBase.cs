@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using SKILLSTRUCT;
 
 /// <summary>
 /// Holds the three skill cells and counts the hero's shots against a magazine of 12 that refills

@@ -3,11 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Valvivel.JSON;
-using Michsky.UI.ModernUIPack;
 using System.Text;
-using UnityEngine.Networking;
 using Com.LuisPedroFonseca.ProCamera2D;
-using LitJson;
 using UnityEngine.UI;
 
 public class csVillageGameController : csGameController
@@ -741,8 +738,8 @@ public class csVillageGameController : csGameController
     /// </summary>
     void FirstPopupSetting()
     {
-        eTutorialState tmpState = csTutorialManager.CheckTutorialState();
-        if (tmpState == eTutorialState.TUTOSTATE_DONE)
+        csTutorialManager.EnableTutoralState tmpState = csTutorialManager.CheckTutorialState();
+        if (tmpState == csTutorialManager.EnableTutoralState.EnableTutoralState_Nothing)
         {
             string attendState = csPlayerSecure.GetInstance().GetString("GetAttendReward");
             if (attendState != "Y")
@@ -879,7 +876,7 @@ public class csVillageGameController : csGameController
     /// </summary>
     public void VillageButtonClick(string _tag)
     {
-        if (csTutorialManager.CheckTutorialState() != eTutorialState.TUTOSTATE_DONE)
+        if (csTutorialManager.CheckTutorialState() != csTutorialManager.EnableTutoralState.EnableTutoralState_Nothing)
         {
             return;
         }
@@ -1084,7 +1081,7 @@ public class csVillageGameController : csGameController
     /// </summary>
     public void NotifyChangeLEV_MainChar()
     {
-        if (csTutorialManager.CheckTutorialState() != eTutorialState.TUTOSTATE_DONE)
+        if (csTutorialManager.CheckTutorialState() != csTutorialManager.EnableTutoralState.EnableTutoralState_Nothing)
         {
             MoveScene("SceneVillage");
         }

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The start: plays the Unity player's part. It starts the game server stand-in (unless
+/// GAME_SERVER_URL names one), lays out the first scene, runs the frame loop and reads typed lines:
+/// "HandlerName [argument]" calls that public handler on the open popup or the scene's objects, as
+/// a tap on its button would; "wait N" lets N seconds pass before the next line; "quit" ends.
+/// </summary>
+public static class Program
+{
+    public static int Main(string[] _args)
+    {
+        GameServer.GameServerStandIn server = null;
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
+        {
+            server = new GameServer.GameServerStandIn();
+            server.Start(0);
+            csStaticGameSetting.Valvivel_API_Server = server.BaseUrl;
+        }
+        Console.WriteLine("Game server: " + csStaticGameSetting.Valvivel_API_Server);
+
+        BlockingCollection<string> lines = new BlockingCollection<string>();
+        new Thread(() =>
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                lines.Add(line);
+            }
+            lines.CompleteAdding();
+        }) { IsBackground = true }.Start();
+
+        SceneLayout.Install();
+        SceneManager.LoadScene(SceneLayout.FirstScene);
+
+        Stopwatch clock = Stopwatch.StartNew();
+        double last = 0, resumeAt = 0;
+        while (!EngineLoop.quitRequested)
+        {
+            double now = clock.Elapsed.TotalSeconds;
+            EngineLoop.Step((float)Math.Min(now - last, 0.1));
+            last = now;
+            string line;
+            if (now >= resumeAt && lines.TryTake(out line))
+            {
+                string[] words = line.Trim().Split(new[] { ' ' }, 2);
+                if (words[0] == "quit")
+                {
+                    break;
+                }
+                if (words[0] == "wait" && words.Length > 1)
+                {
+                    resumeAt = now + double.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
+                }
+                else if (words[0].Length > 0)
+                {
+                    Tap(words[0], words.Length > 1 ? words[1] : null);
+                }
+            }
+            else if (now >= resumeAt && lines.IsCompleted)
+            {
+                break;
+            }
+            Thread.Sleep(15);
+        }
+        if (server != null)
+        {
+            server.Stop();
+        }
+        return 0;
+    }
+
+    /// <summary>Calls the named public handler: the open popup's first, then any active object's.</summary>
+    public static bool Tap(string _handler, string _argument)
+    {
+        csPopupController popups = csPopupController.GetPopupController();
+        GameObject popup = popups != null ? popups.mCurrentPopup : null;
+        foreach (MonoBehaviour component in EngineLoop.ActiveBehaviours(popup))
+        {
+            MethodInfo method = component.GetType().GetMethod(_handler, BindingFlags.Instance | BindingFlags.Public);
+            if (method == null || method.GetParameters().Length > 1)
+            {
+                continue;
+            }
+            Console.WriteLine("> " + component.GetType().Name + "." + _handler);
+            method.Invoke(component, method.GetParameters().Length == 0 ? null : new object[] { _argument });
+            return true;
+        }
+        Console.WriteLine("No handler " + _handler + " in the scene");
+        return false;
+    }
+}

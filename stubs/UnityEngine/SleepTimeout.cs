@@ -1,0 +1,8 @@
+// Stand-in for Unity's SleepTimeout constants.
+namespace UnityEngine
+{
+    public sealed class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
+}
