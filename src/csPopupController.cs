@@ -54,10 +54,6 @@ public class csPopupController : MonoBehaviour
 		popupObject.SetActive(true);
 
 		T popup = popupObject.GetComponent<T>();
-		if (popup == null)
-		{
-			popup = popupObject.AddComponent<T>();
-		}
 		popup.mPopupController = this;
 		popup.mCloseState = !(popup is csPopupHeroGet);
 

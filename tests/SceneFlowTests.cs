@@ -16,13 +16,13 @@ public class SceneFlowTests : GameTest
         SceneManager.sceneLoaded += onLoaded;
         try
         {
-            controller.MoveScene("SceneVillage");
+            controller.MoveScene("SceneTestMain");
             controller.MoveScene("SceneMine");
             Assert.Equal("fadeout", controller.mFadeInOutAnimator.lastTrigger);
             EngineLoop.Run(0.4f);
             Assert.Null(loaded);
             EngineLoop.Run(0.2f);
-            Assert.Equal("SceneVillage", loaded);
+            Assert.Equal("SceneTestMain", loaded);
             Assert.Equal(1, loads);
             Assert.True(controllerObject == null);
             Assert.Empty(EngineLoop.Exceptions);
