@@ -1,0 +1,67 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A new player's state (csDataReadWriteManager.CheckFirstItemSetting, as after a first login) in
+/// the village, where the shop, mail, event and lab popups open from.
+/// </summary>
+public abstract class VillagePlayerTest : GameTest
+{
+    protected static csCashItemInfoManager Cash => csCashItemInfoManager.GetInstance();
+    protected static csPlayerSecure Secure => csPlayerSecure.GetInstance();
+    protected static csPopupController Popups => csPopupController.GetPopupController();
+
+    protected void EnterVillage(string _scene = "SceneVillage")
+    {
+        csDataReadWriteManager.GetInstance().CheckFirstItemSetting();
+        // The day the login's server-time check records.
+        Secure.SetString("ServerDate", System.DateTime.Now.ToString("yyyy-MM-dd"));
+        // The currency icons of the loaded sprite sheets, which the shop reads back by name.
+        foreach (string name in new[] { "Ui_Icon_Coin1", "Ui_Icon_Honor", "Ui_Icon_Diaruby", "Ui_Icon_PvpPoint" })
+        {
+            csSpriteRESManager.mSpriteContainer[name] = new Sprite { name = name };
+        }
+        LoadScene(_scene);
+        EngineLoop.Run(0.1f);
+    }
+
+    /// <summary>Buys the product with the store paying, as a completed purchase.</summary>
+    protected static void Paid(System.Action _buy)
+    {
+        StoreStandIn.pays = true;
+        try
+        {
+            _buy();
+        }
+        finally
+        {
+            StoreStandIn.pays = false;
+        }
+    }
+
+    protected static long Count(csCashItemInfoManager.CashStateType _type)
+    {
+        return long.Parse(Cash.GetItemCountCash(_type).ToString());
+    }
+
+    /// <summary>The newest open popup carrying T, after a frame has removed the closed ones.</summary>
+    protected static T Popup<T>() where T : Component
+    {
+        EngineLoop.Step();
+        T[] found = Popups.GetComponentsInChildren<T>();
+        return found.Length == 0 ? null : found[found.Length - 1];
+    }
+
+    protected static string SystemMessage()
+    {
+        csPopupSystem system = Popup<csPopupSystem>();
+        return system == null ? null : system.mText.text;
+    }
+
+    /// <summary>A field the prefab sets in the inspector.</summary>
+    protected static void SetSerialized(object _target, string _field, object _value)
+    {
+        _target.GetType().GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(_target, _value);
+    }
+}
