@@ -82,6 +82,7 @@ public static class SceneLayout
         { "csIntroController.mHeroLevel", 10 }, { "csIntroController.mHeroName", 10 }, { "csIntroController.mHeroName_2", 10 },
         { "csIntroController.mTotalSkillCover", 10 }, { "csIntroController.mTotalSkillLv", 10 }, { "csIntroLanguage.mCheckObj", 3 },
         { "csLoginGameController.mLoginIconContainer", 4 }, { "csMainGameController.mCharInfoContainer", 10 }, { "csMineController.mTargetPoint", 10 },
+        { "csMailPopupController.mScroll", 10 },
         { "csPopupAchieveController.mTitle", 10 }, { "csPopupAchieveController.mCount", 10 }, { "csPopupAchieveController.mCountGauge", 10 },
         { "csPopupAchieveController.mRewardCount", 10 }, { "csPopupAchieveController.mGetButton", 10 }, { "csPopupAttendController.mGetCheck", 10 },
         { "csPopupAttendController.mCheckEff", 10 }, { "csPopupBeginerrControlller.mSuccessList", 10 }, { "csPopupBeginerrControlller.mGetButtonList", 10 },
@@ -166,10 +167,14 @@ public static class SceneLayout
         { "csVillageGameController.mButtonLockList", 4 },
     };
 
-    /// <summary>"Class.field" of a GameObject field or list to the components that object (each entry) carries.</summary>
+    /// <summary>
+    /// "Class.field" of a GameObject field or list to the components that object (each entry)
+    /// carries; of a scroll view, to the components of its rows (ListCounts of them, else one).
+    /// </summary>
     public static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>
     {
         { "csPopupShopItem.mItemObjList", new[] { typeof(csPopupShopItemList) } }, { "csPopupShopPackage.mPackageInfoObj", new[] { typeof(csPopupShopPackInfo) } },
+        { "csMailPopupController.mScroll", new[] { typeof(csMailList) } },
         { "csPopupShopItemList.mInGameCashButton", new[] { typeof(UnityEngine.UI.Image) } }, { "csPopupShopItemList.mAdButton", new[] { typeof(UnityEngine.UI.Image) } },
     };
 
@@ -248,7 +253,7 @@ public static class SceneLayout
                 Type fieldType = field.FieldType;
                 if (IsWired(fieldType) && (value == null || (value is UnityEngine.Object && (UnityEngine.Object)value == null)))
                 {
-                    field.SetValue(_component, Blank(fieldType, field.Name, _component, _depth, items));
+                    field.SetValue(_component, Blank(fieldType, field.Name, _component, _depth, items, count));
                 }
                 else if (fieldType.IsArray && IsWired(fieldType.GetElementType()) && (value == null || count > 0 && ((Array)value).Length == 0))
                 {
@@ -281,7 +286,7 @@ public static class SceneLayout
     /// A game component field takes the one the owner sits under (a prefab's root popup) or the
     /// scene's; otherwise a blank object is made, carrying _items.
     /// </summary>
-    static object Blank(Type _type, string _name, Component _owner, int _depth, Type[] _items = null)
+    static object Blank(Type _type, string _name, Component _owner, int _depth, Type[] _items = null, int _rows = 0)
     {
         if (_type != typeof(GameObject) && _type.Assembly != typeof(MonoBehaviour).Assembly)
         {
@@ -315,6 +320,12 @@ public static class SceneLayout
         }
         Component component = obj.AddComponent(_type);
         Wire(component, _depth + 1);
+        for (int i = 0; _items != null && i < Math.Max(_rows, 1); i++)
+        {
+            GameObject row = new GameObject(_name + "Row" + i);
+            row.transform.SetParent(obj.transform);
+            Build(row, _items);
+        }
         return component;
     }
 }

@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Valvivel.JSON;
+using Xunit;
+using T = csCashItemInfoManager.CashStateType;
+
+public class MailTests : VillagePlayerTest
+{
+    csMailPopupController mPopup;
+
+    void Login()
+    {
+        StartServer();
+        LoadScene("SceneIntro");
+        csLoginGameController.GetLoginController().ButtonActoinLoginGuest();
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "ScenePrologue", 10f));
+        EnterVillage();
+    }
+
+    static void SendServerMail(string _type, string _key, string _count)
+    {
+        csMailController mail = csMailController.GetMailController();
+        bool sent = false;
+        JSONObject info = new JSONObject(new Dictionary<string, string> { { "Key", _key }, { "Type", _type }, { "Count", _count } });
+        mail.StartCoroutine(mail.SendLocalMailToServer((_result, _status) => sent = true, info, "Text524", "Text525"));
+        Assert.True(EngineLoop.RunUntil(() => sent, 5f));
+    }
+
+    /// <summary>The village's mail button shows the popup, which fetches the list.</summary>
+    void OpenMailbox(int _count)
+    {
+        mPopup = csMailController.GetMailController().mMailPopupController;
+        mPopup.gameObject.SetActive(false);
+        mPopup.gameObject.SetActive(true);
+        Assert.True(EngineLoop.RunUntil(() => csMailController.GetMailController().GetMailCount() == _count, 5f));
+    }
+
+    /// <summary>
+    /// A guest login, then the village, which mails the first attendance reward (three times the
+    /// income of 50), a local mail of 500 gold and a server mail of 300 honor.
+    /// </summary>
+    void LoginWithTwoMails()
+    {
+        Login();
+        csMailController.GetMailController().SendLocalMail(null, new Dictionary<string, string> { { "Key", "Gold" }, { "Type", "Gold" }, { "Count", "500" } }, "Text1134", "Text1098", "Test");
+        SendServerMail("Honor", "Honor", "300");
+        OpenMailbox(3);
+    }
+
+    csMailList Row(int _index)
+    {
+        return mPopup.mScroll.PumbaGetItemList()[_index].GetComponent<csMailList>();
+    }
+
+    [Fact]
+    public void TheMailboxListsLocalMailThenServerMail()
+    {
+        LoginWithTwoMails();
+        Assert.False(mPopup.mNoneText.activeSelf);
+        Assert.Equal(LO.UILabelString("Text524"), Row(0).mItemTitle.text);
+        Assert.Equal("x150", Row(0).mItemCount.text);
+        Assert.Equal(LO.UILabelString("Text1134"), Row(1).mItemTitle.text);
+        Assert.Equal("x500", Row(1).mItemCount.text);
+        Assert.Equal(LO.UILabelString("Text524"), Row(2).mItemTitle.text);
+        Assert.Equal("D-29", Row(2).mItemTime.text);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ClaimingAServerMailGrantsItAndDeletesItOnTheServer()
+    {
+        LoginWithTwoMails();
+        Row(2).ButtonActionRead();
+        Assert.True(EngineLoop.RunUntil(() => csMailController.GetMailController().GetMailCount() == 2, 15f));
+        Assert.Equal(300, Count(T.CashStateType_HONOR));
+        Assert.Equal("x300", mPopup.mGetItemCount.text);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ClaimAllEmptiesTheMailbox()
+    {
+        LoginWithTwoMails();
+        mPopup.ButtonActionAllRead();
+        Assert.True(EngineLoop.RunUntil(() => csMailController.GetMailController().GetMailCount() == 0, 15f));
+        Assert.Equal(300, Count(T.CashStateType_HONOR));
+        Assert.Equal(650, Count(T.CashStateType_GOLD));
+        Assert.Equal(string.Empty, Secure.GetString("Local_Mail_0"));
+        Assert.True(mPopup.mNoneText.activeSelf);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void AStorePurchaseDeliveredByMailIsGrantedOnClaim()
+    {
+        Login();
+        SendServerMail("Inapp", "salarykeeper_inapp_3300", "2");
+        OpenMailbox(2);
+        Row(1).ButtonActionRead();
+        Assert.True(EngineLoop.RunUntil(() => csMailController.GetMailController().GetMailCount() == 1, 15f));
+        Assert.Equal(2 * 96, Count(T.CashStateType_GEM));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+}
