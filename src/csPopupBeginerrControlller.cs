@@ -129,9 +129,9 @@ public class csPopupBeginerrControlller : csPopupBase
         {
             string[] percent = { "0", "0", "100", "0", "0" };
             // Used with a 100 in the third slot of the percent array for an EPIC hero; a result of
-            // "NULL" gives 3 box keys instead.
+            // "NULL_<grade>" gives 3 box keys instead.
             string heroKey = csHeroInfoManager.RandomHeroAdd("All", "EPIC", "EPIC", percent);
-            if (heroKey != "NULL")
+            if (!heroKey.Contains("NULL"))
             {
                 item.Add(heroKey);
                 itemCount.Add("1");
@@ -230,7 +230,7 @@ public class csPopupBeginerrControlller : csPopupBase
                 string[] percent = { "0", "0", "0", "100", "0" };
                 string heroKey = csHeroInfoManager.RandomHeroAdd("All", "LEGNED", "LEGEND", percent);
 
-                if (heroKey != "NULL")
+                if (!heroKey.Contains("NULL"))
                 {
                     item.Add(heroKey);
                     itemCount.Add("2");

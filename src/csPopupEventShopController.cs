@@ -118,6 +118,7 @@ public class csPopupEventShopController : csPopupBase
                     {
                         itemKeys.Add("Key");
                         itemCounts.Add(keyCount);
+                        csCashItemInfoManager.GetInstance().AddItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY, (BigInteger)int.Parse(keyCount));
                         mPopupController.ShowItemReceviePopup(itemKeys, itemCounts, "Text1299", "Text1300");
                     }
                     else

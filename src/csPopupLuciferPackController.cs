@@ -174,12 +174,13 @@ public class csPopupLuciferPackController : csPopupBase
                 string[] _temp = {"0", "0", "100", "0", "0"};
                 string _key = csHeroInfoManager.RandomHeroAdd("All", "EPIC", "EPIC", _temp);
 
-                // A key containing "NULL" means no hero was granted, and three keys are listed in
-                // the popup instead.
+                // A key containing "NULL" means no hero was granted, and three keys are given and
+                // listed in the popup instead.
                 if(_key.Contains("NULL") == true)
                 {
                     _ketList.Add("Key");
                     _valueList.Add("3");
+                    csCashItemInfoManager.GetInstance().AddItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY, (BigInteger)3);
                 }
                 else
                 {

@@ -321,7 +321,7 @@ public class csPopupSetting : csPopupBase
             string[] _setGrade = new string[] { "0", "0", "100", "0", "0" };
             string _heroKey = csHeroInfoManager.RandomHeroAdd("All", "EPIC", "EPIC", _setGrade);
             // A result containing "NULL" means no hero was added. The part after the first '_' is
-            // turned into a key item, stored in the count list with "Key" as its label.
+            // turned into box keys, granted and listed with "Key" as their label.
             if (_heroKey.Contains("NULL"))
             {
                 mGetItemKey.Add("Key");
@@ -330,6 +330,7 @@ public class csPopupSetting : csPopupBase
                 string result = _heroKey.Split('_')[1];
                 string itemKey = csHeroInfoManager.HeroToChangeKey(result);
                 mGetItemCount.Add(itemKey);
+                csCashItemInfoManager.GetInstance().AddItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY, int.Parse(itemKey));
             }
             else
             {
@@ -391,6 +392,7 @@ public class csPopupSetting : csPopupBase
                 string result = _heroKey.Split('_')[1];
                 string itemKey = csHeroInfoManager.HeroToChangeKey(result);
                 mGetItemCount.Add(itemKey);
+                csCashItemInfoManager.GetInstance().AddItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY, int.Parse(itemKey));
             }
             else
             {
@@ -447,6 +449,7 @@ public class csPopupSetting : csPopupBase
                 string result = _heroKey.Split('_')[1];
                 string itemKey = csHeroInfoManager.HeroToChangeKey(result);
                 mGetItemCount.Add(itemKey);
+                csCashItemInfoManager.GetInstance().AddItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY, int.Parse(itemKey));
             }
             else
             {
@@ -489,6 +492,7 @@ public class csPopupSetting : csPopupBase
                 string result = _heroKey.Split('_')[1];
                 string itemKey = csHeroInfoManager.HeroToChangeKey(result);
                 mGetItemCount.Add(itemKey);
+                csCashItemInfoManager.GetInstance().AddItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY, int.Parse(itemKey));
             }
             else
             {
@@ -530,6 +534,7 @@ public class csPopupSetting : csPopupBase
                 string result = _heroKey.Split('_')[1];
                 string itemKey = csHeroInfoManager.HeroToChangeKey(result);
                 mGetItemCount.Add(itemKey);
+                csCashItemInfoManager.GetInstance().AddItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY, int.Parse(itemKey));
             }
             else
             {
@@ -572,6 +577,7 @@ public class csPopupSetting : csPopupBase
                 string result = _heroKey.Split('_')[1];
                 string itemKey = csHeroInfoManager.HeroToChangeKey(result);
                 mGetItemCount.Add(itemKey);
+                csCashItemInfoManager.GetInstance().AddItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY, int.Parse(itemKey));
             }
             else
             {
@@ -606,6 +612,7 @@ public class csPopupSetting : csPopupBase
                 string result = _heroKey.Split('_')[1];
                 string itemKey = csHeroInfoManager.HeroToChangeKey(result);
                 mGetItemCount.Add(itemKey);
+                csCashItemInfoManager.GetInstance().AddItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY, int.Parse(itemKey));
             }
             else
             {
@@ -632,6 +639,7 @@ public class csPopupSetting : csPopupBase
                 string result = _heroKey.Split('_')[1];
                 string itemKey = csHeroInfoManager.HeroToChangeKey(result);
                 mGetItemCount.Add(itemKey);
+                csCashItemInfoManager.GetInstance().AddItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY, int.Parse(itemKey));
             }
             else
             {

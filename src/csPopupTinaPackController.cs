@@ -103,6 +103,7 @@ public class csPopupTinaPackController : csPopupBase
 				{
 					keyList.Add( "Key" ) ;					
 					valueList.Add( "3") ;
+					csCashItemInfoManager.GetInstance().AddItemCountCash( csCashItemInfoManager.CashStateType.CashStateType_BOXKEY , 3 );
 				}
 				else
 				{
@@ -191,6 +192,7 @@ public class csPopupTinaPackController : csPopupBase
 				{
 					keyList.Add( "Key" ) ;					
 					valueList.Add( "3") ;
+					csCashItemInfoManager.GetInstance().AddItemCountCash( csCashItemInfoManager.CashStateType.CashStateType_BOXKEY , 3 );
 				}
 				else
 				{

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Valvivel.JSON;
 using Xunit;
 using T = csCashItemInfoManager.CashStateType;
@@ -8,15 +7,6 @@ using T = csCashItemInfoManager.CashStateType;
 public class MailTests : VillagePlayerTest
 {
     csMailPopupController mPopup;
-
-    void Login()
-    {
-        StartServer();
-        LoadScene("SceneIntro");
-        csLoginGameController.GetLoginController().ButtonActoinLoginGuest();
-        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "ScenePrologue", 10f));
-        EnterVillage();
-    }
 
     static void SendServerMail(string _type, string _key, string _count)
     {
@@ -42,7 +32,7 @@ public class MailTests : VillagePlayerTest
     /// </summary>
     void LoginWithTwoMails()
     {
-        Login();
+        LoginToVillage();
         csMailController.GetMailController().SendLocalMail(null, new Dictionary<string, string> { { "Key", "Gold" }, { "Type", "Gold" }, { "Count", "500" } }, "Text1134", "Text1098", "Test");
         SendServerMail("Honor", "Honor", "300");
         OpenMailbox(3);
@@ -94,12 +84,29 @@ public class MailTests : VillagePlayerTest
     [Fact]
     public void AStorePurchaseDeliveredByMailIsGrantedOnClaim()
     {
-        Login();
+        LoginToVillage();
         SendServerMail("Inapp", "salarykeeper_inapp_3300", "2");
         OpenMailbox(2);
         Row(1).ButtonActionRead();
         Assert.True(EngineLoop.RunUntil(() => csMailController.GetMailController().GetMailCount() == 1, 15f));
         Assert.Equal(2 * 96, Count(T.CashStateType_GEM));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ACouponIsRedeemedOnceThenRefused()
+    {
+        LoginToVillage();
+        Popups.ShowSettingPopup();
+        csPopupSetting setting = Popup<csPopupSetting>();
+        setting.ButtonActionCoupon(true);
+        setting.mInputText.text = "SAKTEST01";
+        setting.ButtonActionCouponEnd();
+        Assert.True(EngineLoop.RunUntil(() => Count(T.CashStateType_GEM) == 50, 5f));
+        Assert.Equal(1, csEquipItemManager.GetEquipItemList().Count - 1);
+        setting.ButtonActionCouponEnd();
+        Assert.True(EngineLoop.RunUntil(() => SystemMessage() == LO.UILabelString("Text1302"), 5f));
+        Assert.Equal(50, Count(T.CashStateType_GEM));
         Assert.Empty(EngineLoop.Exceptions);
     }
 }

@@ -7,9 +7,11 @@ public class ShopTests : VillagePlayerTest
     csPopupShopController OpenShop(int _tab)
     {
         EnterVillage();
-        Popups.ShowShopPopup(_tab);
+        csVillageGameController.GetVillageContrller().ButtonActionShop();
+        csPopupShopController shop = Popup<csPopupShopController>();
+        shop.ButtonActionTap(_tab);
         EngineLoop.Run(0.1f);
-        return Popup<csPopupShopController>();
+        return shop;
     }
 
     static csPopupShopItemList Row(csPopupShopController _shop, int _index)
@@ -190,6 +192,48 @@ public class ShopTests : VillagePlayerTest
         Paid(PackInfo(shop, 3, "salarykeeper_inapp_tina_package", "TinaPackage_Buy_State").ButtonActionBuy);
         Assert.Equal("Y", Secure.GetString("TinaPackage_Buy_State"));
         Assert.NotNull(Popup<csPopupTinaPackController>());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void TheEventShopSellsEachSlotOnceForHonorOrGold()
+    {
+        EnterVillage();
+        csPopupEventShopController shop = OpenPrefab<csPopupEventShopController>("PopupEventShop");
+        shop.ShowEventShop(Popups);
+        Assert.Equal("500", shop.mPriceText[2].text);
+        shop.ButtonActionItemBuy("2");
+        Assert.Equal(LO.UILabelString("Text976"), SystemMessage());
+        Cash.AddItemCountCash(T.CashStateType_HONOR, 800);
+        shop.ButtonActionItemBuy("2");
+        Assert.Equal(300, Count(T.CashStateType_HONOR));
+        Assert.Equal("Y", Secure.GetString("Event_Shop_Buy_State_2"));
+        Assert.Equal(LO.UILabelString("Text1027"), shop.mPriceText[2].text);
+        shop.ButtonActionShop("Key");
+        Popup<csPopupNoticeCash>().ButtonActionOk();
+        Assert.Equal(0, Count(T.CashStateType_HONOR));
+        Assert.Equal(10, Count(T.CashStateType_BOXKEY));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void WithEveryEpicHeroCappedTheEventShopGivesKeysInstead()
+    {
+        EnterVillage();
+        foreach (var hero in csTableManager.GetInstance().GetTableDataDic(csTableManager.TABLEKEY.TABLEKEY_Hero))
+        {
+            if (hero.Value["grade"] == "EPIC")
+            {
+                csHeroInfoManager.AddHeroCount(hero.Key, false, 1);
+                Cash.SetItemCount(hero.Key + "_COUNT", 55);
+            }
+        }
+        Cash.AddItemCountCash(T.CashStateType_HONOR, 500);
+        csPopupEventShopController shop = OpenPrefab<csPopupEventShopController>("PopupEventShop");
+        shop.ShowEventShop(Popups);
+        shop.ButtonActionItemBuy("2");
+        Assert.Equal(3, Count(T.CashStateType_BOXKEY));
+        Assert.Equal(0, Count(T.CashStateType_HONOR));
         Assert.Empty(EngineLoop.Exceptions);
     }
 }

@@ -12,6 +12,25 @@ public abstract class VillagePlayerTest : GameTest
     protected static csPlayerSecure Secure => csPlayerSecure.GetInstance();
     protected static csPopupController Popups => csPopupController.GetPopupController();
 
+    /// <summary>A guest login against the server stand-in (which also starts the server clock), then the village.</summary>
+    protected void LoginToVillage()
+    {
+        StartServer();
+        LoadScene("SceneIntro");
+        csLoginGameController.GetLoginController().ButtonActoinLoginGuest();
+        Assert.True(EngineLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "ScenePrologue", 10f));
+        EnterVillage();
+    }
+
+    /// <summary>A popup that nothing in the code opens, built from its prefab as the popup controller builds the others.</summary>
+    protected static T OpenPrefab<T>(string _prefab) where T : csPopupBase
+    {
+        GameObject popup = csGameObjectManager.GetInstance().GetGameObjectFromPrefabString(_prefab, "/popup");
+        popup.transform.parent = Popups.transform;
+        popup.SetActive(true);
+        return popup.GetComponent<T>();
+    }
+
     protected void EnterVillage(string _scene = "SceneVillage")
     {
         csDataReadWriteManager.GetInstance().CheckFirstItemSetting();
