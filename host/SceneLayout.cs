@@ -61,6 +61,7 @@ public static class SceneLayout
         { "PopupShop", new[] { typeof(csPopupShopController) } }, { "PopupStoryConversation", new[] { typeof(csPopupStoryConversation) } },
         { "PopupEvent", new[] { typeof(csPopupEventController) } }, { "PopupEventShop", new[] { typeof(csPopupEventShopController) } },
         { "PopupSalaryBox", new[] { typeof(csPopupSalaryBoxController) } },
+        { "MinerBase", new[] { typeof(csMineCharacterController) } },
         { "PopupTina", new[] { typeof(csPopupTinaPackController) } }, { "PopupWanted", new[] { typeof(csPopupWantedController) } },
         { "PopupWantedReward", new[] { typeof(csPopupWantedRewardController) } }, { "csPopupBeginerrControlller", new[] { typeof(csPopupBeginerrControlller) } },
         { "csPopupBoxDungeonController", new[] { typeof(csPopupBoxDungeonController) } }, { "csPopupDayQuestController", new[] { typeof(csPopupDayQuestController) } },
@@ -136,7 +137,7 @@ public static class SceneLayout
         { "csPopupItemReceive.mItemCountText_4", 10 }, { "csPopupItemReceive.mItemGrade_4", 10 }, { "csPopupItemTypeSale.mGradeCheck", 10 },
         { "csPopupItemTypeSale.mTypeCHeck", 10 }, { "csPopupItemUpgrade.mItemOpName", 10 }, { "csPopupItemUpgrade.mItemValue", 10 },
         { "csPopupItemUpgrade.mNewList", 10 }, { "csPopupItemUpgradeSpell.mSpellCountText", 10 }, { "csPopupLabController.mTapOnList", 10 },
-        { "csPopupLabController.mListCom", 10 }, { "csPopupLanguage.mOnList", 10 }, { "csPopupLanguage.mOffList", 10 },
+        { "csPopupLabController.mListCom", 9 }, { "csPopupLanguage.mOnList", 10 }, { "csPopupLanguage.mOffList", 10 },
         { "csPopupMapInfo.mPartyHeroImage", 10 }, { "csPopupMapInfo.mPartyHeroExpGauge", 10 }, { "csPopupMapInfo.mPartyHeroLevel", 10 },
         { "csPopupMapInfo.mPartyHeroGrade", 10 }, { "csPopupMapInfo.mPartyOnObj", 10 }, { "csPopupMapInfo.mLineList", 10 },
         { "csPopupMapInfo.mItemImage", 10 }, { "csPopupMapInfo.mItemGrade", 10 }, { "csPopupMapStageLine.mStageNumber", 10 },
@@ -181,6 +182,8 @@ public static class SceneLayout
     {
         { "csPopupShopItem.mItemObjList", new[] { typeof(csPopupShopItemList) } }, { "csPopupShopPackage.mPackageInfoObj", new[] { typeof(csPopupShopPackInfo) } },
         { "csMailPopupController.mScroll", new[] { typeof(csMailList) } },
+        { "csPopupMinerInfo.mUpgradeObj", new[] { typeof(Animator) } }, { "csPopupMinerController.mGetGoldButton", new[] { typeof(Animator) } },
+        { "csVillageMinerController.mGetGoldButton", new[] { typeof(Animator) } },
         { "csPopupShopItemList.mInGameCashButton", new[] { typeof(UnityEngine.UI.Image) } }, { "csPopupShopItemList.mAdButton", new[] { typeof(UnityEngine.UI.Image) } },
     };
 

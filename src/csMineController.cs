@@ -273,7 +273,7 @@ public class csMineController : csGameController
 			{
 				Dictionary<string,string> _MinerInfo = csMinerInfoManager.GetMinerInfo_Table(hero_key);
 				
-				int iLv = int.Parse(csMinerInfoManager.GetMinerInfoValue(hero_key, "LEV"));
+				int iLv = int.Parse(csMinerInfoManager.GetMinerInfoValue(hero_key, "ReinforceLEV")) + 1;
 				
 				float fvalue = float.Parse(_MinerInfo["mining_spd"]);
 				float fplus = float.Parse(_MinerInfo["mining_spd_inc"]);

@@ -78,12 +78,14 @@ public class csVillageMinerController : MonoBehaviour
 					string strMinerName = csMinerInfoManager.GetKeyFromMinerSlot(i);
 					Dictionary<string,string> dicTable = csMinerInfoManager.GetMinerInfo_Table(strMinerName);
 					int nLv = -1;
-					int.TryParse( csMinerInfoManager.GetMinerInfoValue( strMinerName, "LEV" ), out nLv );
+					int.TryParse( csMinerInfoManager.GetMinerInfoValue( strMinerName, "ReinforceLEV" ), out nLv );
 					if( nLv < 0 )
 					{
 						// Stops checking the remaining slots too, not only this one.
 						return;
 					}
+					// The miner's level is its reinforce level plus one, as the miner info shows it.
+					nLv += 1;
 					
 					// 광부 캐쉬 획득
 					
@@ -177,7 +179,7 @@ public class csVillageMinerController : MonoBehaviour
 			if( strMinerName != string.Empty )
 			{
 				Dictionary<string,string> dicTable = csMinerInfoManager.GetMinerInfo_Table(strMinerName);
-				int nLv = int.Parse(csMinerInfoManager.GetMinerInfoValue( strMinerName , "LEV" ) );
+				int nLv = int.Parse(csMinerInfoManager.GetMinerInfoValue( strMinerName , "ReinforceLEV" ) ) + 1;
 				
 				float fServerTime = float.Parse(dicTable["mining_spd"]);
 				float fEndServerTime = float.Parse(dicTable["mining_spd_inc"]);
@@ -205,9 +207,8 @@ public class csVillageMinerController : MonoBehaviour
 						
 						// 서버 타임 갱신
 						double dGap = mServerTime - dServerTime;
-						// nGap counts whole intervals elapsed plus the one that was due, but only
-						// a single interval's gold is added below; e.g. gap 25 at interval 10
-						// gives nGap 3 yet one payout.
+						// nGap counts whole intervals elapsed plus the one that was due, and each
+						// pays once; e.g. gap 25 at interval 10 gives nGap 3 payouts.
 						int nGap = (int)(dGap / fServerTime);
 						nGap += 1;
 	
@@ -216,7 +217,7 @@ public class csVillageMinerController : MonoBehaviour
 						int nGoldInc = int.Parse(dicTable["mining_gold_inc"]);
 						
 						nBaseGold = nBaseGold + ((nLv - 1) * nGoldInc);
-						nCurMineCash += nBaseGold;
+						nCurMineCash += nBaseGold * nGap;
 						
 						if( nMaxGold < nCurMineCash )
 						{
@@ -257,7 +258,7 @@ public class csVillageMinerController : MonoBehaviour
 			if( strMinerName != string.Empty )
 			{
 				Dictionary<string,string> dicTable = csMinerInfoManager.GetMinerInfo_Table(strMinerName);
-				int nLv = int.Parse(csMinerInfoManager.GetMinerInfoValue( strMinerName , "LEV" ) );
+				int nLv = int.Parse(csMinerInfoManager.GetMinerInfoValue( strMinerName , "ReinforceLEV" ) ) + 1;
 
 				// 서버 타임 갱신
 				float fServerTime = float.Parse(dicTable["mining_spd"]);

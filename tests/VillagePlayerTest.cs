@@ -33,6 +33,13 @@ public abstract class VillagePlayerTest : GameTest
 
     protected void EnterVillage(string _scene = "SceneVillage")
     {
+        NewPlayer();
+        LoadScene(_scene);
+        EngineLoop.Run(0.1f);
+    }
+
+    protected void NewPlayer()
+    {
         csDataReadWriteManager.GetInstance().CheckFirstItemSetting();
         // The day the login's server-time check records.
         Secure.SetString("ServerDate", System.DateTime.Now.ToString("yyyy-MM-dd"));
@@ -41,8 +48,6 @@ public abstract class VillagePlayerTest : GameTest
         {
             csSpriteRESManager.mSpriteContainer[name] = new Sprite { name = name };
         }
-        LoadScene(_scene);
-        EngineLoop.Run(0.1f);
     }
 
     /// <summary>Buys the product with the store paying, as a completed purchase.</summary>
