@@ -72,12 +72,17 @@ public class MailTests : VillagePlayerTest
     public void ClaimAllEmptiesTheMailbox()
     {
         LoginWithTwoMails();
+        // The village's test-mail button adds a local mail of 100 gold.
+        csVillageGameController.GetVillageContrller().ButtonActionTestLocalMail();
+        mPopup.MailReset();
+        Assert.True(EngineLoop.RunUntil(() => csMailController.GetMailController().GetMailCount() == 4, 5f));
         mPopup.ButtonActionAllRead();
         Assert.True(EngineLoop.RunUntil(() => csMailController.GetMailController().GetMailCount() == 0, 15f));
         Assert.Equal(300, Count(T.CashStateType_HONOR));
-        Assert.Equal(650, Count(T.CashStateType_GOLD));
+        Assert.Equal(150 + 500 + 100, Count(T.CashStateType_GOLD));
         Assert.Equal(string.Empty, Secure.GetString("Local_Mail_0"));
         Assert.True(mPopup.mNoneText.activeSelf);
+        Assert.Equal(LO.UILabelString("Text1097"), SystemMessage());
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -107,6 +112,20 @@ public class MailTests : VillagePlayerTest
         setting.ButtonActionCouponEnd();
         Assert.True(EngineLoop.RunUntil(() => SystemMessage() == LO.UILabelString("Text1302"), 5f));
         Assert.Equal(50, Count(T.CashStateType_GEM));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void FreeGemMailAboveTheLabCapStaysInTheMailbox()
+    {
+        LoginToVillage();
+        int cap = int.Parse(csLabManager.GetLabItemValue("lab_item_10"));
+        csMailController.GetMailController().SendLocalMail(null, new Dictionary<string, string> { { "Key", "GemFree" }, { "Type", "GemFree" }, { "Count", (cap + 1).ToString() } }, "Text1134", "Text1098", "Test");
+        OpenMailbox(2);
+        Row(1).ButtonActionRead();
+        Assert.Equal(LO.UILabelString("Text1363"), SystemMessage());
+        Assert.Equal(0, Count(T.CashStateType_GEMFREE));
+        Assert.NotEqual(string.Empty, Secure.GetString("Local_Mail_1"));
         Assert.Empty(EngineLoop.Exceptions);
     }
 }
