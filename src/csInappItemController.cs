@@ -835,15 +835,15 @@ public class csInappItemController : MonoBehaviour
 					else if (i == 3)
 					{
 						int _getMaxGetCount = 8;
-						// Eight epic hero rolls. A roll that returns something other than "NULL"
-						// adds the hero. A roll that returns "NULL" becomes a mail of 3 keys under
-						// "Mail_6" plus the roll index.
+						// Eight epic hero rolls. A roll that returns a hero key adds the hero. A
+						// roll that returns "NULL_<grade>" becomes a mail of 3 keys under "Mail_6"
+						// plus the roll index.
 						for (int j = 0; j < _getMaxGetCount; j++)
 						{
 							string[] _rankPros = { "0", "0", "100", "0", "0" };
 							string _getHeroKey = csHeroInfoManager.RandomHeroAdd("All", "EPIC", "EPIC", _rankPros);
 
-							if (_getHeroKey != "NULL")
+							if (!_getHeroKey.Contains("NULL"))
 							{
 								continue;
 							}
@@ -865,14 +865,14 @@ public class csInappItemController : MonoBehaviour
 					else if (i == 4)
 					{
 						int _getMaxGetCount = 4;
-						// Four legendary hero rolls. A roll that returns "NULL" becomes a mail of
-						// 5 keys under "Mail_9" plus the roll index.
+						// Four legendary hero rolls. A roll that returns "NULL_<grade>" becomes a
+						// mail of 5 keys under "Mail_9" plus the roll index.
 						for (int j = 0; j < _getMaxGetCount; j++)
 						{
 							string[] _rankPros = { "0", "0", "0", "100", "0" };
 							string _getHeroKey = csHeroInfoManager.RandomHeroAdd("All", "LEGEND", "LEGEND", _rankPros);
 
-							if (_getHeroKey != "NULL")
+							if (!_getHeroKey.Contains("NULL"))
 							{
 								continue;
 							}

@@ -219,4 +219,23 @@ public class EventTests : VillagePlayerTest
         Assert.Equal(LO.UILabelString("Text1721"), SystemMessage());
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    [Fact]
+    public void TheLevelAndGemUseTriplesUnlockOnlyWhenPaidAndMailTheExtraForClaimedLevels()
+    {
+        EnterVillage();
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "LEV", 9);
+        Secure.SetString("TotalLv_Get_State_0", "Y");
+        OpenEventHub().ButtonActionEventPopup("TotalLv");
+        csPopupHeroLvReward level = Popup<csPopupHeroLvReward>();
+        level.ButtonActionTirpleBuy();
+        Assert.Equal(string.Empty, Secure.GetString("LeveUp_Triple_State"));
+        Paid(level.ButtonActionTirpleBuy);
+        Assert.Equal("Y", Secure.GetString("LeveUp_Triple_State"));
+        Assert.Equal("200", Secure.GetJsonObject("Local_Mail_1").GetField("Count").str);
+        Popups.ShowGemUsePopup();
+        Paid(Popup<csPopupGemUseController>().ButtonActionTirpleBuy);
+        Assert.Equal("Y", Secure.GetString("GemUse_Triple_State"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
