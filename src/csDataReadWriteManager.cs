@@ -655,10 +655,10 @@ public class csDataReadWriteManager : csEventListener
 						}
 					}
 					// Uses the accumulated exp of the previous level, e.g. a RARE hero at level 5
-					// is checked against "rare_lv_4".
-					if (expTable.ContainsKey(key + (level - 1).ToString()))
+					// is checked against "rare_lv_04".
+					if (expTable.ContainsKey(key + (level - 1).ToString().PadLeft(2, '0')))
 					{
-						long accureExp = long.Parse(expTable[key + (level - 1).ToString()]["accure_exp"]);
+						long accureExp = long.Parse(expTable[key + (level - 1).ToString().PadLeft(2, '0')]["accure_exp"]);
 						// Exp is only raised to that floor, never lowered, and current exp within
 						// the level is reset to 0.
 						if (accureExp > heroExp)

@@ -53,6 +53,13 @@ public abstract class PlayerTest : GameTest
         return result;
     }
 
+    protected static void SetHeroValue(string _heroKey, string _field, string _value)
+    {
+        System.Collections.Generic.Dictionary<string, string> info = csHeroInfoManager.GetHeroInfo(_heroKey);
+        info[_field] = _value;
+        csHeroInfoManager.SetHeroInfo(_heroKey, info);
+    }
+
     protected csPopupSetting OpenSettingsInVillage()
     {
         LoadScene("SceneVillage");
@@ -236,7 +243,7 @@ public class StartupTests : PlayerTest
         Secure.SetString("Attend_Get_State", "Y");
         Secure.SetString("Attend_Count", "7");
         Secure.SetString("BoxDungeon_Enter_Count", "0");
-        csHeroInfoManager.SetValueHeroInfo("Hero_56", "BossBattleState", "N");
+        SetHeroValue("Hero_56", "BossBattleState", "N");
         ServerData();
         Relaunch();
         Login(login => login.ButtonActionStart());
