@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class SaveDataTests : PlayerTest
+public class SaveDataTests : LoginFlowTest
 {
     [Fact]
     public void ALocalSaveNotOlderThanTheServersIsKeptAtLogin()
@@ -75,12 +75,12 @@ public class SaveDataTests : PlayerTest
     {
         StartServer();
         GuestLogin();
-        csPopupSetting settings = OpenSettingsInVillage();
-        Secure.SetString("NotFlushed", "Y");
-        settings.ButtonActionSave();
+        Secure.SetString("Gone", "Y");
+        ServerData();
+        csDataReadWriteManager.GetInstance().RemoveString("Gone");
+        OpenSettingsInVillage().ButtonActionSave();
         EngineLoop.Run(0.5f);
-        csDataReadWriteManager.GetInstance().mChangedDataJson.Clear();
-        Assert.Equal("Y", ServerData().GetField("DATA").GetField("NotFlushed").str);
+        Assert.Null(ServerData().GetField("DATA").GetField("Gone"));
         Assert.Empty(EngineLoop.Exceptions);
     }
 

@@ -6,7 +6,7 @@ using Valvivel.JSON;
 using Xunit;
 
 /// <summary>Logins, relaunches and server reads shared by the startup, save and table tests.</summary>
-public abstract class PlayerTest : GameTest
+public abstract class LoginFlowTest : GameTest
 {
     protected static csPlayerSecure Secure { get { return csPlayerSecure.GetInstance(); } }
 
@@ -68,7 +68,7 @@ public abstract class PlayerTest : GameTest
     }
 }
 
-public class StartupTests : PlayerTest
+public class StartupTests : LoginFlowTest
 {
     [Fact]
     public void PermissionGateRecordsTheGrantsAndEntersTheIntro()
