@@ -27,7 +27,7 @@ public static class SceneLayout
         { "ScenePrologue", new Dictionary<string, Type[]> { { "GameController", new[] { typeof(csPrologueController) } } } },
         { "SceneStory", new Dictionary<string, Type[]> { { "GameController", new[] { typeof(csStoryGameController) } } } },
         { "SceneVillage", new Dictionary<string, Type[]> {
-            { "GameController", new[] { typeof(csVillageGameController), typeof(csTutorialVillage) } },
+            { "GameController", new[] { typeof(csVillageGameController), typeof(csTutorialVillage), typeof(csNewIconController), typeof(csMailController) } },
             { "VillageMinerController", new[] { typeof(csVillageMinerController) } },
             { "InappItemController", InappObject } } },
         { "SceneMine", new Dictionary<string, Type[]> {
@@ -163,7 +163,7 @@ public static class SceneLayout
         { "csPopupWantedRewardController.mHeroExpGauge", 10 }, { "csPopupWantedRewardController.mHeroExpText", 10 }, { "csPopupWantedRewardController.mExpArrow", 10 },
         { "csSalaryBoxBase.mTwinklerContainer", 10 }, { "csUIPlayerControlBase.mSkillCellContaienr", 10 }, { "csUIVillageBottom.mItemContainer", 10 },
         { "csUIVillageBottom.mTeamOnList", 10 }, { "csVillageGameController.mLeftBox", 10 }, { "csVillageGameController.mRightBOx", 10 },
-        { "csVillageGameController.mButtonLockList", 10 },
+        { "csVillageGameController.mButtonLockList", 4 },
     };
 
     static readonly List<Component> mLaidOut = new List<Component>();
