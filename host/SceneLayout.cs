@@ -80,7 +80,7 @@ public static class SceneLayout
         { "SpriteSwitcher.SpriteFrames", 10 }, { "csIntroController.mState", 4 }, { "csIntroController.mStateValue", 4 },
         { "csIntroController.mSelectObj", 10 }, { "csIntroController.mOnObj", 10 }, { "csIntroController.mOffObj", 10 },
         { "csIntroController.mHeroLevel", 10 }, { "csIntroController.mHeroName", 10 }, { "csIntroController.mHeroName_2", 10 },
-        { "csIntroController.mTotalSkillCover", 10 }, { "csIntroController.mTotalSkillLv", 10 }, { "csIntroLanguage.mCheckObj", 3 },
+        { "csIntroController.mTotalSkillCover", 8 }, { "csIntroController.mTotalSkillLv", 8 }, { "csIntroLanguage.mCheckObj", 3 },
         { "csLoginGameController.mLoginIconContainer", 4 }, { "csMainGameController.mCharInfoContainer", 10 }, { "csMineController.mTargetPoint", 10 },
         { "csPopupAchieveController.mTitle", 10 }, { "csPopupAchieveController.mCount", 10 }, { "csPopupAchieveController.mCountGauge", 10 },
         { "csPopupAchieveController.mRewardCount", 10 }, { "csPopupAchieveController.mGetButton", 10 }, { "csPopupAttendController.mGetCheck", 10 },
