@@ -9,6 +9,7 @@ using UnityEngine;
 /// </summary>
 public class csPopupController : MonoBehaviour
 {
+	[System.NonSerialized]
 	public GameObject mCurrentPopup;
 
 	private List<GameObject> mOpenPopupList = new List<GameObject>();

@@ -337,8 +337,6 @@ public class csVillageGameController : csGameController
             mUIBottomController.RefreshState();
         }
 
-        // RefreshCash must come before BossDungeonReward, because the day-1 attendance reward
-        // reads the gold label it fills in.
         RefreshCash();
         RefreshLock();
         BossDungeonReward();
@@ -521,11 +519,9 @@ public class csVillageGameController : csGameController
 
             if (attendIndex == 1)
             {
-                // The day-1 gold amount is read back from the gold label set by RefreshCash, so it
-                // equals the current gold total (three times that with the triple flag). int.Parse
-                // throws if that total is larger than an int. RefreshCash must run before this
-                // method, as it does in Start.
-                int tmpCount = int.Parse(mGoldText.text);
+                // Day 1 gives three times the income, as the attendance popup shows it (three times
+                // that again with the triple flag).
+                int tmpCount = csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_INCOME) * 3;
                 if(attendTriple == "Y")
                 {
                     tmpCount = tmpCount * 3;
