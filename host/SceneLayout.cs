@@ -31,7 +31,7 @@ public static class SceneLayout
             { "VillageMinerController", new[] { typeof(csVillageMinerController) } },
             { "InappItemController", InappObject } } },
         { "SceneMine", new Dictionary<string, Type[]> {
-            { "GameController", new[] { typeof(csMineController), typeof(csTutorialMine) } },
+            { "GameController", new[] { typeof(csMineController), typeof(csTutorialMine), typeof(csNewIconController) } },
             { "InappItemController", InappObject } } },
         { "ScenePlayGame", new Dictionary<string, Type[]> {
             { "GameController", new[] { typeof(csStageController), typeof(csPlayerController), typeof(csMonsterFactoryController),
@@ -112,7 +112,7 @@ public static class SceneLayout
         { "csPopupHeroInfoSkill.mSkill_3_Cover", 10 }, { "csPopupHeroInfoSkill.mSkill_3_PlusOn", 10 }, { "csPopupHeroInfoSkill.mSkill_3_NeedPoint", 10 },
         { "csPopupHeroInfoSkill.mSkill_3_Lev", 10 }, { "csPopupHeroInfoSkill.mSkill_2_Image", 10 }, { "csPopupHeroInfoSkill.mSkill_2_Cover", 10 },
         { "csPopupHeroInfoSkill.mSkill_2_PlusOn", 10 }, { "csPopupHeroInfoSkill.mSkill_2_NeedPoint", 10 }, { "csPopupHeroInfoSkill.mSkill_2_Lev", 10 },
-        { "csPopupHeroInventory.mItemList", 10 }, { "csPopupHeroLvReward.mGaugePoint", 10 }, { "csPopupHeroLvReward.mGauge", 10 },
+        { "csPopupHeroInventory.mItemList", 16 }, { "csPopupHeroLvReward.mGaugePoint", 10 }, { "csPopupHeroLvReward.mGauge", 10 },
         { "csPopupHeroLvReward.mRewardObj", 10 }, { "csPopupHeroLvReward.mGetButton", 10 }, { "csPopupHeroLvReward.mPosList", 10 },
         { "csPopupHeroLvReward.mCheckEff", 10 }, { "csPopupHeroPickController.mInfoPerList", 5 }, { "csPopupHeroPickController.mLetterImage", 10 },
         { "csPopupHeroPickController.mEffectList", 10 }, { "csPopupHeroSettingController.mTapImage", 10 }, { "csPopupHeroSettingController.mPartyListObj", 10 },
@@ -164,6 +164,20 @@ public static class SceneLayout
         { "csSalaryBoxBase.mTwinklerContainer", 10 }, { "csUIPlayerControlBase.mSkillCellContaienr", 10 }, { "csUIVillageBottom.mItemContainer", 10 },
         { "csUIVillageBottom.mTeamOnList", 10 }, { "csVillageGameController.mLeftBox", 10 }, { "csVillageGameController.mRightBOx", 10 },
         { "csVillageGameController.mButtonLockList", 4 },
+        { "csPopupHeroInfoController.mTapPopupObj", 3 }, { "csPopupHeroInfoController.mTapButtonOnObj", 3 }, { "csPopupHeroInfoController.mTapNewIcon", 3 },
+        { "csPopupHeroInfoController.mStatUpEffObj", 4 }, { "csPopupHeroInfoController.mEquipBgImage", 6 }, { "csPopupHeroInfoController.mNoneImage", 6 },
+        { "csPopupHeroInfoController.mEquipImageList", 6 }, { "csPopupHeroInfoController.mEquipGrade", 6 }, { "csPopupHeroInfoController.mEquipLev", 6 },
+        { "csPopupHeroInfoController.mHeroAllState", 8 }, { "csPopupHeroInfoController.mStatUpEff", 8 }, { "csPopupHeroInfoController.mStateNameText", 4 },
+        { "csPopupHeroInfoController.mCurrentStateText", 4 }, { "csPopupHeroInfoController.mStatPlusButtonOn", 4 }, { "csPopupHeroInfoController.mStateButtonOn", 4 },
+        { "csPopupHeroInfoController.mStateUpArrow", 4 },
+    };
+
+    /// <summary>"Class.field" of a GameObject field or list to the components that object (each entry) carries.</summary>
+    public static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>
+    {
+        { "csPopupShopItem.mItemObjList", new[] { typeof(csPopupShopItemList) } }, { "csPopupShopPackage.mPackageInfoObj", new[] { typeof(csPopupShopPackInfo) } },
+        { "csPopupShopItemList.mInGameCashButton", new[] { typeof(UnityEngine.UI.Image) } }, { "csPopupShopItemList.mAdButton", new[] { typeof(UnityEngine.UI.Image) } },
+        { "csPopupHeroInfoController.mStatPlusButtonOn", new[] { typeof(UnityEngine.UI.Image) } }, { "csVillageMinerController.mGetGoldButton", new[] { typeof(Animator) } },
     };
 
     static readonly List<Component> mLaidOut = new List<Component>();
@@ -235,18 +249,20 @@ public static class SceneLayout
                 }
                 object value = field.GetValue(_component);
                 int count;
+                Type[] items;
                 ListCounts.TryGetValue(type.Name + "." + field.Name, out count);
+                Carries.TryGetValue(type.Name + "." + field.Name, out items);
                 Type fieldType = field.FieldType;
                 if (IsWired(fieldType) && (value == null || (value is UnityEngine.Object && (UnityEngine.Object)value == null)))
                 {
-                    field.SetValue(_component, Blank(fieldType, field.Name, _component, _depth));
+                    field.SetValue(_component, Blank(fieldType, field.Name, _component, _depth, items));
                 }
                 else if (fieldType.IsArray && IsWired(fieldType.GetElementType()) && (value == null || count > 0 && ((Array)value).Length == 0))
                 {
                     Array array = Array.CreateInstance(fieldType.GetElementType(), count);
                     for (int i = 0; i < count; i++)
                     {
-                        array.SetValue(Blank(fieldType.GetElementType(), field.Name + i, _component, _depth), i);
+                        array.SetValue(Blank(fieldType.GetElementType(), field.Name + i, _component, _depth, items), i);
                     }
                     field.SetValue(_component, array);
                 }
@@ -255,7 +271,7 @@ public static class SceneLayout
                     IList list = (IList)(value ?? Activator.CreateInstance(fieldType));
                     for (int i = list.Count; i < count; i++)
                     {
-                        list.Add(Blank(fieldType.GetGenericArguments()[0], field.Name + i, _component, _depth));
+                        list.Add(Blank(fieldType.GetGenericArguments()[0], field.Name + i, _component, _depth, items));
                     }
                     field.SetValue(_component, list);
                 }
@@ -268,12 +284,24 @@ public static class SceneLayout
         return _type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(_type) && !_type.IsAbstract);
     }
 
-    static object Blank(Type _type, string _name, Component _owner, int _depth)
+    /// <summary>
+    /// A game component field takes the one the owner sits under (a prefab's root popup) or the
+    /// scene's; otherwise a blank object is made, carrying _items.
+    /// </summary>
+    static object Blank(Type _type, string _name, Component _owner, int _depth, Type[] _items = null)
     {
         if (_type != typeof(GameObject) && _type.Assembly != typeof(MonoBehaviour).Assembly)
         {
+            for (Transform t = _owner.transform.parent; t != null; t = t.parent)
+            {
+                Component above = t.gameObject.GetComponent(_type);
+                if (above != null)
+                {
+                    return above;
+                }
+            }
             Component existing = mLaidOut.Find(c => _type.IsInstanceOfType(c));
-            if (existing != null || _depth >= 2)
+            if (existing != null || _depth >= 3)
             {
                 return existing;
             }
@@ -282,6 +310,10 @@ public static class SceneLayout
         obj.transform.SetParent(_owner.transform);
         if (_type == typeof(GameObject))
         {
+            if (_items != null)
+            {
+                Build(obj, _items);
+            }
             return obj;
         }
         if (_type == typeof(Transform))

@@ -15,6 +15,22 @@ public abstract class PlayerTest : GameTest
         csDataReadWriteManager.GetInstance().CheckFirstItemSetting();
     }
 
+    /// <summary>Enters the village with every tutorial step done, as a returning player does.</summary>
+    protected static csVillageGameController Village()
+    {
+        foreach (csTutorialManager.EnableTutoralState state in System.Enum.GetValues(typeof(csTutorialManager.EnableTutoralState)))
+        {
+            csTutorialManager.SetTutorialDone(state);
+        }
+        Store.SetString("GetAttendReward", "Y");
+        Store.SetString("Attend_Get_Village_State", "Y");
+        csStringUtill.SetPlayerNickName("Tester");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("SceneVillage");
+        EngineLoop.Step();
+        EngineLoop.Step();
+        return csVillageGameController.GetVillageContrller();
+    }
+
     protected static long Count(csCashItemInfoManager.CashStateType _type)
     {
         return long.Parse(Cash.GetItemCountCash(_type).ToString());

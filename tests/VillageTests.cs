@@ -126,8 +126,6 @@ public class VillageTests : PlayerTest
         SetHero("Hero_56", "LEV", "10");
         Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_MINE, 5000);
         village = EnterVillage();
-        // The scene's gold button carries an animator.
-        csVillageMinerController.GetGameController().mGetGoldButton.AddComponent<Animator>();
         village.VillageButtonClick("Cave");
         Assert.Equal(long.Parse(csLabManager.GetLabItemValue("lab_item_11")), Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD));
         Assert.Equal(0, Count(csCashItemInfoManager.CashStateType.CashStateType_MINE));

@@ -1,0 +1,161 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class HeroTests : PlayerTest
+{
+    static csPopupHeroInfoController HeroInfo(string _key)
+    {
+        Village();
+        csPopupController.GetPopupController().ShowHeroInfoPopup(_key, csHeroInfoManager.MainHeroCheck(_key));
+        EngineLoop.Step();
+        return Popup<csPopupHeroInfoController>();
+    }
+
+    [Fact]
+    public void HeroCopiesBecomeARecordThenDuplicatesUpToTheCap()
+    {
+        Assert.True(csHeroInfoManager.AddHeroCount("Hero_01"));
+        Assert.True(csHeroInfoManager.AddHeroCount("Hero_01", false, 3));
+        Assert.Contains("Hero_01", csHeroInfoManager.GetEnableHeroKeyList(false));
+        Assert.Equal("1", csHeroInfoManager.GetHeroInfoValue("Hero_01", "LEV"));
+        Assert.Equal(3, Cash.GetItemCountInt("Hero_01_COUNT"));
+        Assert.False(csHeroInfoManager.AddHeroCount("Hero_01", false, 52));
+        Assert.Equal(3, Cash.GetItemCountInt("Hero_01_COUNT"));
+        csHeroInfoManager.AddHeroCount("Hero_60");
+        Assert.Equal("Hero_60", csHeroInfoManager.GetKeyFromHeroSlot(4));
+        Assert.Equal(2, csHeroInfoManager.GetTotalMainHeroLev());
+    }
+
+    [Fact]
+    public void RandomHeroGrantDrawsFromTheRolledGradeAndReportsAFullGrade()
+    {
+        string[] epicOnly = { "0", "0", "100", "100", "100" };
+        Assert.Equal("Hero_50", csHeroInfoManager.RandomHeroAdd("Party", "EPIC", "EPIC", epicOnly));
+        Assert.NotNull(csHeroInfoManager.GetHeroInfo("Hero_50"));
+        Cash.SetItemCount("Hero_50_COUNT", 54);
+        Assert.Equal("NULL_EPIC", csHeroInfoManager.RandomHeroAdd("Party", "EPIC", "EPIC", epicOnly));
+        Assert.Equal("NULL_LEGEND", csHeroInfoManager.RandomHeroAdd("Main", "LEGEND", "LEGEND", new[] { "0", "0", "0", "100", "100" }));
+    }
+
+    [Fact]
+    public void ExperienceRaisesTheLevelAndGivesSkillPointsUpToTheCap()
+    {
+        Dictionary<string, string> result = csHeroInfoManager.AddHero_ExpValue("Hero_56", 350);
+        Assert.Equal("3", result["LEV"]);
+        Assert.Equal("300", result["NEED_EXP_LEV_UP"]);
+        Assert.Equal("50", result["CURRENT_EXP"]);
+        Assert.Equal("3", csHeroInfoManager.GetHeroInfoValue("Hero_56", "SkillPoint"));
+        result = csHeroInfoManager.AddHero_ExpValue("Hero_56", 100000000);
+        Assert.Equal("30", result["LEV"]);
+        Assert.Equal("MAX", result["NEED_EXP_LEV_UP"]);
+        Assert.Equal("MAX", csHeroInfoManager.AddHero_ExpValue("Hero_56", 5)["NEED_EXP_LEV_UP"]);
+    }
+
+    [Fact]
+    public void HeroInfoPopupShowsTheHeroAndBrowsesTheOwnedHeroes()
+    {
+        csHeroInfoManager.AddHeroCount("Hero_01");
+        csHeroInfoManager.AddHeroCount("Hero_55");
+        csPopupHeroInfoController info = HeroInfo("Hero_01");
+        Assert.StartsWith(LO.UILabelString("txt_hero_01"), info.mHeroName.text);
+        info.ButtonActionRightHero();
+        Assert.Equal("Hero_55", info.mHeroKey);
+        info.ButtonActionLeftHero();
+        Assert.Equal("Hero_01", info.mHeroKey);
+        info.ButtonActionTapOn(1);
+        Assert.True(info.mTapPopupObj[1].activeSelf);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ExpBookFromTheBagLevelsTheHeroUp()
+    {
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_EXP_S, 2);
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM_S, 1);
+        csPopupHeroInfoController info = HeroInfo("Hero_56");
+        info.ButtonActionTapOn(1);
+        csPopupInventoryList slot = info.mInventoryPopup.mItemList.Find(s => s.mItemImage.gameObject.activeSelf && s.mLvText.text == "x2");
+        slot.ButtonActionInfo();
+        Popup<csPopupNotice>().ButtonActionOk();
+        Assert.Equal("2", csHeroInfoManager.GetHeroInfoValue("Hero_56", "LEV"));
+        Assert.Equal(1, Count(csCashItemInfoManager.CashStateType.CashStateType_EXP_S));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void StatPointsRaiseStatsAndAGemResetReturnsThem()
+    {
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM, 70);
+        csPopupHeroInfoController info = HeroInfo("Hero_56");
+        info.ButtonActionStatUp(2);
+        info.ButtonActionStatUp(2);
+        Assert.Equal("2", csHeroInfoManager.GetHeroInfoValue("Hero_56", "dex"));
+        Assert.Equal("4", csHeroInfoManager.GetHeroInfoValue("Hero_56", "StatPoint"));
+        info.ButtonActionStatReset();
+        Popup<csPopupNotice>().ButtonActionOk();
+        Assert.Equal("0", csHeroInfoManager.GetHeroInfoValue("Hero_56", "dex"));
+        Assert.Equal("6", csHeroInfoManager.GetHeroInfoValue("Hero_56", "StatPoint"));
+        Assert.Equal(10, Count(csCashItemInfoManager.CashStateType.CashStateType_GEM));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void StatUpWithoutPointsAndResetWithoutGemsAreRefused()
+    {
+        SetHero("Hero_56", "StatPoint", "0");
+        csPopupHeroInfoController info = HeroInfo("Hero_56");
+        info.ButtonActionStatUp(0);
+        Assert.Equal(LO.UILabelString("Text987"), Toast());
+        info.ButtonActionStatReset();
+        Assert.Null(Popup<csPopupNotice>());
+        Assert.Equal(string.Empty, csHeroInfoManager.GetHeroInfoValue("Hero_56", "str"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void SkillPointsRaiseASkillAndAGemResetReturnsThem()
+    {
+        SetHero("Hero_56", "SkillPoint", "20");
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM, 60);
+        csPopupHeroInfoSkill skill = HeroInfo("Hero_56").mSKillPopup;
+        skill.ButtonActionSkillUp(0);
+        Popup<csPopupNotice>().ButtonActionOk();
+        Assert.Equal("1", csHeroInfoManager.GetHeroInfoValue("Hero_56", "askill1_Info"));
+        Assert.NotEqual("20", csHeroInfoManager.GetHeroInfoValue("Hero_56", "SkillPoint"));
+        skill.ButtonActionSkillReset();
+        Popup<csPopupNoticeCash>().ButtonActionOk();
+        Assert.Equal("0", csHeroInfoManager.GetHeroInfoValue("Hero_56", "askill1_Info"));
+        Assert.Equal("20", csHeroInfoManager.GetHeroInfoValue("Hero_56", "SkillPoint"));
+        Assert.Equal(0, Count(csCashItemInfoManager.CashStateType.CashStateType_GEM));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void SuperReinforceSpendsStonesAndPutsTheHeroBackToLevel40()
+    {
+        SetHero("Hero_56", "LEV", "55");
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_SUPERSTONE, 160);
+        csPopupHeroInfoController info = HeroInfo("Hero_56");
+        info.ButtonActionSuperReinforce();
+        info.mSuperController.ButtonActionSuperUpgrade();
+        Dictionary<string, string> hero = csHeroInfoManager.GetHeroInfo("Hero_56");
+        Assert.Equal("1", hero["SuperReinforceLEV"]);
+        Assert.Equal("40", hero["LEV"]);
+        Assert.Equal("55", hero["SuperMaxLevel"]);
+        Assert.Equal(10, Count(csCashItemInfoManager.CashStateType.CashStateType_SUPERSTONE));
+        info.mSuperController.ButtonActionSuperUpgrade();
+        Assert.Equal(LO.UILabelString("Text1624"), Toast());
+        Assert.Equal("1", csHeroInfoManager.GetHeroInfoValue("Hero_56", "SuperReinforceLEV"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void SuperReinforceNeedsLevel50()
+    {
+        csPopupHeroInfoController info = HeroInfo("Hero_56");
+        info.ButtonActionSuperReinforce();
+        Assert.Equal(LO.UILabelString("Text1636"), Toast());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+}
