@@ -215,7 +215,7 @@ public class StartupTests : LoginFlowTest
             csLoginGameController login = OpenLogin();
             login.ButtonActoinLoginGuest();
             csPopupController popups = csPopupController.GetPopupController();
-            Assert.True(EngineLoop.RunUntil(() => popups.mCurrentPopup.GetComponent<csPopupNotice>() != null, 5f));
+            Assert.True(EngineLoop.RunUntil(() => popups.mCurrentPopup != null && popups.mCurrentPopup.GetComponent<csPopupNotice>() != null, 5f));
             csPopupNotice notice = popups.mCurrentPopup.GetComponent<csPopupNotice>();
             Assert.Equal(LO.UILabelString("Text1326"), notice.mMsg.text);
             Assert.False(login.mLoadingObj.activeSelf);
