@@ -169,8 +169,7 @@ public class csSolrofenAccountManager : MonoBehaviour
 
     public void LogoutAccount()
     {        
-		// Reads from csPlayerSecure, not from mAccountInfo, which GetLoginInfo uses.
-		string loginType = csPlayerSecure.GetInstance().GetString("GAME_INFO_LOGIN_TYPE"); // "guest", "G", "F"
+		string loginType = GetLoginAccountInfo("GAME_INFO_LOGIN_TYPE"); // "guest", "G", "F"
         if (loginType == "G")
         {
             LCGoogleLoginBridge.LogoutUser();
