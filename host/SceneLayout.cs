@@ -31,7 +31,7 @@ public static class SceneLayout
             { "VillageMinerController", new[] { typeof(csVillageMinerController) } },
             { "InappItemController", InappObject } } },
         { "SceneMine", new Dictionary<string, Type[]> {
-            { "GameController", new[] { typeof(csMineController), typeof(csTutorialMine) } },
+            { "GameController", new[] { typeof(csMineController), typeof(csTutorialMine), typeof(csNewIconController) } },
             { "InappItemController", InappObject } } },
         { "ScenePlayGame", new Dictionary<string, Type[]> {
             { "GameController", new[] { typeof(csStageController), typeof(csPlayerController), typeof(csMonsterFactoryController),
