@@ -476,13 +476,18 @@ public class csTimerCheckedUtill : MonoBehaviour {
     }
 
     /// <summary>
-    /// Marks the pause so the next GetTime call can add the time spent in the background.
+    /// Marks the pause, and on return adds the time spent in the background before the next tick
+    /// restarts the second counter.
     /// </summary>
     void OnApplicationPause(bool _pause)
     {
         if (_pause && mUpdate)
         {
             mPause = true;
+        }
+        else if (!_pause)
+        {
+            GetTime();
         }
     }
     

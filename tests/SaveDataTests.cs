@@ -111,6 +111,8 @@ public class SaveDataTests : LoginFlowTest
         Secure.SetString("Update_05_15", "N");
         Secure.SetString("wanted_07_Clear_State", "Y");
         Secure.SetString("Update_05_22_1", "N");
+        Secure.SetString("Update_05_08", "N");
+        Secure.SetString("TotalLv_Get_State_3", "Y");
         SetHeroValue("Hero_56", "LEV", "5");
         SetHeroValue("Hero_56", "HeroEXP", "0");
         ServerData();
@@ -123,6 +125,34 @@ public class SaveDataTests : LoginFlowTest
         string floor = csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_CharEXP, grade + "_lv_04", "accure_exp");
         Assert.Equal(floor, csHeroInfoManager.GetHeroInfoValue("Hero_56", "HeroEXP"));
         Assert.Equal("Y", Secure.GetString("Update_05_22_1"));
+        Assert.Equal("Y", Secure.GetString("Update_05_08_Get_State"));
+        Assert.True(csHeroInfoManager.GetEnableHeroKeyList(false).Count > 0
+            || csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY) >= 3);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void AnOldSaveGetsTheMayTenthCompensationInTheVillage()
+    {
+        StartServer();
+        GuestLogin();
+        Secure.SetString("PremiumCard_Buy_State", "Y");
+        Secure.SetString("PremiumCard_End_Date", Today);
+        Secure.SetString("Salary_Get_Index", "8");
+        long gems = long.Parse(csCashItemInfoManager.GetInstance().GetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM).ToString());
+        LoadScene("SceneVillage");
+        Assert.Equal(gems + 300, long.Parse(csCashItemInfoManager.GetInstance().GetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM).ToString()));
+        List<string> titles = new List<string>();
+        foreach (string key in csDataReadWriteManager.GetInstance().mInfoJson.keys)
+        {
+            if (key.StartsWith("Local_Mail_") && Secure.GetJsonObject(key).HasField("Title"))
+            {
+                titles.Add(Secure.GetJsonObject(key).GetField("Title").str);
+            }
+        }
+        Assert.Contains("Text1368", titles);
+        Assert.Contains("Text1367", titles);
+        Assert.Equal("Y", Secure.GetString("Update_05_10"));
         Assert.Empty(EngineLoop.Exceptions);
     }
 }

@@ -222,6 +222,8 @@ public class StartupTests : LoginFlowTest
             EngineLoop.Run(1f);
             Assert.Equal("SceneIntro", Scene);
             Assert.Equal(string.Empty, Secure.GetString("ServerDate"));
+            notice.ButtonActionOk();
+            Assert.False(EngineLoop.quitRequested);
             Assert.Empty(EngineLoop.Exceptions);
         }
         finally

@@ -106,6 +106,23 @@ public class TableClockTests : LoginFlowTest
     }
 
     [Fact]
+    public void TheTimeAwayIsAddedWhenTheGameComesBack()
+    {
+        StartServer();
+        GuestLogin();
+        csTimerCheckedUtill clock = csTimerCheckedUtill.GetInstance();
+        int before = clock.GetTime();
+        EngineLoop.ApplicationPause(true);
+        clock.gameObject.SetActive(false);
+        EngineLoop.Run(100f, 1f);
+        clock.gameObject.SetActive(true);
+        EngineLoop.ApplicationPause(false);
+        EngineLoop.Step();
+        Assert.InRange(clock.GetTime(), before + 99, before + 101);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
     public void TimedStatesExpireOnTheTickAndTheVillageUploadsEveryHalfHour()
     {
         StartServer();
