@@ -98,6 +98,7 @@ public class TableClockTests : LoginFlowTest
         Secure.SetString("ServerDate", "2000-01-01");
         EngineLoop.Run(610f, 1f);
         Assert.InRange(clock.GetTime(), start + 600, start + 610);
+        Assert.InRange(csCashItemInfoManager.GetInstance().GetItemCountInt("achievement_2_01_Value"), 600, 620);
         Assert.True(EngineLoop.RunUntil(() => Secure.GetString("ServerDate") == Today, 2f));
         Assert.Equal("2000-01-01", Secure.GetString("Yesterday"));
         int expected = (int)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds;
