@@ -98,10 +98,28 @@ public class TableClockTests : LoginFlowTest
         Secure.SetString("ServerDate", "2000-01-01");
         EngineLoop.Run(610f, 1f);
         Assert.InRange(clock.GetTime(), start + 600, start + 610);
+        Assert.InRange(csCashItemInfoManager.GetInstance().GetItemCountInt("achievement_2_01_Value"), 600, 620);
         Assert.True(EngineLoop.RunUntil(() => Secure.GetString("ServerDate") == Today, 2f));
         Assert.Equal("2000-01-01", Secure.GetString("Yesterday"));
         int expected = (int)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds;
         Assert.InRange((clock.MidnightRemainingTime() - expected + 86400 + 43200) % 86400 - 43200, -15, 15);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void TheTimeAwayIsAddedWhenTheGameComesBack()
+    {
+        StartServer();
+        GuestLogin();
+        csTimerCheckedUtill clock = csTimerCheckedUtill.GetInstance();
+        int before = clock.GetTime();
+        EngineLoop.ApplicationPause(true);
+        clock.gameObject.SetActive(false);
+        EngineLoop.Run(100f, 1f);
+        clock.gameObject.SetActive(true);
+        EngineLoop.ApplicationPause(false);
+        EngineLoop.Step();
+        Assert.InRange(clock.GetTime(), before + 99, before + 101);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
