@@ -83,7 +83,7 @@ public static class SceneLayout
         { "SpriteSwitcher.SpriteFrames", 10 }, { "csIntroController.mState", 4 }, { "csIntroController.mStateValue", 4 },
         { "csIntroController.mSelectObj", 10 }, { "csIntroController.mOnObj", 10 }, { "csIntroController.mOffObj", 10 },
         { "csIntroController.mHeroLevel", 10 }, { "csIntroController.mHeroName", 10 }, { "csIntroController.mHeroName_2", 10 },
-        { "csIntroController.mTotalSkillCover", 10 }, { "csIntroController.mTotalSkillLv", 10 }, { "csIntroLanguage.mCheckObj", 3 },
+        { "csIntroController.mTotalSkillCover", 8 }, { "csIntroController.mTotalSkillLv", 8 }, { "csIntroLanguage.mCheckObj", 3 },
         { "csLoginGameController.mLoginIconContainer", 4 }, { "csMainGameController.mCharInfoContainer", 10 }, { "csMineController.mTargetPoint", 10 },
         { "csMailPopupController.mScroll", 10 }, { "csPopupEventController.mNewIcon", 4 }, { "csPopupEventShopController.mGetButton", 4 },
         { "csPopupEventShopController.mPriceText", 4 }, { "csPopupGemUseController.mGaugeGetCount", 5 }, { "csPopupGemUseController.mGaugePoint", 5 },
@@ -120,9 +120,9 @@ public static class SceneLayout
         { "csPopupHeroInfoSkill.mSkill_3_Cover", 10 }, { "csPopupHeroInfoSkill.mSkill_3_PlusOn", 10 }, { "csPopupHeroInfoSkill.mSkill_3_NeedPoint", 10 },
         { "csPopupHeroInfoSkill.mSkill_3_Lev", 10 }, { "csPopupHeroInfoSkill.mSkill_2_Image", 10 }, { "csPopupHeroInfoSkill.mSkill_2_Cover", 10 },
         { "csPopupHeroInfoSkill.mSkill_2_PlusOn", 10 }, { "csPopupHeroInfoSkill.mSkill_2_NeedPoint", 10 }, { "csPopupHeroInfoSkill.mSkill_2_Lev", 10 },
-        { "csPopupHeroInventory.mItemList", 10 }, { "csPopupHeroLvReward.mGaugePoint", 10 }, { "csPopupHeroLvReward.mGauge", 10 },
-        { "csPopupHeroLvReward.mRewardObj", 10 }, { "csPopupHeroLvReward.mGetButton", 10 }, { "csPopupHeroLvReward.mPosList", 10 },
-        { "csPopupHeroLvReward.mCheckEff", 10 }, { "csPopupHeroPickController.mInfoPerList", 5 }, { "csPopupHeroPickController.mLetterImage", 10 },
+        { "csPopupHeroInventory.mItemList", 16 }, { "csPopupHeroLvReward.mGaugePoint", 5 }, { "csPopupHeroLvReward.mGauge", 4 },
+        { "csPopupHeroLvReward.mRewardObj", 5 }, { "csPopupHeroLvReward.mGetButton", 5 }, { "csPopupHeroLvReward.mPosList", 5 },
+        { "csPopupHeroLvReward.mCheckEff", 5 }, { "csPopupHeroPickController.mInfoPerList", 5 }, { "csPopupHeroPickController.mLetterImage", 10 },
         { "csPopupHeroPickController.mEffectList", 10 }, { "csPopupHeroSettingController.mTapImage", 10 }, { "csPopupHeroSettingController.mPartyListObj", 10 },
         { "csPopupHeroSettingController.mGradeList", 10 }, { "csPopupHeroSettingController.mPartyHeroImage", 10 }, { "csPopupHeroSettingController.mPartyHeroExpGauge", 10 },
         { "csPopupHeroSettingController.mPartyHeroLevel", 10 }, { "csPopupHeroSettingController.mTeamOut", 10 }, { "csPopupHeroSettingController.mTeamIn", 10 },
@@ -172,6 +172,12 @@ public static class SceneLayout
         { "csSalaryBoxBase.mTwinklerContainer", 10 }, { "csUIPlayerControlBase.mSkillCellContaienr", 10 }, { "csUIVillageBottom.mItemContainer", 10 },
         { "csUIVillageBottom.mTeamOnList", 10 }, { "csVillageGameController.mLeftBox", 10 }, { "csVillageGameController.mRightBOx", 10 },
         { "csVillageGameController.mButtonLockList", 4 },
+        { "csPopupHeroInfoController.mTapPopupObj", 3 }, { "csPopupHeroInfoController.mTapButtonOnObj", 3 }, { "csPopupHeroInfoController.mTapNewIcon", 3 },
+        { "csPopupHeroInfoController.mStatUpEffObj", 4 }, { "csPopupHeroInfoController.mEquipBgImage", 6 }, { "csPopupHeroInfoController.mNoneImage", 6 },
+        { "csPopupHeroInfoController.mEquipImageList", 6 }, { "csPopupHeroInfoController.mEquipGrade", 6 }, { "csPopupHeroInfoController.mEquipLev", 6 },
+        { "csPopupHeroInfoController.mHeroAllState", 8 }, { "csPopupHeroInfoController.mStatUpEff", 8 }, { "csPopupHeroInfoController.mStateNameText", 4 },
+        { "csPopupHeroInfoController.mCurrentStateText", 4 }, { "csPopupHeroInfoController.mStatPlusButtonOn", 4 }, { "csPopupHeroInfoController.mStateButtonOn", 4 },
+        { "csPopupHeroInfoController.mStateUpArrow", 4 },
     };
 
     /// <summary>
@@ -181,10 +187,10 @@ public static class SceneLayout
     public static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>
     {
         { "csPopupShopItem.mItemObjList", new[] { typeof(csPopupShopItemList) } }, { "csPopupShopPackage.mPackageInfoObj", new[] { typeof(csPopupShopPackInfo) } },
+        { "csPopupShopItemList.mInGameCashButton", new[] { typeof(UnityEngine.UI.Image) } }, { "csPopupShopItemList.mAdButton", new[] { typeof(UnityEngine.UI.Image) } },
+        { "csPopupHeroInfoController.mStatPlusButtonOn", new[] { typeof(UnityEngine.UI.Image) } }, { "csVillageMinerController.mGetGoldButton", new[] { typeof(Animator) } },
         { "csMailPopupController.mScroll", new[] { typeof(csMailList) } },
         { "csPopupMinerInfo.mUpgradeObj", new[] { typeof(Animator) } }, { "csPopupMinerController.mGetGoldButton", new[] { typeof(Animator) } },
-        { "csVillageMinerController.mGetGoldButton", new[] { typeof(Animator) } },
-        { "csPopupShopItemList.mInGameCashButton", new[] { typeof(UnityEngine.UI.Image) } }, { "csPopupShopItemList.mAdButton", new[] { typeof(UnityEngine.UI.Image) } },
     };
 
     static readonly List<Component> mLaidOut = new List<Component>();
@@ -250,7 +256,7 @@ public static class SceneLayout
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)
+                if (field.IsNotSerialized || !field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)
                 {
                     continue;
                 }
@@ -308,7 +314,7 @@ public static class SceneLayout
                 }
             }
             Component existing = mLaidOut.Find(c => _type.IsInstanceOfType(c));
-            if (existing != null || _depth >= 2)
+            if (existing != null || _depth >= 3)
             {
                 return existing;
             }
