@@ -208,7 +208,12 @@ public class EventTests : VillagePlayerTest
     public void ANicknameIsSetOnTheServerAndAShortOneRefused()
     {
         LoginToVillage();
-        Popups.ShowNickName();
+        // Closing the day's attendance (the first close claims it) leads to the nickname popup
+        // while the player has none.
+        Popups.ShowAttendPopup();
+        csPopupAttendController attend = Popup<csPopupAttendController>();
+        attend.ButtonActionClose();
+        attend.ButtonActionClose();
         csPopupNickNameController nick = Popup<csPopupNickNameController>();
         nick.mInputText.text = "K";
         nick.ButtonActionOk();

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using T = csCashItemInfoManager.CashStateType;
@@ -101,16 +102,15 @@ public class ShopTests : VillagePlayerTest
     public void AWatchedAdGrantsTheRowsRewardAndCountsTheView()
     {
         csPopupShopController shop = OpenShop(3);
-        int keyRow = -1;
-        for (int i = 0; i < 4; i++)
-        {
-            Secure.SetString("Ad_Item_" + i, i == 0 ? "Key" : "Gold");
-        }
-        keyRow = 0;
+        // The day's lineup is rolled once: four different rewards.
+        Assert.Equal("N", Secure.GetString("ShopAdRefresState"));
+        Assert.Equal(4, new[] { 0, 1, 2, 3 }.Select(i => Secure.GetString("Ad_Item_" + i)).Distinct().Count());
+        int keyRow = 0;
+        Secure.SetString("Ad_Item_0", "Key");
         Row(shop, keyRow).RefreshListItem("Ad", keyRow);
         Row(shop, keyRow).ButtonActionAd();
         Assert.Equal(20, Count(T.CashStateType_BOXKEY));
-        Assert.Equal("1", Secure.GetString("Ad_Item_Count_0"));
+        Assert.Equal("1", Secure.GetString("Ad_Item_Count_" + keyRow));
         Assert.Equal("2/3", Row(shop, keyRow).mAdCount.text);
         Assert.Empty(EngineLoop.Exceptions);
     }
