@@ -128,4 +128,17 @@ public class MailTests : VillagePlayerTest
         Assert.NotEqual(string.Empty, Secure.GetString("Local_Mail_1"));
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    [Fact]
+    public void AMinerMailJoinsTheRosterOnClaim()
+    {
+        LoginToVillage();
+        SendServerMail("Hero", "miner_03", "1");
+        OpenMailbox(2);
+        Row(1).ButtonActionRead();
+        Assert.True(EngineLoop.RunUntil(() => csMailController.GetMailController().GetMailCount() == 1, 15f));
+        Assert.Contains("miner_03", csMinerInfoManager.GetEnableMinerKeyList());
+        Assert.NotEmpty(mPopup.mPopupController.GetComponentsInChildren<csPopupHeroGet>());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
