@@ -76,4 +76,30 @@ public class LabMineTests : VillagePlayerTest
         Assert.True(double.Parse(Secure.GetString("miner_01_Get_Server_Time")) > now);
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    [Fact]
+    public void TheVillageCaveCollectsAFullWagonAndOtherwiseOpensTheMine()
+    {
+        NewPlayer();
+        // A returning player past the tutorial, with no first popups left and a total level of 10.
+        foreach (csTutorialManager.EnableTutoralState state in System.Enum.GetValues(typeof(csTutorialManager.EnableTutoralState)))
+        {
+            csTutorialManager.SetTutorialDone(state);
+        }
+        Secure.SetString("GetAttendReward", "Y");
+        Secure.SetString("Attend_Get_Village_State", "Y");
+        csStringUtill.SetPlayerNickName("Keeper");
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "LEV", 9);
+        int cap = int.Parse(csLabManager.GetLabItemValue("lab_item_11"));
+        Cash.SetItemCountCash(T.CashStateType_MINE, cap + 5);
+        LoadScene("SceneVillage");
+        csVillageGameController village = csVillageGameController.GetVillageContrller();
+        village.VillageButtonClick("Cave");
+        Assert.Equal(cap, Count(T.CashStateType_GOLD));
+        Assert.Equal(0, Count(T.CashStateType_MINE));
+        EngineLoop.Run(1.1f);
+        village.VillageButtonClick("Cave");
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "SceneMine", 2f));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
