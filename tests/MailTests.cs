@@ -102,6 +102,7 @@ public class MailTests : VillagePlayerTest
     public void ACouponIsRedeemedOnceThenRefused()
     {
         LoginToVillage();
+        mServer.Coupons["SAKTEST01"] = "PRE_Evnt_01";
         Popups.ShowSettingPopup();
         csPopupSetting setting = Popup<csPopupSetting>();
         setting.ButtonActionCoupon(true);

@@ -40,7 +40,7 @@ namespace GameServer
         int nextUser, nextMail, nextRoom;
 
         // Coupon code -> COUPON_INFO.TYPE (the reward branch csPopupSetting.CouponItemGet picks). Main adds --coupon CODE=TYPE.
-        public Dictionary<string, string> Coupons = new Dictionary<string, string> { ["SAKTEST01"] = "PRE_Evnt_01" };
+        public Dictionary<string, string> Coupons = new Dictionary<string, string>();
 
         object Handle(string path, Dictionary<string, string> f, string token)
         {
