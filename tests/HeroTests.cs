@@ -158,4 +158,98 @@ public class HeroTests : PlayerTest
         Assert.Equal(LO.UILabelString("Text1636"), Toast());
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    [Fact]
+    public void TeamSetupPlacesAndRemovesPartyHeroesPerTeamAndSwitchesTheMainHero()
+    {
+        csHeroInfoManager.AddHeroCount("Hero_01");
+        csHeroInfoManager.AddHeroCount("Hero_55");
+        csHeroInfoManager.AddHeroCount("Hero_57");
+        Village().ButtonActionTeamSetting();
+        csPopupHeroSettingController team = Popup<csPopupHeroSettingController>();
+        team.SetPartyHero("Hero_01");
+        team.ButtonActionTeamSet(1);
+        team.SetPartyHero("Hero_55");
+        team.SetPartyHero("Hero_01");
+        Assert.Equal(1, csHeroInfoManager.GetCurrentSelectTeam());
+        Assert.Equal("Hero_01", csHeroInfoManager.GetKeyFromPartyHeroSlot(0, 0));
+        Assert.Equal("Hero_55", csHeroInfoManager.GetKeyFromPartyHeroSlot(1, 0));
+        Assert.Equal("Hero_01", csHeroInfoManager.GetKeyFromPartyHeroSlot(1, 1));
+        team.ButtonActionSelectPartyIndex(0);
+        Assert.Equal(string.Empty, csHeroInfoManager.GetKeyFromPartyHeroSlot(1, 0));
+        Assert.True(team.mPartyListObj[1].activeSelf);
+        team.ButtonActionNextMainHero();
+        Assert.Equal("Hero_57", csHeroInfoManager.GetSelectedMainHeroKey());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void DictionaryListsEveryHeroByPageAndTypeAndMarksTheOwnedOnes()
+    {
+        Village().ButtonActionTeamSetting();
+        Popup<csPopupHeroSettingController>().ButtonActionDictionary();
+        csPopupHeroDictionary dic = Popup<csPopupHeroDictionary>();
+        Assert.Equal("1 / 2", dic.mPageText.text);
+        Assert.True(dic.mSlotCom[0].mOnObj.activeSelf);
+        Assert.False(dic.mSlotCom[1].mOnObj.activeSelf);
+        dic.ButtonActionNextPage();
+        Assert.Equal("2 / 2", dic.mPageText.text);
+        dic.ButtonActionTap("Bow");
+        Assert.Equal("1 / 1", dic.mPageText.text);
+        dic.ShowHeroInfo("Hero_56");
+        Assert.True(dic.mInfoObj.activeSelf);
+        dic.ButtonActionInfoClose();
+        Assert.True(dic.mListObj.activeSelf);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void DestinyLevelsRiseWithTheSummedHeroLevelsAndSetTheirBonus()
+    {
+        csHeroInfoManager.AddHeroCount("Hero_02");
+        csHeroInfoManager.AddHeroCount("Hero_55");
+        csHeroInfoManager.AddHeroCount("Hero_60");
+        SetHero("Hero_55", "LEV", "28");
+        Village();
+        csPopupController.GetPopupController().ShowDestiny();
+        Popup<csPopupDestinyController>().ButtonActionAllLvUp();
+        Assert.Equal(2, csDestinyManager.GetDestinyLev("destiny_01"));
+        Assert.Equal("4", Store.GetString("destiny_sword_str_up"));
+        Assert.Equal(LO.UILabelString("Text1436").Replace("[VALUE]", "2"), Toast());
+        Assert.False(csDestinyManager.SetDestinyLev("destiny_01"));
+        SetHero("Hero_55", "LEV", "60");
+        Assert.True(csDestinyManager.SetDestinyLev("destiny_01"));
+        Assert.Equal("6", Store.GetString("destiny_sword_str_up"));
+        Assert.False(csDestinyManager.SetDestinyLev("destiny_03"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void TotalLevelRewardsPayInMilestoneOrderOnce()
+    {
+        SetHero("Hero_56", "LEV", "30");
+        Village();
+        csPopupController.GetPopupController().ShowTotalLvPopup();
+        csPopupHeroLvReward reward = Popup<csPopupHeroLvReward>();
+        reward.ButtonActionGetItem(1);
+        Assert.Equal(LO.UILabelString("Text1105"), Toast());
+        reward.ButtonActionGetItem(0);
+        Assert.Equal(100, Count(csCashItemInfoManager.CashStateType.CashStateType_GEM));
+        Assert.Equal("Y", Store.GetString("TotalLv_Get_State_0"));
+        reward.ButtonActionGetItem(0);
+        reward.ButtonActionGetItem(1);
+        Assert.Equal(300, Count(csCashItemInfoManager.CashStateType.CashStateType_GEM));
+        Assert.Equal(2, Count(csCashItemInfoManager.CashStateType.CashStateType_STAT));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void TripleLevelRewardPurchaseRunsToTheStoreRefusal()
+    {
+        Village();
+        csPopupController.GetPopupController().ShowTotalLvPopup();
+        Popup<csPopupHeroLvReward>().ButtonActionTirpleBuy();
+        Assert.Equal(string.Empty, Store.GetString("LeveUp_Triple_State"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
