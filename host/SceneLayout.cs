@@ -255,7 +255,7 @@ public static class SceneLayout
                 Type fieldType = field.FieldType;
                 if (IsWired(fieldType) && (value == null || (value is UnityEngine.Object && (UnityEngine.Object)value == null)))
                 {
-                    field.SetValue(_component, Blank(fieldType, field.Name, _component, _depth, items));
+                    field.SetValue(_component, (object)Shared(fieldType, _component) ?? Blank(fieldType, field.Name, _component, _depth, items));
                 }
                 else if (fieldType.IsArray && IsWired(fieldType.GetElementType()) && (value == null || count > 0 && ((Array)value).Length == 0))
                 {
@@ -277,6 +277,31 @@ public static class SceneLayout
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// A game component a prefab or scene holds once and wires into several fields (a shared
+    /// sub-popup): the one already made under the same root, if any.
+    /// </summary>
+    static Component Shared(Type _type, Component _owner)
+    {
+        if (_type == typeof(GameObject) || _type.Assembly == typeof(MonoBehaviour).Assembly)
+        {
+            return null;
+        }
+        Transform root = _owner.transform;
+        while (root.parent != null)
+        {
+            root = root.parent;
+        }
+        foreach (MonoBehaviour behaviour in root.gameObject.GetComponentsInChildren<MonoBehaviour>(true))
+        {
+            if (behaviour.GetType() == _type)
+            {
+                return behaviour;
+            }
+        }
+        return null;
     }
 
     static bool IsWired(Type _type)
@@ -301,7 +326,7 @@ public static class SceneLayout
                 }
             }
             Component existing = mLaidOut.Find(c => _type.IsInstanceOfType(c));
-            if (existing != null || _depth >= 3)
+            if (existing != null || _depth >= 8)
             {
                 return existing;
             }

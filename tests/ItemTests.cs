@@ -1,0 +1,168 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class ItemTests : PlayerTest
+{
+    static string Starter { get { return csEquipItemManager.GetEquipItemPidList()[0]; } }
+
+    /// <summary>The hero popup's bag tab, and the item info the bag opens for a tapped item.</summary>
+    static csPopupInventoryInfo ItemInfo(string _pid, out csPopupHeroInfoController _hero)
+    {
+        Village();
+        csPopupController.GetPopupController().ShowHeroInfoPopup("Hero_56", true);
+        EngineLoop.Step();
+        _hero = Popup<csPopupHeroInfoController>();
+        _hero.ButtonActionTapOn(1);
+        _hero.mInventoryPopup.mItemList[0].ShowActionInfo(_pid);
+        return _hero.mInventoryPopup.mItemList[0].mInfoPopup;
+    }
+
+    static string NewItem(string _key, int _level = 0)
+    {
+        Dictionary<string, string> item = csEquipItemManager.SelectItemAdd(_key, csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Equip, _key, "grade"));
+        item["LEV"] = _level.ToString();
+        csEquipItemManager.SetItemInfo(item["PID"], item);
+        return item["PID"];
+    }
+
+    /// <summary>A seed whose first rolls of Random.Range(0, 100) pass the given checks.</summary>
+    static int Seed(params System.Func<int, bool>[] _rolls)
+    {
+        for (int seed = 0; ; seed++)
+        {
+            System.Random rng = new System.Random(seed);
+            if (System.Array.TrueForAll(_rolls, r => r(rng.Next(0, 100))))
+            {
+                return seed;
+            }
+        }
+    }
+
+    [Fact]
+    public void ItemsGetFreePidsAndLeaveTheBagWhenEquippedOrRemoved()
+    {
+        string first = Starter;
+        string second = NewItem("Item_Type_04");
+        string third = NewItem("Item_Type_05");
+        Assert.Equal(new[] { first, second, third }, csEquipItemManager.GetEquipItemPidList().ToArray());
+        csEquipItemManager.EquipItemToHero("Hero_56", second, "2");
+        Assert.Equal("Hero_56", csEquipItemManager.GetItemInfo(second)["EQ_HERO"]);
+        Assert.Equal(2, csEquipItemManager.GetEquipItemList(true).Count);
+        Assert.Equal(second, csEquipItemManager.GetEquipedItemPid("Hero_56", "2"));
+        csEquipItemManager.ReleaseItemFromHero("Hero_56", "2");
+        Assert.Equal(3, csEquipItemManager.GetEquipItemList(true).Count);
+        csEquipItemManager.RemoveItem(second);
+        Assert.Null(csEquipItemManager.GetItemInfo(second));
+        Assert.Equal(second, NewItem("Item_Type_03"));
+        csEquipItemManager.ListRemoveItem(new List<string> { first, third });
+        Assert.Single(csEquipItemManager.GetEquipItemList());
+    }
+
+    [Fact]
+    public void RandomEquipmentComesFromTheAskedGradesAndTypes()
+    {
+        string[] epicOnly = { "0", "0", "100", "100", "100" };
+        string key = csEquipItemManager.GetItemInfo(csEquipItemManager.GetRandomEquipItem(string.Empty, "EPIC", "LEGEND", epicOnly, false, "Accesary"))["KEY"];
+        Assert.Equal("EPIC", csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Equip, key, "grade"));
+        Assert.NotEqual("Accesary", csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Equip, key, "category"));
+        Assert.Equal(2, csEquipItemManager.GetEquipItemList().Count);
+        string mailed = csEquipItemManager.GetRandomEquipItem("Weapon", "NORMAL", "NORMAL", new[] { "100", "100", "100", "100" }, true);
+        Assert.Contains(csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Equip, mailed, "category"), new[] { "Sword", "Bow", "Staff" });
+        Assert.Equal(2, csEquipItemManager.GetEquipItemList().Count);
+        Assert.Equal("Item_Type_05", csEquipItemManager.GetRandomEquipItem("NORMAL", "Accesary"));
+        Assert.False(csEquipItemManager.IsEnableReceiveItem(1));
+        for (int i = 0; i < 30; i++)
+        {
+            NewItem("Item_Type_02");
+        }
+        Assert.True(csEquipItemManager.IsEnableReceiveItem(1));
+    }
+
+    [Fact]
+    public void ItemInfoEquipsChangesAndUnequipsForGold()
+    {
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GOLD, 100);
+        string starter = Starter;
+        csPopupHeroInfoController hero;
+        csPopupInventoryInfo info = ItemInfo(starter, out hero);
+        info.ButtonActionEquip();
+        Assert.Equal(starter, csEquipItemManager.GetEquipedItemPid("Hero_56", "0"));
+        string sword = NewItem("Item_Type_01");
+        hero.mInventoryPopup.mItemList[0].ShowActionInfo(sword);
+        info.ButtonActionEquip();
+        Assert.Equal(sword, csEquipItemManager.GetEquipedItemPid("Hero_56", "0"));
+        Assert.Equal(string.Empty, csEquipItemManager.GetItemInfo(starter)["EQ_HERO"]);
+        hero.ButtonActionLeftItemSelect(0);
+        hero.mInventoryInfoPopup.ButtonActionUnEquip();
+        Assert.Equal(string.Empty, csEquipItemManager.GetEquipedItemPid("Hero_56", "0"));
+        Assert.Equal(50, Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void EnhancementSucceedsForGoldAndAFailureKeepsTheLevel()
+    {
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GOLD, 1000);
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_SPELL_20, 1);
+        csPopupHeroInfoController hero;
+        string pid = Starter;
+        csPopupInventoryInfo info = ItemInfo(pid, out hero);
+        info.ButtonActionUpgrade();
+        EngineLoop.Run(2.1f);
+        Assert.Equal("1", csEquipItemManager.GetItemInfo(pid)["LEV"]);
+        Assert.Equal(900, Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD));
+        Assert.True(info.mUpgradPopup.gameObject.activeSelf);
+
+        string worn = NewItem("Item_Type_04", 14);
+        hero.mInventoryPopup.mItemList[0].ShowActionInfo(worn);
+        info.ButtonActionSpellSelect();
+        info.SelectSpell(0);
+        Random.InitState(Seed(r => r >= 22));
+        info.ButtonActionUpgrade();
+        EngineLoop.Run(2.1f);
+        Assert.Equal("14", csEquipItemManager.GetItemInfo(worn)["LEV"]);
+        Assert.Equal(0, Count(csCashItemInfoManager.CashStateType.CashStateType_SPELL_20));
+        Assert.Equal(520, Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void HighEnhancementFailureCanDestroyTheItemAndTheCapStopsUpgrades()
+    {
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GOLD, 100000);
+        csPopupHeroInfoController hero;
+        string capped = NewItem("Item_Type_04", 15);
+        csPopupInventoryInfo info = ItemInfo(capped, out hero);
+        info.ButtonActionUpgrade();
+        Assert.Equal(LO.UILabelString("Text1335"), Toast());
+
+        string ex = NewItem("Item_Type_114", 20);
+        hero.mInventoryPopup.mItemList[0].ShowActionInfo(ex);
+        info.ButtonActionUpgrade();
+        Random.InitState(Seed(r => r >= 2, r => r < 30));
+        Popup<csPopupNotice>().ButtonActionOk();
+        EngineLoop.Run(2.1f);
+        Assert.Null(csEquipItemManager.GetItemInfo(ex));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void SellingAnItemPaysItsPriceAndLockingMarksIt()
+    {
+        csPopupHeroInfoController hero;
+        string pid = Starter;
+        csPopupInventoryInfo info = ItemInfo(pid, out hero);
+        info.ButtonActionLock();
+        Assert.Equal("Y", csEquipItemManager.GetItemInfo(pid)["LOCKSTATE"]);
+        Assert.Equal(LO.UILabelString("Text1369"), Toast());
+        EngineLoop.Run(1f);
+        info.ButtonActionLock();
+        Assert.Equal("N", csEquipItemManager.GetItemInfo(pid)["LOCKSTATE"]);
+        info.ButtonActionSell();
+        Popup<csPopupNotice>().ButtonActionOk();
+        Assert.Null(csEquipItemManager.GetItemInfo(pid));
+        Assert.Equal(50, Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+}
