@@ -59,6 +59,9 @@ public static class SceneLayout
         { "PopupReceive", new[] { typeof(csPopupItemReceive) } }, { "PopupReceive1", new[] { typeof(csPopupGetItemController) } },
         { "PopupReceive_Dia", new[] { typeof(csPopupDailyGemController) } }, { "PopupSetting", new[] { typeof(csPopupSetting) } },
         { "PopupShop", new[] { typeof(csPopupShopController) } }, { "PopupStoryConversation", new[] { typeof(csPopupStoryConversation) } },
+        { "PopupEvent", new[] { typeof(csPopupEventController) } }, { "PopupEventShop", new[] { typeof(csPopupEventShopController) } },
+        { "PopupSalaryBox", new[] { typeof(csPopupSalaryBoxController) } },
+        { "MinerBase", new[] { typeof(csMineCharacterController) } },
         { "PopupTina", new[] { typeof(csPopupTinaPackController) } }, { "PopupWanted", new[] { typeof(csPopupWantedController) } },
         { "PopupWantedReward", new[] { typeof(csPopupWantedRewardController) } }, { "csPopupBeginerrControlller", new[] { typeof(csPopupBeginerrControlller) } },
         { "csPopupBoxDungeonController", new[] { typeof(csPopupBoxDungeonController) } }, { "csPopupDayQuestController", new[] { typeof(csPopupDayQuestController) } },
@@ -82,6 +85,11 @@ public static class SceneLayout
         { "csIntroController.mHeroLevel", 10 }, { "csIntroController.mHeroName", 10 }, { "csIntroController.mHeroName_2", 10 },
         { "csIntroController.mTotalSkillCover", 8 }, { "csIntroController.mTotalSkillLv", 8 }, { "csIntroLanguage.mCheckObj", 3 },
         { "csLoginGameController.mLoginIconContainer", 4 }, { "csMainGameController.mCharInfoContainer", 10 }, { "csMineController.mTargetPoint", 10 },
+        { "csMailPopupController.mScroll", 10 }, { "csPopupEventController.mNewIcon", 4 }, { "csPopupEventShopController.mGetButton", 4 },
+        { "csPopupEventShopController.mPriceText", 4 }, { "csPopupGemUseController.mGaugeGetCount", 5 }, { "csPopupGemUseController.mGaugePoint", 5 },
+        { "csPopupGemUseController.mGauge", 5 }, { "csPopupGemUseController.mRewardObj", 5 }, { "csPopupGemUseController.mRewardGetCount", 5 },
+        { "csPopupGemUseController.mGetButton", 5 }, { "csPopupGemUseController.mPosList", 5 }, { "csPopupLuciferPackController.mGetRewardObj", 6 },
+        { "csPopupLuciferPackController.mGetButton", 6 },
         { "csPopupAchieveController.mTitle", 10 }, { "csPopupAchieveController.mCount", 10 }, { "csPopupAchieveController.mCountGauge", 10 },
         { "csPopupAchieveController.mRewardCount", 10 }, { "csPopupAchieveController.mGetButton", 10 }, { "csPopupAttendController.mGetCheck", 10 },
         { "csPopupAttendController.mCheckEff", 10 }, { "csPopupBeginerrControlller.mSuccessList", 10 }, { "csPopupBeginerrControlller.mGetButtonList", 10 },
@@ -129,7 +137,7 @@ public static class SceneLayout
         { "csPopupItemReceive.mItemCountText_4", 10 }, { "csPopupItemReceive.mItemGrade_4", 10 }, { "csPopupItemTypeSale.mGradeCheck", 10 },
         { "csPopupItemTypeSale.mTypeCHeck", 10 }, { "csPopupItemUpgrade.mItemOpName", 10 }, { "csPopupItemUpgrade.mItemValue", 10 },
         { "csPopupItemUpgrade.mNewList", 10 }, { "csPopupItemUpgradeSpell.mSpellCountText", 10 }, { "csPopupLabController.mTapOnList", 10 },
-        { "csPopupLabController.mListCom", 10 }, { "csPopupLanguage.mOnList", 10 }, { "csPopupLanguage.mOffList", 10 },
+        { "csPopupLabController.mListCom", 9 }, { "csPopupLanguage.mOnList", 10 }, { "csPopupLanguage.mOffList", 10 },
         { "csPopupMapInfo.mPartyHeroImage", 10 }, { "csPopupMapInfo.mPartyHeroExpGauge", 10 }, { "csPopupMapInfo.mPartyHeroLevel", 10 },
         { "csPopupMapInfo.mPartyHeroGrade", 10 }, { "csPopupMapInfo.mPartyOnObj", 10 }, { "csPopupMapInfo.mLineList", 10 },
         { "csPopupMapInfo.mItemImage", 10 }, { "csPopupMapInfo.mItemGrade", 10 }, { "csPopupMapStageLine.mStageNumber", 10 },
@@ -172,12 +180,18 @@ public static class SceneLayout
         { "csPopupHeroInfoController.mStateUpArrow", 4 },
     };
 
-    /// <summary>"Class.field" of a GameObject field or list to the components that object (each entry) carries.</summary>
+    /// <summary>
+    /// "Class.field" of a GameObject field or list to the components that object (each entry)
+    /// carries; of a scroll view, to the components of its rows (ListCounts of them, else one).
+    /// </summary>
     public static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>
     {
         { "csPopupShopItem.mItemObjList", new[] { typeof(csPopupShopItemList) } }, { "csPopupShopPackage.mPackageInfoObj", new[] { typeof(csPopupShopPackInfo) } },
+        { "csMailPopupController.mScroll", new[] { typeof(csMailList) } },
+        { "csPopupMinerInfo.mUpgradeObj", new[] { typeof(Animator) } }, { "csPopupMinerController.mGetGoldButton", new[] { typeof(Animator) } },
+        { "csVillageMinerController.mGetGoldButton", new[] { typeof(Animator) } },
         { "csPopupShopItemList.mInGameCashButton", new[] { typeof(UnityEngine.UI.Image) } }, { "csPopupShopItemList.mAdButton", new[] { typeof(UnityEngine.UI.Image) } },
-        { "csPopupHeroInfoController.mStatPlusButtonOn", new[] { typeof(UnityEngine.UI.Image) } }, { "csVillageMinerController.mGetGoldButton", new[] { typeof(Animator) } },
+        { "csPopupHeroInfoController.mStatPlusButtonOn", new[] { typeof(UnityEngine.UI.Image) } },
     };
 
     static readonly List<Component> mLaidOut = new List<Component>();
@@ -255,7 +269,7 @@ public static class SceneLayout
                 Type fieldType = field.FieldType;
                 if (IsWired(fieldType) && (value == null || (value is UnityEngine.Object && (UnityEngine.Object)value == null)))
                 {
-                    field.SetValue(_component, (object)Shared(fieldType, _component) ?? Blank(fieldType, field.Name, _component, _depth, items));
+                    field.SetValue(_component, (object)Shared(fieldType, _component) ?? Blank(fieldType, field.Name, _component, _depth, items, count));
                 }
                 else if (fieldType.IsArray && IsWired(fieldType.GetElementType()) && (value == null || count > 0 && ((Array)value).Length == 0))
                 {
@@ -313,7 +327,7 @@ public static class SceneLayout
     /// A game component field takes the one the owner sits under (a prefab's root popup) or the
     /// scene's; otherwise a blank object is made, carrying _items.
     /// </summary>
-    static object Blank(Type _type, string _name, Component _owner, int _depth, Type[] _items = null)
+    static object Blank(Type _type, string _name, Component _owner, int _depth, Type[] _items = null, int _rows = 0)
     {
         if (_type != typeof(GameObject) && _type.Assembly != typeof(MonoBehaviour).Assembly)
         {
@@ -347,6 +361,12 @@ public static class SceneLayout
         }
         Component component = obj.AddComponent(_type);
         Wire(component, _depth + 1);
+        for (int i = 0; _items != null && i < Math.Max(_rows, 1); i++)
+        {
+            GameObject row = new GameObject(_name + "Row" + i);
+            row.transform.SetParent(obj.transform);
+            Build(row, _items);
+        }
         return component;
     }
 }

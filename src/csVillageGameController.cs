@@ -519,7 +519,7 @@ public class csVillageGameController : csGameController
 
             if (attendIndex == 1)
             {
-                // Day 1 gives three times the income, as the attendance popup shows it (three times
+                // Day 1 is three times the income, as the attendance popup shows it (three times
                 // that again with the triple flag).
                 int tmpCount = csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_INCOME) * 3;
                 if(attendTriple == "Y")
