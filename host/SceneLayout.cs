@@ -192,6 +192,7 @@ public static class SceneLayout
         { "csVillageMinerController.mGetGoldButton", new[] { typeof(Animator) } },
         { "csPopupShopItemList.mInGameCashButton", new[] { typeof(UnityEngine.UI.Image) } }, { "csPopupShopItemList.mAdButton", new[] { typeof(UnityEngine.UI.Image) } },
         { "csPopupHeroInfoController.mStatPlusButtonOn", new[] { typeof(UnityEngine.UI.Image) } },
+        { "csPopupItemMakeSetting.mScrollView", new[] { typeof(csPopupItemMakeSettingList) } },
     };
 
     static readonly List<Component> mLaidOut = new List<Component>();
@@ -343,6 +344,11 @@ public static class SceneLayout
             if (existing != null || _depth >= 8)
             {
                 return existing;
+            }
+            // A window is a prefab of its own: a part inside another window points to none.
+            if (_depth > 0 && typeof(csPopupBase).IsAssignableFrom(_type))
+            {
+                return null;
             }
         }
         GameObject obj = new GameObject(_name);

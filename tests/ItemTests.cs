@@ -165,4 +165,113 @@ public class ItemTests : PlayerTest
         Assert.Equal(50, Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD));
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    [Fact]
+    public void BulkSaleSellsTheUnlockedItemsOfTheChosenGradesAndTypes()
+    {
+        string rareMail = NewItem("Item_Type_09");
+        string rareBow = NewItem("Item_Type_07", 3);
+        string legend = NewItem("Item_Type_16");
+        csPopupHeroInfoController hero;
+        ItemInfo(Starter, out hero).ButtonActionLock();
+        hero.mInventoryPopup.ButtonActionTypeSale();
+        csPopupItemTypeSale sale = hero.mInventoryPopup.mItemTypeSale;
+        sale.ButtonActionGrade("RARE");
+        sale.ButtonActionType("Mail");
+        Assert.Equal(LO.UILabelString("Text1373").Replace("[VALUE]", "1"), sale.mTotalCountText.text);
+        sale.ButtonActionSaleItem();
+        Popup<csPopupNotice>().ButtonActionOk();
+        Assert.Null(csEquipItemManager.GetItemInfo(rareBow));
+        Assert.NotNull(csEquipItemManager.GetItemInfo(rareMail));
+        Assert.NotNull(csEquipItemManager.GetItemInfo(legend));
+        Assert.NotNull(csEquipItemManager.GetItemInfo(Starter));
+        Assert.Equal(long.Parse(csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Equip, "Item_Type_07", "sell_price")),
+            Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void BagPagesAreBoughtWithGemsAndKeysWithHonor()
+    {
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM, 60);
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_HONOR, 300);
+        csPopupHeroInfoController hero;
+        ItemInfo(Starter, out hero);
+        csPopupHeroInventory bag = hero.mInventoryPopup;
+        bag.ButtonActionNextPage();
+        bag.ButtonActionNextPage();
+        Assert.True(bag.mLockObj.activeSelf);
+        Assert.Equal("50", bag.mLockPrice.text);
+        bag.ButtonActionSlotOpen();
+        Popup<csPopupNoticeCash>().ButtonActionOk();
+        Assert.Equal("1", Store.GetString("InventoryAddPage"));
+        Assert.Equal(10, Count(csCashItemInfoManager.CashStateType.CashStateType_GEM));
+        Assert.False(bag.mLockObj.activeSelf);
+        bag.ButtonActionSlotOpen();
+        Assert.Equal(LO.UILabelString("Text715"), Toast());
+        bag.ButtonActionKeyBuy();
+        Popup<csPopupNoticeCash>().ButtonActionOk();
+        Assert.Equal(10, Count(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY));
+        Assert.Equal(0, Count(csCashItemInfoManager.CashStateType.CashStateType_HONOR));
+        bag.ButtonActionKeyBuy();
+        Popup<csPopupNoticeCash>().ButtonActionOk();
+        Assert.Equal(LO.UILabelString("Text976"), Toast());
+        Assert.Equal(10, Count(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void BagConsumablesTurnIntoGemsSkillAndStatPoints()
+    {
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM_M, 1);
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_SKILL_M, 1);
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_STAT, 1);
+        csPopupHeroInfoController hero;
+        ItemInfo(Starter, out hero);
+        csPopupInventoryList slot = hero.mInventoryPopup.mItemList[0];
+        foreach (string item in new[] { "Gem_M", "Skill_M", "Stat" })
+        {
+            slot.ShowItem(item, item);
+            slot.ButtonActionInfo();
+            Popup<csPopupNotice>().ButtonActionOk();
+        }
+        Assert.Equal(15, Count(csCashItemInfoManager.CashStateType.CashStateType_GEM));
+        Assert.Equal("4", csHeroInfoManager.GetHeroInfoValue("Hero_56", "SkillPoint"));
+        Assert.Equal("16", csHeroInfoManager.GetHeroInfoValue("Hero_56", "StatPoint"));
+        Assert.Equal(0, Count(csCashItemInfoManager.CashStateType.CashStateType_GEM_M) + Count(csCashItemInfoManager.CashStateType.CashStateType_SKILL_M)
+            + Count(csCashItemInfoManager.CashStateType.CashStateType_STAT));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void CraftingConsumesAPlusFifteenLegendThenYieldsAnExItem()
+    {
+        string legend = NewItem("Item_Type_16", 15);
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GOLD, 20000);
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_SUPERSTONE, 20);
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM, 720);
+        Village();
+        csPopupController.GetPopupController().ShowLabPopup();
+        csPopupLabController lab = Popup<csPopupLabController>();
+        lab.ButtonActionTap(2);
+        csPopupItemMakeController make = lab.mItemMakeController;
+        make.ButtonActionMakeItem();
+        Assert.Equal(LO.UILabelString("Text1631"), Toast());
+        make.ButtonActionLeftItem();
+        make.mItemSettingPopup.ButtonActionSetItem();
+        Popup<csPopupNotice>().ButtonActionOk();
+        make.ButtonActionMakeItem();
+        Popup<csPopupNoticeCash>().ButtonActionOk();
+        Assert.Null(csEquipItemManager.GetItemInfo(legend));
+        Assert.Equal(0, Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD) + Count(csCashItemInfoManager.CashStateType.CashStateType_SUPERSTONE));
+        Assert.Equal("Y", Store.GetString("Ex_Item_Make_State"));
+        make.ButtonActionImmediatelyCompletion();
+        Popup<csPopupNoticeCash>().ButtonActionOk();
+        Assert.Equal(0, Count(csCashItemInfoManager.CashStateType.CashStateType_GEM));
+        make.ButtonActionDone();
+        Dictionary<string, string> made = csEquipItemManager.GetEquipItemList()[1];
+        Assert.Equal("EX", csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Equip, made["KEY"], "grade"));
+        Assert.Equal("N", Store.GetString("Ex_Item_Make_State"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
