@@ -193,6 +193,7 @@ public static class SceneLayout
         { "csPopupShopItemList.mInGameCashButton", new[] { typeof(UnityEngine.UI.Image) } }, { "csPopupShopItemList.mAdButton", new[] { typeof(UnityEngine.UI.Image) } },
         { "csPopupHeroInfoController.mStatPlusButtonOn", new[] { typeof(UnityEngine.UI.Image) } },
         { "csPopupItemMakeSetting.mScrollView", new[] { typeof(csPopupItemMakeSettingList) } },
+        { "csPopupItemCollection.mScrollView", new[] { typeof(csPopupItemCollectionList) } }, { "csPopupItemCollectionSet.mScrollView", new[] { typeof(csPopupItemCollectionSetList) } },
     };
 
     static readonly List<Component> mLaidOut = new List<Component>();
@@ -295,12 +296,12 @@ public static class SceneLayout
     }
 
     /// <summary>
-    /// A game component a prefab or scene holds once and wires into several fields (a shared
-    /// sub-popup): the one already made under the same root, if any.
+    /// A sub-popup (an event listener) a prefab or scene holds once and wires into several fields:
+    /// the one already made under the same root, if any.
     /// </summary>
     static Component Shared(Type _type, Component _owner)
     {
-        if (_type == typeof(GameObject) || _type.Assembly == typeof(MonoBehaviour).Assembly)
+        if (!typeof(csEventListener).IsAssignableFrom(_type))
         {
             return null;
         }

@@ -274,4 +274,65 @@ public class ItemTests : PlayerTest
         Assert.Equal("N", Store.GetString("Ex_Item_Make_State"));
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    [Fact]
+    public void CollectionSetsConsumeAnEnhancedItemAndRaiseTheirBonus()
+    {
+        string sword = NewItem("Item_Type_01", 5);
+        string weak = NewItem("Item_Type_19", 1);
+        Village();
+        csPopupController.GetPopupController().ShowItemCollection();
+        csPopupItemCollection collection = Popup<csPopupItemCollection>();
+        csPopupItemCollectionList row = collection.mScrollView.PumbaGetItemList()[0].GetComponent<csPopupItemCollectionList>();
+        row.ButtonActionSetItem(1);
+        Assert.Equal(LO.UILabelString("Text1543"), Toast());
+        row.ButtonActionSetItem(0);
+        collection.mSetPopup.ButtonActionSetItem();
+        Popup<csPopupNotice>().ButtonActionOk();
+        Assert.Null(csEquipItemManager.GetItemInfo(sword));
+        Assert.NotNull(csEquipItemManager.GetItemInfo(weak));
+        Assert.NotNull(csEquipItemManager.GetItemInfo(Starter));
+        Assert.Equal(1, csCollectionManager.GetCollectionLev("colloection_01"));
+        Assert.Equal("2", Store.GetString("collection_sword_str_up"));
+        Assert.False(csCollectionManager.SetCollectionLev("colloection_01", "Item_Type_01"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void RewardBoxesDrawFromTheirTableGrades()
+    {
+        string key = csRewardBoxManager.BoxItemSetting("box_A_1");
+        Assert.NotEqual("Accesary", csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Equip, key, "category"));
+        Assert.Contains(csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Equip, key, "grade"), new[] { "NORMAL", "RARE", "EPIC" });
+        key = csRewardBoxManager.BoxItemSetting("box_B_1");
+        Assert.Equal("Accesary", csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Equip, key, "category"));
+        Assert.Equal(3, csEquipItemManager.GetEquipItemList().Count);
+        string hero = csRewardBoxManager.BoxItemSetting("hero");
+        Assert.NotNull(csHeroInfoManager.GetHeroInfo(hero));
+        Assert.Contains(csBoxInfoManager.OpenItemBox_Inventory_Premium()["GRADE"], new[] { "NORMAL", "RARE", "EPIC", "LEGEND" });
+        Assert.Equal("RARE", csRewardBoxManager.GradeCoverterInt(1));
+    }
+
+    [Fact]
+    public void EquipmentBoxShopSpendsKeysForARandomItem()
+    {
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY, 7);
+        Village();
+        csPopupController.GetPopupController().ShowEquipBoxPopup();
+        csPopupEquipShopController shop = Popup<csPopupEquipShopController>();
+        shop.ButtonActionBuyBox(0);
+        Popup<csPopupNotice>().ButtonActionOk();
+        Assert.Equal(2, Count(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY));
+        Dictionary<string, string> got = csEquipItemManager.GetEquipItemList()[1];
+        Assert.Equal("Accesary", csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Equip, got["KEY"], "category"));
+        shop.ButtonActionBoxOpen();
+        shop.Listener("BoxOpen");
+        Assert.True(shop.mReslutObj.activeSelf);
+        shop.ButtonActionResultClose();
+        shop.ButtonActionBuyBox(1);
+        Assert.Null(Popup<csPopupNotice>());
+        Assert.Equal(LO.UILabelString("Text1108"), Toast());
+        Assert.Equal(2, csEquipItemManager.GetEquipItemList().Count);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
