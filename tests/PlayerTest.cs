@@ -45,12 +45,16 @@ public abstract class PlayerTest : GameTest
     }
 
     /// <summary>A scene controller the host has no scene for, laid out as the host lays out a scene.</summary>
-    protected static T Lay<T>(string _name = "GameController") where T : Component
+    protected static T Lay<T>(string _name = "GameController", System.Action<T> _wire = null) where T : Component
     {
         GameObject obj = new GameObject(_name);
         obj.SetActive(false);
         T component = obj.AddComponent<T>();
         SceneLayout.Wire(component, 0);
+        if (_wire != null)
+        {
+            _wire(component);
+        }
         obj.SetActive(true);
         EngineLoop.Step();
         return component;

@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The dungeon's bag window, opened over the battle scene's stage controller (the battle itself is
+/// not run here).
+/// </summary>
+public class DungeonBagTests : PlayerTest
+{
+    static csPopupDungeonInventory DungeonBag()
+    {
+        csStageController stage = Lay<csStageController>();
+        stage.mAutoGetGoldMaxCount = 3;
+        // No code opens this window, so no host layout knows it: as its prefab would, its item
+        // info and bulk sale parts point to this window, not to the hero window's bag.
+        csPopupDungeonInventory bag = Lay<csPopupDungeonInventory>("PopupDungeonInventory", b =>
+        {
+            b.mInfoPopup.mInventory.gameObject.SetActive(false);
+            b.mInfoPopup.mInventory = null;
+            b.mItemTypeSale.mInventory = null;
+        });
+        bag.ShowDungeonInventory(csPopupController.GetPopupController());
+        return bag;
+    }
+
+    [Fact]
+    public void DungeonBagMarksTheRunsFindsAndSellsAndBuysPages()
+    {
+        string found = csEquipItemManager.SelectItemAdd("Item_Type_07", "RARE")["PID"];
+        csStageController.mGetItemKey = new List<string> { found };
+        csStageController.mGetNewItemKey = new List<string> { found };
+        csStageController.mGetGold = 40;
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM, 50);
+        csPopupDungeonInventory bag = DungeonBag();
+        Assert.True(bag.mGoldNewIcon.activeSelf);
+        Assert.Equal("NewIcon", bag.CheckDungeonGetItem(found));
+        Assert.Equal("Old", bag.CheckDungeonGetItem(csEquipItemManager.GetEquipItemPidList()[0]));
+        bag.RefreshList();
+        Assert.Equal("New", bag.CheckDungeonGetItem(found));
+        bag.ButtonActionSlotOpen();
+        Popup<csPopupNoticeCash>().ButtonActionOk();
+        Assert.Equal("1", Store.GetString("InventoryAddPage"));
+        Assert.Equal(0, Count(csCashItemInfoManager.CashStateType.CashStateType_GEM));
+        bag.ShowItemInfo(found);
+        bag.mInfoPopup.ButtonActionSell();
+        Popup<csPopupNotice>().ButtonActionOk();
+        Assert.Null(csEquipItemManager.GetItemInfo(found));
+        Assert.Empty(csStageController.mGetItemKey);
+        bag.ButtonActionLock();
+        Assert.Equal(LO.UILabelString("Text913"), Toast());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void DungeonGoldIsCollectedAtEightyPercentAndAutoCollectToggles()
+    {
+        Cash.SetItemCount("Dungeon_Get_Gold", 1000);
+        csStageController.mGetGold = 1000;
+        csStageController.mAutoGetGold = true;
+        csPopupDungeonInventory bag = DungeonBag();
+        bag.ButtonActionImmediatelyAddGold();
+        bag.mImmdeiatelyPopup.ButtonActionGetGold();
+        Assert.Equal(800, Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD));
+        Assert.Equal(0, Cash.GetItemCountInt("Dungeon_Get_Gold"));
+        Assert.Equal(0, csStageController.mGetGold);
+        bag.ButtonACtionAutoGetGold();
+        Assert.False(csStageController.mAutoGetGold);
+        csStageController.mAutoGetGoldCount = 3;
+        bag.ButtonACtionAutoGetGold();
+        Assert.Equal(LO.UILabelString("Text1431"), Toast());
+        Assert.False(csStageController.mAutoGetGold);
+
+        Cash.SetItemCount("Dungeon_Get_Gold", 500);
+        csPopupController.GetPopupController().ShowDungeonReward();
+        Popup<csPopupPlayGetRewardController>().ButtonActionGoToVillage();
+        Assert.Equal(1300, Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+}
