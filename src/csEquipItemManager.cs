@@ -1190,9 +1190,7 @@ public class csEquipItemManager
 			loads.Add(resultList[i]);
 		}
 		
-		// This writes "EquipItemPidList", not the "EquipItem_NEW_PidList" key that every reader
-		// here uses.
-		csPlayerSecure.GetInstance().SetJsonObject("EquipItemPidList",loads);
+		csPlayerSecure.GetInstance().SetJsonObject("EquipItem_NEW_PidList",loads);
 		csPlayerSecure.GetInstance().SetString("Item_New_AutoIncrement_PID",maxNumber.ToString());
 		
 		List<Dictionary<string,string> > errorList = RestoreLostItem(errorContainer);

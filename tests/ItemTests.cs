@@ -60,6 +60,21 @@ public class ItemTests : PlayerTest
     }
 
     [Fact]
+    public void ItemListRepairRestoresLostPidsAndFreesItemsNoSlotHolds()
+    {
+        string lost = NewItem("Item_Type_04");
+        string worn = NewItem("Item_Type_05");
+        csEquipItemManager.EquipItemToHero("Hero_56", worn, "4");
+        Store.SetString("Hero_56_ITEM_SLOT_4", string.Empty);
+        Store.SetJsonObject("EquipItem_NEW_PidList", new Valvivel.JSON.JSONObject("[\"0\"]"));
+        Assert.Single(csEquipItemManager.GetEquipItemPidList());
+        csEquipItemManager.RefreshAndFixItemList();
+        Assert.Equal(new[] { "0", lost, worn }, csEquipItemManager.GetEquipItemPidList().ToArray());
+        Assert.Equal(string.Empty, csEquipItemManager.GetItemInfo(worn)["EQ_HERO"]);
+        Assert.Equal(3, csEquipItemManager.GetEquipItemList(true).Count);
+    }
+
+    [Fact]
     public void RandomEquipmentComesFromTheAskedGradesAndTypes()
     {
         string[] epicOnly = { "0", "0", "100", "100", "100" };
