@@ -84,6 +84,23 @@ public class HeroTests : PlayerTest
     }
 
     [Fact]
+    public void RankUpSpendsHeroCopiesAndHonorAndRaisesTheLevelCap()
+    {
+        csHeroInfoManager.AddHeroCount("Hero_01", false, 2);
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_HONOR, 40);
+        csPopupHeroInfoController info = HeroInfo("Hero_01");
+        info.ButtonActionLvUp();
+        Popup<csPopupNoticeCash>().ButtonActionOk();
+        Assert.Equal("1", csHeroInfoManager.GetHeroInfoValue("Hero_01", "ReinforceLEV"));
+        Assert.Equal(0, Cash.GetItemCountInt("Hero_01_COUNT"));
+        Assert.Equal(30, Count(csCashItemInfoManager.CashStateType.CashStateType_HONOR));
+        info.ButtonActionLvUp();
+        Assert.Equal(LO.UILabelString("Text1006"), Toast());
+        Assert.Equal("1", csHeroInfoManager.GetHeroInfoValue("Hero_01", "ReinforceLEV"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
     public void StatPointsRaiseStatsAndAGemResetReturnsThem()
     {
         Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM, 70);

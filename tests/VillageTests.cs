@@ -133,6 +133,10 @@ public class VillageTests : PlayerTest
         Assert.NotNull(Popup<csPopupLabController>());
         village.VillageButtonClick("Shop");
         Assert.Null(Popup<csPopupShopController>());
+        village.ButtonActionPackIconInfo("LifeTime");
+        Assert.Equal(LO.UILabelString("Text1344"), Toast());
+        village.ButtonActionMenu();
+        Assert.NotNull(Popup<csPopupSetting>());
         Assert.Empty(EngineLoop.Exceptions);
     }
 
