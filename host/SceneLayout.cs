@@ -146,7 +146,7 @@ public static class SceneLayout
         { "csPopupMinerController.mMinerImage", 10 }, { "csPopupMinerController.mMinerLevel", 10 }, { "csPopupMinerController.mMinerGrade", 10 },
         { "csPopupMinerList.mMinerObjList", 10 }, { "csPopupMinerList.mMinerImage", 10 }, { "csPopupMinerList.mMinerGrade", 10 },
         { "csPopupMinerList.mMinerUse", 10 }, { "csPopupMinerList.mBottomOnList", 10 }, { "csPopupMinerList.mBottomImage", 10 },
-        { "csPopupMinerList.mBottomGrade", 10 }, { "csPopupMinerList.mBottomLv", 10 }, { "csPopupPlayGetRewardController.mGetRewardCount", 10 },
+        { "csPopupMinerList.mBottomGrade", 10 }, { "csPopupMinerList.mBottomLv", 10 }, { "csPopupPlayGetRewardController.mGetRewardCount", 7 },
         { "csPopupPvpController.mEnemyHeroName", 10 }, { "csPopupPvpController.mEnemyHeroGrade", 10 }, { "csPopupPvpController.mEnemyHeroImg", 10 },
         { "csPopupPvpController.mTopTenNick", 10 }, { "csPopupPvpController.mToptenPoint", 10 }, { "csPopupPvpMyPartyInfo.mOnObj", 10 },
         { "csPopupPvpMyPartyInfo.mOffObj", 10 }, { "csPopupPvpMyPartyInfo.mGradeImage", 10 }, { "csPopupPvpMyPartyInfo.mHeroImage", 10 },
@@ -187,10 +187,13 @@ public static class SceneLayout
     public static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>
     {
         { "csPopupShopItem.mItemObjList", new[] { typeof(csPopupShopItemList) } }, { "csPopupShopPackage.mPackageInfoObj", new[] { typeof(csPopupShopPackInfo) } },
-        { "csPopupShopItemList.mInGameCashButton", new[] { typeof(UnityEngine.UI.Image) } }, { "csPopupShopItemList.mAdButton", new[] { typeof(UnityEngine.UI.Image) } },
-        { "csPopupHeroInfoController.mStatPlusButtonOn", new[] { typeof(UnityEngine.UI.Image) } }, { "csVillageMinerController.mGetGoldButton", new[] { typeof(Animator) } },
         { "csMailPopupController.mScroll", new[] { typeof(csMailList) } },
         { "csPopupMinerInfo.mUpgradeObj", new[] { typeof(Animator) } }, { "csPopupMinerController.mGetGoldButton", new[] { typeof(Animator) } },
+        { "csVillageMinerController.mGetGoldButton", new[] { typeof(Animator) } },
+        { "csPopupShopItemList.mInGameCashButton", new[] { typeof(UnityEngine.UI.Image) } }, { "csPopupShopItemList.mAdButton", new[] { typeof(UnityEngine.UI.Image) } },
+        { "csPopupHeroInfoController.mStatPlusButtonOn", new[] { typeof(UnityEngine.UI.Image) } },
+        { "csPopupItemMakeSetting.mScrollView", new[] { typeof(csPopupItemMakeSettingList) } },
+        { "csPopupItemCollection.mScrollView", new[] { typeof(csPopupItemCollectionList) } }, { "csPopupItemCollectionSet.mScrollView", new[] { typeof(csPopupItemCollectionSetList) } },
     };
 
     static readonly List<Component> mLaidOut = new List<Component>();
@@ -268,7 +271,7 @@ public static class SceneLayout
                 Type fieldType = field.FieldType;
                 if (IsWired(fieldType) && (value == null || (value is UnityEngine.Object && (UnityEngine.Object)value == null)))
                 {
-                    field.SetValue(_component, Blank(fieldType, field.Name, _component, _depth, items, count));
+                    field.SetValue(_component, (object)Shared(fieldType, _component) ?? Blank(fieldType, field.Name, _component, _depth, items, count));
                 }
                 else if (fieldType.IsArray && IsWired(fieldType.GetElementType()) && (value == null || count > 0 && ((Array)value).Length == 0))
                 {
@@ -290,6 +293,31 @@ public static class SceneLayout
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// A sub-popup (an event listener) a prefab or scene holds once and wires into several fields:
+    /// the one already made under the same root, if any.
+    /// </summary>
+    static Component Shared(Type _type, Component _owner)
+    {
+        if (!typeof(csEventListener).IsAssignableFrom(_type))
+        {
+            return null;
+        }
+        Transform root = _owner.transform;
+        while (root.parent != null)
+        {
+            root = root.parent;
+        }
+        foreach (MonoBehaviour behaviour in root.gameObject.GetComponentsInChildren<MonoBehaviour>(true))
+        {
+            if (behaviour.GetType() == _type)
+            {
+                return behaviour;
+            }
+        }
+        return null;
     }
 
     static bool IsWired(Type _type)
@@ -314,9 +342,14 @@ public static class SceneLayout
                 }
             }
             Component existing = mLaidOut.Find(c => _type.IsInstanceOfType(c));
-            if (existing != null || _depth >= 3)
+            if (existing != null || _depth >= 8)
             {
                 return existing;
+            }
+            // A window is a prefab of its own: a part inside another window points to none.
+            if (_depth > 0 && typeof(csPopupBase).IsAssignableFrom(_type))
+            {
+                return null;
             }
         }
         GameObject obj = new GameObject(_name);
