@@ -27,7 +27,7 @@ public static class SceneLayout
         { "ScenePrologue", new Dictionary<string, Type[]> { { "GameController", new[] { typeof(csPrologueController) } } } },
         { "SceneStory", new Dictionary<string, Type[]> { { "GameController", new[] { typeof(csStoryGameController) } } } },
         { "SceneVillage", new Dictionary<string, Type[]> {
-            { "GameController", new[] { typeof(csVillageGameController), typeof(csTutorialVillage) } },
+            { "GameController", new[] { typeof(csVillageGameController), typeof(csTutorialVillage), typeof(csMailController), typeof(csNewIconController) } },
             { "VillageMinerController", new[] { typeof(csVillageMinerController) } },
             { "InappItemController", InappObject } } },
         { "SceneMine", new Dictionary<string, Type[]> {
@@ -35,7 +35,7 @@ public static class SceneLayout
             { "InappItemController", InappObject } } },
         { "ScenePlayGame", new Dictionary<string, Type[]> {
             { "GameController", new[] { typeof(csStageController), typeof(csPlayerController), typeof(csMonsterFactoryController),
-                typeof(csSalaryBoxController), typeof(csMapBGController), typeof(csFieldBUFF_DEBUFF), typeof(csTutorialPlayGame),
+                typeof(csSalaryBoxController), typeof(csMapBGController), typeof(csTutorialPlayGame),
                 typeof(csPlayGameController) } },
             { "PoolingController", new[] { typeof(csPoolingController) } },
             { "InappItemController", InappObject } } },
@@ -68,6 +68,13 @@ public static class SceneLayout
         { "csPopupLanguage", new[] { typeof(csPopupLanguage) } }, { "csPopupNickNameController", new[] { typeof(csPopupNickNameController) } },
         { "csPopupPvpController", new[] { typeof(csPopupPvpController) } }, { "csPopupPvpRewardController", new[] { typeof(csPopupPvpRewardController) } },
         { "csPopupPvpStartController", new[] { typeof(csPopupPvpStartController) } }, { "csPopupReview", new[] { typeof(csPopupReview) } },
+        { "NewCharacterBase", new[] { typeof(CharacterController), typeof(csNewCharacterRenderer), typeof(csPlayerMove), typeof(csCharacterBUFF), typeof(csSkillCoolTimeController), typeof(csNewCharacterController) } },
+        { "MonsterBase", new[] { typeof(CharacterController), typeof(csCharacterRenderer), typeof(csCharacterMove), typeof(csMonsterBase) } },
+        { "BoxMonsterBase", new[] { typeof(CharacterController), typeof(csCharacterRenderer), typeof(csCharacterMove), typeof(csBoxMonsterBase) } },
+        { "SalaryBoxBase", new[] { typeof(BoxCollider), typeof(csSalaryBoxBase) } }, { "DamageBase", new[] { typeof(csDamageLabelBase) } },
+        { "DefaultHPGuage", new[] { typeof(csDefaultHPProgress) } }, { "BoxHpGuage", new[] { typeof(csDefaultHPProgress) } },
+        { "CharaChargingGauge", new[] { typeof(csDefaultHPProgress) } }, { "PartyHpGauge", new[] { typeof(csDefaultHPProgress) } },
+        { "Skill_Sword01", new[] { typeof(csSkill_ThrowDrill) } }, { "Skill_Sword02", new[] { typeof(csSkill_ThrowDrill) } }, { "Skill_Sword03", new[] { typeof(csSkill_ThrowDrill) } },
     };
 
     /// <summary>
@@ -163,7 +170,50 @@ public static class SceneLayout
         { "csPopupWantedRewardController.mHeroExpGauge", 10 }, { "csPopupWantedRewardController.mHeroExpText", 10 }, { "csPopupWantedRewardController.mExpArrow", 10 },
         { "csSalaryBoxBase.mTwinklerContainer", 10 }, { "csUIPlayerControlBase.mSkillCellContaienr", 10 }, { "csUIVillageBottom.mItemContainer", 10 },
         { "csUIVillageBottom.mTeamOnList", 10 }, { "csVillageGameController.mLeftBox", 10 }, { "csVillageGameController.mRightBOx", 10 },
-        { "csVillageGameController.mButtonLockList", 10 },
+        { "csVillageGameController.mButtonLockList", 4 }, { "csUIGameInfoControl.mPartyContainer", 3 },
+    };
+
+    /// <summary>"Class.field" to the components the object wired there carries besides the field's own type (the code GetComponent&lt;&gt;s them from it).</summary>
+    public static readonly Dictionary<string, Type[]> FieldComponents = new Dictionary<string, Type[]>
+    {
+        { "csCameraTracking.mProcamera2d", new[] { typeof(Com.LuisPedroFonseca.ProCamera2D.ProCamera2DNumericBoundaries) } },
+        { "csTutorialPlayGame.mMovePosition_1", new[] { typeof(csTutorialInGameArrow) } },
+        { "csTutorialPlayGame.mMovePosition_2", new[] { typeof(csTutorialInGameArrow) } },
+        { "csPlayGameController.mGameFieldObject", new[] { typeof(csFieldBUFF_DEBUFF) } },
+        { "csSalaryBoxBase.mTwinklerContainer", new[] { typeof(SpriteRenderer) } }, { "csHeroBase.mSpriteTwinkler", new[] { typeof(SpriteRenderer) } },
+        { "csMonsterBase.mSpriteTwinkler", new[] { typeof(SpriteRenderer) } },
+    };
+
+    static void Monster(GameObject _prefab)
+    {
+        _prefab.tag = "Monster";
+        _prefab.GetComponent<csHPBase>().mCurrentCharType = csHPBase.CharacterType.CharacterType_Monster;
+        _prefab.GetComponent<csCharacterMove>().Body = _prefab.GetComponent<csMonsterBase>().mSpriteBody.transform;
+        _prefab.GetComponent<csCharacterRenderer>().mCharRenderer = _prefab.GetComponent<csMonsterBase>().mSpriteBody;
+    }
+
+    /// <summary>Values a prefab (by name) or a scene object (by "Class.field") was saved with: tags and inspector settings the code reads.</summary>
+    public static readonly Dictionary<string, Action<GameObject>> Settings = new Dictionary<string, Action<GameObject>>
+    {
+        { "csTutorialPlayGame.mMovePosition_1", g => g.transform.localPosition = new Vector3(3f, 0f, 0f) },
+        { "csTutorialPlayGame.mMovePosition_2", g => { g.transform.localPosition = new Vector3(-3f, 0f, 0f); g.GetComponent<csTutorialInGameArrow>().mTutoState = csTutorialPlayGame.PlayGameTuto.PlayGameTuto_MoveLeftDone; } },
+        { "NewCharacterBase", g => { g.tag = "UserHero"; g.GetComponent<csPlayerMove>().Body = g.GetComponent<csNewCharacterController>().Body; } },
+        { "MonsterBase", Monster }, { "BoxMonsterBase", Monster },
+        { "SalaryBoxBase", g => g.GetComponent<csHPBase>().mCurrentCharType = csHPBase.CharacterType.CharacterType_SalaryBox },
+        { "DamageBase", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DamageLabel },
+        { "DefaultHPGuage", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DefaultProgress },
+        { "BoxHpGuage", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_BoxHPProgress },
+        { "CharaChargingGauge", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_PlayerChargeProgress },
+        { "PartyHpGauge", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_PartyHPProgress },
+    };
+
+    /// <summary>"Class.field" of public fields the code sets itself at run time: a scene leaves them empty.</summary>
+    public static readonly HashSet<string> CodeSet = new HashSet<string>
+    {
+        "csPlayerController.mMainMemeberController", "csPlayerController.mMainMemeberRenderer", "csNewCharacterController.mPlayerController",
+        "csNewCharacterController.mTargetObject", "csNewCharacterController.mChargeProgress", "csNewCharacterController.mMainCharInfo",
+        "csNewCharacterController.mHpProgress", "csNewCharacterController.mPartyInfo", "csPlayerMove.mTargetObject",
+        "csUIInGameCharInfo.mMainCharacterController", "csUIInGamePartyInfo.mHeroContoller", "csUIPlayGameBottomSkillCell.mMainCharacterController",
     };
 
     static readonly List<Component> mLaidOut = new List<Component>();
@@ -177,6 +227,11 @@ public static class SceneLayout
             if (Prefabs.TryGetValue(path.Substring(path.LastIndexOf('/') + 1), out types))
             {
                 Build(prefab, types);
+            }
+            Action<GameObject> setting;
+            if (Settings.TryGetValue(path.Substring(path.LastIndexOf('/') + 1), out setting))
+            {
+                setting(prefab);
             }
         };
     }
@@ -213,12 +268,17 @@ public static class SceneLayout
 
     static void Build(GameObject _prefab, Type[] _types)
     {
+        List<Component> added = new List<Component>();
         foreach (Type type in _types)
         {
             if (_prefab.GetComponent(type) == null)
             {
-                Wire(_prefab.AddComponent(type), 0);
+                added.Add(_prefab.AddComponent(type));
             }
+        }
+        foreach (Component component in added)
+        {
+            Wire(component, 0);
         }
     }
 
@@ -229,7 +289,7 @@ public static class SceneLayout
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)
+                if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || CodeSet.Contains(type.Name + "." + field.Name))
                 {
                     continue;
                 }
@@ -239,14 +299,14 @@ public static class SceneLayout
                 Type fieldType = field.FieldType;
                 if (IsWired(fieldType) && (value == null || (value is UnityEngine.Object && (UnityEngine.Object)value == null)))
                 {
-                    field.SetValue(_component, Blank(fieldType, field.Name, _component, _depth));
+                    field.SetValue(_component, Carry(Blank(fieldType, field.Name, _component, _depth), type.Name + "." + field.Name));
                 }
                 else if (fieldType.IsArray && IsWired(fieldType.GetElementType()) && (value == null || count > 0 && ((Array)value).Length == 0))
                 {
                     Array array = Array.CreateInstance(fieldType.GetElementType(), count);
                     for (int i = 0; i < count; i++)
                     {
-                        array.SetValue(Blank(fieldType.GetElementType(), field.Name + i, _component, _depth), i);
+                        array.SetValue(Carry(Blank(fieldType.GetElementType(), field.Name + i, _component, _depth), type.Name + "." + field.Name), i);
                     }
                     field.SetValue(_component, array);
                 }
@@ -255,12 +315,27 @@ public static class SceneLayout
                     IList list = (IList)(value ?? Activator.CreateInstance(fieldType));
                     for (int i = list.Count; i < count; i++)
                     {
-                        list.Add(Blank(fieldType.GetGenericArguments()[0], field.Name + i, _component, _depth));
+                        list.Add(Carry(Blank(fieldType.GetGenericArguments()[0], field.Name + i, _component, _depth), type.Name + "." + field.Name));
                     }
                     field.SetValue(_component, list);
                 }
             }
         }
+    }
+
+    static object Carry(object _blank, string _key)
+    {
+        Type[] types;
+        if (_blank != null && FieldComponents.TryGetValue(_key, out types))
+        {
+            Build(_blank is GameObject ? (GameObject)_blank : ((Component)_blank).gameObject, types);
+        }
+        Action<GameObject> setting;
+        if (_blank != null && Settings.TryGetValue(_key, out setting))
+        {
+            setting(_blank is GameObject ? (GameObject)_blank : ((Component)_blank).gameObject);
+        }
+        return _blank;
     }
 
     static bool IsWired(Type _type)
@@ -270,6 +345,11 @@ public static class SceneLayout
 
     static object Blank(Type _type, string _name, Component _owner, int _depth)
     {
+        Component own = _type == typeof(GameObject) || _type == typeof(Transform) ? null : _owner.gameObject.GetComponent(_type);
+        if (own != null)
+        {
+            return own;
+        }
         if (_type != typeof(GameObject) && _type.Assembly != typeof(MonoBehaviour).Assembly)
         {
             Component existing = mLaidOut.Find(c => _type.IsInstanceOfType(c));
