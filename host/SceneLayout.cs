@@ -74,7 +74,17 @@ public static class SceneLayout
         { "SalaryBoxBase", new[] { typeof(BoxCollider), typeof(csSalaryBoxBase) } }, { "DamageBase", new[] { typeof(csDamageLabelBase) } },
         { "DefaultHPGuage", new[] { typeof(csDefaultHPProgress) } }, { "BoxHpGuage", new[] { typeof(csDefaultHPProgress) } },
         { "CharaChargingGauge", new[] { typeof(csDefaultHPProgress) } }, { "PartyHpGauge", new[] { typeof(csDefaultHPProgress) } },
-        { "Skill_Sword01", new[] { typeof(csSkill_ThrowDrill) } }, { "Skill_Sword02", new[] { typeof(csSkill_ThrowDrill) } }, { "Skill_Sword03", new[] { typeof(csSkill_ThrowDrill) } },
+        { "Skill_Sword01", new[] { typeof(csSkill_ThrowDrill) } }, { "Skill_Sword02", new[] { typeof(csSkill_Throw_02_Custom) } }, { "Skill_Sword03", new[] { typeof(csSkill_Throw_03) } },
+        { "Skill_drill", new[] { typeof(csSkill_ThrowDrill) } }, { "Skill_drill_Ice", new[] { typeof(csSkill_ThrowIceDrill) } },
+        { "Skill_DefaultMagicEffect", new[] { typeof(csMagicEnergyBall) } }, { "Skill_MariaAtk", new[] { typeof(csMagicEnergyBall) } },
+        { "Skill_RoxitorAtk", new[] { typeof(csMagicEnergyBall) } }, { "Skill_ArrowBase", new[] { typeof(csArrowDefault) } },
+        { "Skill_Saint_ArrowBase", new[] { typeof(csArrowDefault) } }, { "Skill_WaterMagicEffect", new[] { typeof(csWaterMagicEffect) } },
+        { "Skill_Haide_Attack", new[] { typeof(csHaideAttackDefault) } }, { "Skill_ChargeMagic", new[] { typeof(csChargeMagic) } },
+        { "Skill_ChargeWaterMagic", new[] { typeof(csChargeMagic) } }, { "Skill_SueAtk", new[] { typeof(csAttackEffectBase) } },
+        { "Skill_Hellen_Root", new[] { typeof(csAttackEffectBase) } }, { "Skill_ArrowShawer", new[] { typeof(csSkillArrowShawer) } },
+        { "Skill_Blizzard", new[] { typeof(csSkillBlizzard) } }, { "CharaSkill", new[] { typeof(csBattleSkillInfo) } },
+        { "InGameRewardItem", new[] { typeof(csUIGetItemToBag) } }, { "ManaBirdBase", new[] { typeof(BoxCollider), typeof(csPigeonBase) } },
+        { "MinerBase", new[] { typeof(csMineCharacterController) } },
     };
 
     /// <summary>
@@ -145,7 +155,7 @@ public static class SceneLayout
         { "csPopupMinerController.mMinerImage", 10 }, { "csPopupMinerController.mMinerLevel", 10 }, { "csPopupMinerController.mMinerGrade", 10 },
         { "csPopupMinerList.mMinerObjList", 10 }, { "csPopupMinerList.mMinerImage", 10 }, { "csPopupMinerList.mMinerGrade", 10 },
         { "csPopupMinerList.mMinerUse", 10 }, { "csPopupMinerList.mBottomOnList", 10 }, { "csPopupMinerList.mBottomImage", 10 },
-        { "csPopupMinerList.mBottomGrade", 10 }, { "csPopupMinerList.mBottomLv", 10 }, { "csPopupPlayGetRewardController.mGetRewardCount", 10 },
+        { "csPopupMinerList.mBottomGrade", 10 }, { "csPopupMinerList.mBottomLv", 10 }, { "csPopupPlayGetRewardController.mGetRewardCount", 7 },
         { "csPopupPvpController.mEnemyHeroName", 10 }, { "csPopupPvpController.mEnemyHeroGrade", 10 }, { "csPopupPvpController.mEnemyHeroImg", 10 },
         { "csPopupPvpController.mTopTenNick", 10 }, { "csPopupPvpController.mToptenPoint", 10 }, { "csPopupPvpMyPartyInfo.mOnObj", 10 },
         { "csPopupPvpMyPartyInfo.mOffObj", 10 }, { "csPopupPvpMyPartyInfo.mGradeImage", 10 }, { "csPopupPvpMyPartyInfo.mHeroImage", 10 },
@@ -171,6 +181,7 @@ public static class SceneLayout
         { "csSalaryBoxBase.mTwinklerContainer", 10 }, { "csUIPlayerControlBase.mSkillCellContaienr", 10 }, { "csUIVillageBottom.mItemContainer", 10 },
         { "csUIVillageBottom.mTeamOnList", 10 }, { "csVillageGameController.mLeftBox", 10 }, { "csVillageGameController.mRightBOx", 10 },
         { "csVillageGameController.mButtonLockList", 4 }, { "csUIGameInfoControl.mPartyContainer", 3 },
+        { "csPopupMapController.mOnObjList", 6 }, { "csPopupMapController.mFlagObjList", 6 }, { "csPopupMapInfo.mTeamButtonOn", 10 },
     };
 
     /// <summary>"Class.field" to the components the object wired there carries besides the field's own type (the code GetComponent&lt;&gt;s them from it).</summary>
@@ -188,6 +199,7 @@ public static class SceneLayout
     {
         _prefab.tag = "Monster";
         _prefab.GetComponent<csHPBase>().mCurrentCharType = csHPBase.CharacterType.CharacterType_Monster;
+        _prefab.GetComponent<csHPBase>().DestroyToDie = true;
         _prefab.GetComponent<csCharacterMove>().Body = _prefab.GetComponent<csMonsterBase>().mSpriteBody.transform;
         _prefab.GetComponent<csCharacterRenderer>().mCharRenderer = _prefab.GetComponent<csMonsterBase>().mSpriteBody;
     }

@@ -1,0 +1,91 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class BattleTests : GameTest
+{
+    static T Live<T>() where T : MonoBehaviour
+    {
+        return (T)EngineLoop.ActiveBehaviours().Find(m => m is T);
+    }
+
+    /// <summary>A guest account past the first tutorial, standing in the village.</summary>
+    void VillagePlayer()
+    {
+        UnityEngine.Random.InitState(7);
+        StartServer();
+        LoadScene("SceneIntro");
+        csLoginGameController.GetLoginController().ButtonActoinLoginGuest();
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "ScenePrologue", 10f));
+        csPlayerSecure.GetInstance().SetString("GetStoryModeType", "DONE");
+        csTutorialManager.SetTutorialDone(csTutorialManager.EnableTutoralState.EnableTutoralState_Default);
+        LoadScene("SceneVillage");
+        EngineLoop.Run(0.5f);
+    }
+
+    /// <summary>Opens the world map from the village and enters the first map's current stage.</summary>
+    void EnterFirstStage()
+    {
+        csVillageGameController.GetVillageContrller().ButtonActionBattle();
+        EngineLoop.Run(0.5f);
+        csPopupMapController map = Live<csPopupMapController>();
+        map.ButtonActionSelectMap(0);
+        EngineLoop.Run(0.5f);
+        Live<csPopupMapInfo>().ButtonActionEnterDungeon();
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "ScenePlayGame", 5f));
+    }
+
+    static BigInteger Gold()
+    {
+        return csCashItemInfoManager.GetInstance().GetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GOLD);
+    }
+
+    /// <summary>A strong hero auto-battles stage 1 of the first map: waves from the map table, the boss after the
+    /// countdown, the clear (next stage unlocked, EXP, box gold), then leaves with the gold to the village.</summary>
+    [Fact]
+    public void ANormalStageIsClearedAndPaysItsRewards()
+    {
+        VillagePlayer();
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "str", 600);
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "con", 600);
+        BigInteger gold = Gold();
+        EnterFirstStage();
+        Assert.True(EngineLoop.RunUntil(() => csPlayerSecure.GetInstance().GetString("MAX_STAGE_LEVEL_1") == "2", 120f, 0.05f));
+        Assert.Equal("2", csStageController.GetCurrentStage("1"));
+        Assert.NotEqual("0", csHeroInfoManager.GetHeroInfoValue("Hero_56", "EXP"));
+        BigInteger earned = csCashItemInfoManager.GetInstance().GetItemCount("Dungeon_Get_Gold");
+        Assert.True(earned > 0);
+        gold = Gold();
+        csPlayGameController.GetGameController().ButtonAction_Main();
+        EngineLoop.Run(0.2f);
+        csPopupPlayGetRewardController reward = Live<csPopupPlayGetRewardController>();
+        reward.ButtonActionGoToVillage();
+        Assert.Equal("Return", reward.mRewardAnim.lastTrigger);
+        reward.GoToVillage();
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "SceneVillage", 5f));
+        Assert.Equal(gold + earned, Gold());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>A new hero cannot hold the first stage: the monsters break the treasure box, the defeat popup
+    /// pays 5 % of the income as consolation, and the player stops the auto replay and returns.</summary>
+    [Fact]
+    public void ABrokenBoxFailsTheStageAndPaysAConsolation()
+    {
+        VillagePlayer();
+        BigInteger gold = Gold();
+        EnterFirstStage();
+        Assert.True(EngineLoop.RunUntil(() => Live<csPopupDie>() != null, 120f, 0.05f));
+        csPopupDie die = Live<csPopupDie>();
+        Assert.Equal("YOU DIE", die.mDieStateText.text);
+        Assert.Equal(gold + 2, Gold());
+        Assert.Equal("1", csStageController.GetSelectMap()["STAGE"]);
+        die.ButtonActionAutoBattleEnd();
+        EngineLoop.Run(8f);
+        Assert.Equal("ScenePlayGame", SceneManager.GetActiveScene().name);
+        die.ButtonActionReturn();
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "SceneVillage", 5f));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+}
