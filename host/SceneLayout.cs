@@ -164,20 +164,20 @@ public static class SceneLayout
         { "csPopupPvpStartController.mEnemyHeroImage", 10 }, { "csPopupPvpStartController.mMyHeroGrade", 10 }, { "csPopupPvpStartController.mEnemyHeroGrade", 10 },
         { "csPopupPvpUserHeroInfo.mTapImage", 10 }, { "csPopupPvpUserHeroInfo.mPartyListObj", 10 }, { "csPopupPvpUserHeroInfo.mGradeList", 10 },
         { "csPopupPvpUserHeroInfo.mPartyHeroImage", 10 }, { "csPopupPvpUserHeroInfo.mPartyHeroLevel", 10 }, { "csPopupPvpUserHeroList.mItemList", 10 },
-        { "csPopupRewardInfo.mInCharObj", 10 }, { "csPopupRewardInfo.mOutCharObj", 10 }, { "csPopupRewardInfo.mHeroImage", 10 },
-        { "csPopupRewardInfo.mHeroLvName", 10 }, { "csPopupRewardInfo.mHeroExpGauge", 10 }, { "csPopupRewardInfo.mHeroGetExpText", 10 },
-        { "csPopupRewardInfo.mHeroDeadImage", 10 }, { "csPopupRewardInfo.mLevelUpEff", 10 }, { "csPopupSalaryBoxController.mGetIncomeText", 10 },
+        { "csPopupRewardInfo.mInCharObj", 4 }, { "csPopupRewardInfo.mOutCharObj", 4 }, { "csPopupRewardInfo.mHeroImage", 4 },
+        { "csPopupRewardInfo.mHeroLvName", 4 }, { "csPopupRewardInfo.mHeroExpGauge", 4 }, { "csPopupRewardInfo.mHeroGetExpText", 4 },
+        { "csPopupRewardInfo.mHeroDeadImage", 4 }, { "csPopupRewardInfo.mLevelUpEff", 4 }, { "csPopupSalaryBoxController.mGetIncomeText", 10 },
         { "csPopupSalaryBoxController.mGetIncomeImage", 10 }, { "csPopupSalaryBoxController.mGetSuccesObj", 10 }, { "csPopupSalaryBoxController.mGetIncomeText_2", 10 },
         { "csPopupSalaryBoxController.mGetIncomeImage_2", 10 }, { "csPopupSalaryBoxController.mGetGauge", 15 }, { "csPopupSalaryBoxController.mGaugePointObj", 10 },
         { "csPopupSalaryBoxController.mCursorPos", 16 }, { "csPopupShopController.mTapOnObj", 10 }, { "csPopupShopEquipInfo.mOption_Name", 10 },
         { "csPopupShopEquipInfo.mOption_Value", 10 }, { "csPopupShopItem.mItemObjList", 10 }, { "csPopupShopPackage.mPackageInfoObj", 10 },
-        { "csPopupTinaPackController.mGetRewardObj", 10 }, { "csPopupTinaPackController.mGetButton", 10 }, { "csPopupWantedController.mTotalList", 28 },
-        { "csPopupWantedController.mListCom", 10 }, { "csPopupWantedController.mMonCom", 10 }, { "csPopupWantedInfo.mPartyOnObj", 10 },
+        { "csPopupTinaPackController.mGetRewardObj", 10 }, { "csPopupTinaPackController.mGetButton", 10 }, { "csPopupWantedController.mTotalList", 62 },
+        { "csPopupWantedInfo.mPartyOnObj", 10 },
         { "csPopupWantedInfo.mPartyHeroImage", 10 }, { "csPopupWantedInfo.mPartyGrade", 10 }, { "csPopupWantedInfo.mPartyHeroExpGauge", 10 },
-        { "csPopupWantedInfo.mPartyHeroLevel", 10 }, { "csPopupWantedInfo.mTeamButtonOn", 10 }, { "csPopupWantedInfo.mWantedMonImage", 10 },
-        { "csPopupWantedInfo.mWantedLevel", 10 }, { "csPopupWantedRewardController.mInCharObj", 10 }, { "csPopupWantedRewardController.mDeadCharObj", 10 },
-        { "csPopupWantedRewardController.mNoCharObj", 10 }, { "csPopupWantedRewardController.mHeroImage", 10 }, { "csPopupWantedRewardController.mHeroNaemLevText", 10 },
-        { "csPopupWantedRewardController.mHeroExpGauge", 10 }, { "csPopupWantedRewardController.mHeroExpText", 10 }, { "csPopupWantedRewardController.mExpArrow", 10 },
+        { "csPopupWantedInfo.mPartyHeroLevel", 10 }, { "csPopupWantedInfo.mTeamButtonOn", 10 }, { "csPopupWantedInfo.mWantedMonImage", 4 },
+        { "csPopupWantedInfo.mWantedLevel", 4 }, { "csPopupWantedRewardController.mInCharObj", 4 }, { "csPopupWantedRewardController.mDeadCharObj", 4 },
+        { "csPopupWantedRewardController.mNoCharObj", 4 }, { "csPopupWantedRewardController.mHeroImage", 4 }, { "csPopupWantedRewardController.mHeroNaemLevText", 4 },
+        { "csPopupWantedRewardController.mHeroExpGauge", 4 }, { "csPopupWantedRewardController.mHeroExpText", 4 }, { "csPopupWantedRewardController.mExpArrow", 4 },
         { "csSalaryBoxBase.mTwinklerContainer", 10 }, { "csUIPlayerControlBase.mSkillCellContaienr", 10 }, { "csUIVillageBottom.mItemContainer", 10 },
         { "csUIVillageBottom.mTeamOnList", 10 }, { "csVillageGameController.mLeftBox", 10 }, { "csVillageGameController.mRightBOx", 10 },
         { "csVillageGameController.mButtonLockList", 4 }, { "csUIGameInfoControl.mPartyContainer", 3 },
@@ -191,6 +191,7 @@ public static class SceneLayout
         { "csTutorialPlayGame.mMovePosition_1", new[] { typeof(csTutorialInGameArrow) } },
         { "csTutorialPlayGame.mMovePosition_2", new[] { typeof(csTutorialInGameArrow) } },
         { "csPlayGameController.mGameFieldObject", new[] { typeof(csFieldBUFF_DEBUFF) } },
+        { "csPopupWantedController.mCharAnim", new[] { typeof(UnityEngine.UI.Image) } },
         { "csSalaryBoxBase.mTwinklerContainer", new[] { typeof(SpriteRenderer) } }, { "csHeroBase.mSpriteTwinkler", new[] { typeof(SpriteRenderer) } },
         { "csMonsterBase.mSpriteTwinkler", new[] { typeof(SpriteRenderer) } },
     };
@@ -204,6 +205,30 @@ public static class SceneLayout
         _prefab.GetComponent<csCharacterRenderer>().mCharRenderer = _prefab.GetComponent<csMonsterBase>().mSpriteBody;
     }
 
+    /// <summary>
+    /// The wanted map's node graph: node 0 is wanted_01, nodes 50-61 are monster_01-12 (index 100+ in
+    /// mPrivateIndex); wanted_01 links to monster_01, the monsters form a zigzag chain and 52-56 is a
+    /// straight shortcut. Nodes 1-49 (no table rows) stay unlinked.
+    /// </summary>
+    static void WantedMap(GameObject _prefab)
+    {
+        csPopupWantedController wanted = _prefab.GetComponent<csPopupWantedController>();
+        List<csPopupWantedList> nodes = wanted.mTotalList;
+        Action<int, int> link = (a, b) => { nodes[a].mLinkedNodes.Add(nodes[b].gameObject); nodes[b].mLinkedNodes.Add(nodes[a].gameObject); };
+        nodes[0].mPrivateIndex = 0;
+        nodes[0].transform.localPosition = new Vector3(0f, 0f, 0f);
+        wanted.mListCom.Add(nodes[0]);
+        for (int i = 50; i < 62; i++)
+        {
+            nodes[i].mPrivateIndex = i + 50;
+            nodes[i].mNormal = false;
+            nodes[i].transform.localPosition = new Vector3(i - 49, i % 2 * 2f, 0f);
+            wanted.mMonCom.Add(nodes[i]);
+            link(i, i == 50 ? 0 : i - 1);
+        }
+        link(52, 56);
+    }
+
     /// <summary>Values a prefab (by name) or a scene object (by "Class.field") was saved with: tags and inspector settings the code reads.</summary>
     public static readonly Dictionary<string, Action<GameObject>> Settings = new Dictionary<string, Action<GameObject>>
     {
@@ -212,6 +237,7 @@ public static class SceneLayout
         { "NewCharacterBase", g => { g.tag = "UserHero"; g.GetComponent<csPlayerMove>().Body = g.GetComponent<csNewCharacterController>().Body; } },
         { "MonsterBase", Monster }, { "BoxMonsterBase", Monster },
         { "SalaryBoxBase", g => g.GetComponent<csHPBase>().mCurrentCharType = csHPBase.CharacterType.CharacterType_SalaryBox },
+        { "PopupWanted", WantedMap },
         { "DamageBase", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DamageLabel },
         { "DefaultHPGuage", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DefaultProgress },
         { "BoxHpGuage", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_BoxHPProgress },

@@ -3,27 +3,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class BattleTests : GameTest
+public class BattleTests : PlayerTest
 {
-    static T Live<T>() where T : MonoBehaviour
-    {
-        return (T)EngineLoop.ActiveBehaviours().Find(m => m is T);
-    }
-
-    /// <summary>A guest account past the first tutorial, standing in the village.</summary>
-    void VillagePlayer()
-    {
-        UnityEngine.Random.InitState(7);
-        StartServer();
-        LoadScene("SceneIntro");
-        csLoginGameController.GetLoginController().ButtonActoinLoginGuest();
-        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "ScenePrologue", 10f));
-        csPlayerSecure.GetInstance().SetString("GetStoryModeType", "DONE");
-        csTutorialManager.SetTutorialDone(csTutorialManager.EnableTutoralState.EnableTutoralState_Default);
-        LoadScene("SceneVillage");
-        EngineLoop.Run(0.5f);
-    }
-
     /// <summary>Opens the world map from the village and enters the first map's current stage.</summary>
     void EnterFirstStage()
     {
@@ -33,7 +14,7 @@ public class BattleTests : GameTest
         map.ButtonActionSelectMap(0);
         EngineLoop.Run(0.5f);
         Live<csPopupMapInfo>().ButtonActionEnterDungeon();
-        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "ScenePlayGame", 5f));
+        Assert.True(Reached("ScenePlayGame"));
     }
 
     static BigInteger Gold()
@@ -63,7 +44,7 @@ public class BattleTests : GameTest
         reward.ButtonActionGoToVillage();
         Assert.Equal("Return", reward.mRewardAnim.lastTrigger);
         reward.GoToVillage();
-        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "SceneVillage", 5f));
+        Assert.True(Reached("SceneVillage"));
         Assert.Equal(gold + earned, Gold());
         Assert.Empty(EngineLoop.Exceptions);
     }
@@ -85,7 +66,7 @@ public class BattleTests : GameTest
         EngineLoop.Run(8f);
         Assert.Equal("ScenePlayGame", SceneManager.GetActiveScene().name);
         die.ButtonActionReturn();
-        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "SceneVillage", 5f));
+        Assert.True(Reached("SceneVillage"));
         Assert.Empty(EngineLoop.Exceptions);
     }
 }
