@@ -35,7 +35,7 @@ public static class SceneLayout
             { "InappItemController", InappObject } } },
         { "ScenePlayGame", new Dictionary<string, Type[]> {
             { "GameController", new[] { typeof(csStageController), typeof(csPlayerController), typeof(csMonsterFactoryController),
-                typeof(csSalaryBoxController), typeof(csMapBGController), typeof(csFieldBUFF_DEBUFF), typeof(csTutorialPlayGame),
+                typeof(csSalaryBoxController), typeof(csMapBGController), typeof(csTutorialPlayGame),
                 typeof(csPlayGameController) } },
             { "PoolingController", new[] { typeof(csPoolingController) } },
             { "InappItemController", InappObject } } },
@@ -71,6 +71,22 @@ public static class SceneLayout
         { "csPopupLanguage", new[] { typeof(csPopupLanguage) } }, { "csPopupNickNameController", new[] { typeof(csPopupNickNameController) } },
         { "csPopupPvpController", new[] { typeof(csPopupPvpController) } }, { "csPopupPvpRewardController", new[] { typeof(csPopupPvpRewardController) } },
         { "csPopupPvpStartController", new[] { typeof(csPopupPvpStartController) } }, { "csPopupReview", new[] { typeof(csPopupReview) } },
+        { "NewCharacterBase", new[] { typeof(CharacterController), typeof(csNewCharacterRenderer), typeof(csPlayerMove), typeof(csCharacterBUFF), typeof(csSkillCoolTimeController), typeof(csNewCharacterController) } },
+        { "MonsterBase", new[] { typeof(CharacterController), typeof(csCharacterRenderer), typeof(csCharacterMove), typeof(csMonsterBase) } },
+        { "BoxMonsterBase", new[] { typeof(CharacterController), typeof(csCharacterRenderer), typeof(csCharacterMove), typeof(csBoxMonsterBase) } },
+        { "SalaryBoxBase", new[] { typeof(BoxCollider), typeof(csSalaryBoxBase) } }, { "DamageBase", new[] { typeof(csDamageLabelBase) } },
+        { "DefaultHPGuage", new[] { typeof(csDefaultHPProgress) } }, { "BoxHpGuage", new[] { typeof(csDefaultHPProgress) } },
+        { "CharaChargingGauge", new[] { typeof(csDefaultHPProgress) } }, { "PartyHpGauge", new[] { typeof(csDefaultHPProgress) } },
+        { "Skill_Sword01", new[] { typeof(csSkill_ThrowDrill) } }, { "Skill_Sword02", new[] { typeof(csSkill_Throw_02_Custom) } }, { "Skill_Sword03", new[] { typeof(csSkill_Throw_03) } },
+        { "Skill_drill", new[] { typeof(csSkill_ThrowDrill) } }, { "Skill_drill_Ice", new[] { typeof(csSkill_ThrowIceDrill) } },
+        { "Skill_DefaultMagicEffect", new[] { typeof(csMagicEnergyBall) } }, { "Skill_MariaAtk", new[] { typeof(csMagicEnergyBall) } },
+        { "Skill_RoxitorAtk", new[] { typeof(csMagicEnergyBall) } }, { "Skill_ArrowBase", new[] { typeof(csArrowDefault) } },
+        { "Skill_Saint_ArrowBase", new[] { typeof(csArrowDefault) } }, { "Skill_WaterMagicEffect", new[] { typeof(csWaterMagicEffect) } },
+        { "Skill_Haide_Attack", new[] { typeof(csHaideAttackDefault) } }, { "Skill_ChargeMagic", new[] { typeof(csChargeMagic) } },
+        { "Skill_ChargeWaterMagic", new[] { typeof(csChargeMagic) } }, { "Skill_SueAtk", new[] { typeof(csAttackEffectBase) } },
+        { "Skill_Hellen_Root", new[] { typeof(csAttackEffectBase) } }, { "Skill_ArrowShawer", new[] { typeof(csSkillArrowShawer) } },
+        { "Skill_Blizzard", new[] { typeof(csSkillBlizzard) } }, { "CharaSkill", new[] { typeof(csBattleSkillInfo) } },
+        { "InGameRewardItem", new[] { typeof(csUIGetItemToBag) } }, { "ManaBirdBase", new[] { typeof(BoxCollider), typeof(csPigeonBase) } },
     };
 
     /// <summary>
@@ -155,20 +171,20 @@ public static class SceneLayout
         { "csPopupPvpStartController.mEnemyHeroImage", 10 }, { "csPopupPvpStartController.mMyHeroGrade", 10 }, { "csPopupPvpStartController.mEnemyHeroGrade", 10 },
         { "csPopupPvpUserHeroInfo.mTapImage", 10 }, { "csPopupPvpUserHeroInfo.mPartyListObj", 10 }, { "csPopupPvpUserHeroInfo.mGradeList", 10 },
         { "csPopupPvpUserHeroInfo.mPartyHeroImage", 10 }, { "csPopupPvpUserHeroInfo.mPartyHeroLevel", 10 }, { "csPopupPvpUserHeroList.mItemList", 10 },
-        { "csPopupRewardInfo.mInCharObj", 10 }, { "csPopupRewardInfo.mOutCharObj", 10 }, { "csPopupRewardInfo.mHeroImage", 10 },
-        { "csPopupRewardInfo.mHeroLvName", 10 }, { "csPopupRewardInfo.mHeroExpGauge", 10 }, { "csPopupRewardInfo.mHeroGetExpText", 10 },
-        { "csPopupRewardInfo.mHeroDeadImage", 10 }, { "csPopupRewardInfo.mLevelUpEff", 10 }, { "csPopupSalaryBoxController.mGetIncomeText", 10 },
+        { "csPopupRewardInfo.mInCharObj", 4 }, { "csPopupRewardInfo.mOutCharObj", 4 }, { "csPopupRewardInfo.mHeroImage", 4 },
+        { "csPopupRewardInfo.mHeroLvName", 4 }, { "csPopupRewardInfo.mHeroExpGauge", 4 }, { "csPopupRewardInfo.mHeroGetExpText", 4 },
+        { "csPopupRewardInfo.mHeroDeadImage", 4 }, { "csPopupRewardInfo.mLevelUpEff", 4 }, { "csPopupSalaryBoxController.mGetIncomeText", 10 },
         { "csPopupSalaryBoxController.mGetIncomeImage", 10 }, { "csPopupSalaryBoxController.mGetSuccesObj", 10 }, { "csPopupSalaryBoxController.mGetIncomeText_2", 10 },
         { "csPopupSalaryBoxController.mGetIncomeImage_2", 10 }, { "csPopupSalaryBoxController.mGetGauge", 15 }, { "csPopupSalaryBoxController.mGaugePointObj", 10 },
         { "csPopupSalaryBoxController.mCursorPos", 16 }, { "csPopupShopController.mTapOnObj", 10 }, { "csPopupShopEquipInfo.mOption_Name", 10 },
         { "csPopupShopEquipInfo.mOption_Value", 10 }, { "csPopupShopItem.mItemObjList", 10 }, { "csPopupShopPackage.mPackageInfoObj", 10 },
-        { "csPopupTinaPackController.mGetRewardObj", 10 }, { "csPopupTinaPackController.mGetButton", 10 }, { "csPopupWantedController.mTotalList", 28 },
-        { "csPopupWantedController.mListCom", 10 }, { "csPopupWantedController.mMonCom", 10 }, { "csPopupWantedInfo.mPartyOnObj", 10 },
+        { "csPopupTinaPackController.mGetRewardObj", 10 }, { "csPopupTinaPackController.mGetButton", 10 }, { "csPopupWantedController.mTotalList", 62 },
+        { "csPopupWantedInfo.mPartyOnObj", 10 },
         { "csPopupWantedInfo.mPartyHeroImage", 10 }, { "csPopupWantedInfo.mPartyGrade", 10 }, { "csPopupWantedInfo.mPartyHeroExpGauge", 10 },
-        { "csPopupWantedInfo.mPartyHeroLevel", 10 }, { "csPopupWantedInfo.mTeamButtonOn", 10 }, { "csPopupWantedInfo.mWantedMonImage", 10 },
-        { "csPopupWantedInfo.mWantedLevel", 10 }, { "csPopupWantedRewardController.mInCharObj", 10 }, { "csPopupWantedRewardController.mDeadCharObj", 10 },
-        { "csPopupWantedRewardController.mNoCharObj", 10 }, { "csPopupWantedRewardController.mHeroImage", 10 }, { "csPopupWantedRewardController.mHeroNaemLevText", 10 },
-        { "csPopupWantedRewardController.mHeroExpGauge", 10 }, { "csPopupWantedRewardController.mHeroExpText", 10 }, { "csPopupWantedRewardController.mExpArrow", 10 },
+        { "csPopupWantedInfo.mPartyHeroLevel", 10 }, { "csPopupWantedInfo.mTeamButtonOn", 10 }, { "csPopupWantedInfo.mWantedMonImage", 4 },
+        { "csPopupWantedInfo.mWantedLevel", 4 }, { "csPopupWantedRewardController.mInCharObj", 4 }, { "csPopupWantedRewardController.mDeadCharObj", 4 },
+        { "csPopupWantedRewardController.mNoCharObj", 4 }, { "csPopupWantedRewardController.mHeroImage", 4 }, { "csPopupWantedRewardController.mHeroNaemLevText", 4 },
+        { "csPopupWantedRewardController.mHeroExpGauge", 4 }, { "csPopupWantedRewardController.mHeroExpText", 4 }, { "csPopupWantedRewardController.mExpArrow", 4 },
         { "csSalaryBoxBase.mTwinklerContainer", 10 }, { "csUIPlayerControlBase.mSkillCellContaienr", 10 }, { "csUIVillageBottom.mItemContainer", 10 },
         { "csUIVillageBottom.mTeamOnList", 10 }, { "csVillageGameController.mLeftBox", 10 }, { "csVillageGameController.mRightBOx", 10 },
         { "csVillageGameController.mButtonLockList", 4 },
@@ -178,6 +194,8 @@ public static class SceneLayout
         { "csPopupHeroInfoController.mHeroAllState", 8 }, { "csPopupHeroInfoController.mStatUpEff", 8 }, { "csPopupHeroInfoController.mStateNameText", 4 },
         { "csPopupHeroInfoController.mCurrentStateText", 4 }, { "csPopupHeroInfoController.mStatPlusButtonOn", 4 }, { "csPopupHeroInfoController.mStateButtonOn", 4 },
         { "csPopupHeroInfoController.mStateUpArrow", 4 },
+        { "csUIGameInfoControl.mPartyContainer", 3 },
+        { "csPopupMapController.mOnObjList", 6 }, { "csPopupMapController.mFlagObjList", 6 }, { "csPopupMapInfo.mTeamButtonOn", 10 },
     };
 
     /// <summary>
@@ -196,6 +214,76 @@ public static class SceneLayout
         { "csPopupItemCollection.mScrollView", new[] { typeof(csPopupItemCollectionList) } }, { "csPopupItemCollectionSet.mScrollView", new[] { typeof(csPopupItemCollectionSetList) } },
     };
 
+    /// <summary>"Class.field" to the components the object wired there carries besides the field's own type (the code GetComponent&lt;&gt;s them from it).</summary>
+    public static readonly Dictionary<string, Type[]> FieldComponents = new Dictionary<string, Type[]>
+    {
+        { "csCameraTracking.mProcamera2d", new[] { typeof(Com.LuisPedroFonseca.ProCamera2D.ProCamera2DNumericBoundaries) } },
+        { "csTutorialPlayGame.mMovePosition_1", new[] { typeof(csTutorialInGameArrow) } },
+        { "csTutorialPlayGame.mMovePosition_2", new[] { typeof(csTutorialInGameArrow) } },
+        { "csPlayGameController.mGameFieldObject", new[] { typeof(csFieldBUFF_DEBUFF) } },
+        { "csPopupWantedController.mCharAnim", new[] { typeof(UnityEngine.UI.Image) } },
+        { "csSalaryBoxBase.mTwinklerContainer", new[] { typeof(SpriteRenderer) } }, { "csHeroBase.mSpriteTwinkler", new[] { typeof(SpriteRenderer) } },
+        { "csMonsterBase.mSpriteTwinkler", new[] { typeof(SpriteRenderer) } },
+    };
+
+    static void Monster(GameObject _prefab)
+    {
+        _prefab.tag = "Monster";
+        _prefab.GetComponent<csHPBase>().mCurrentCharType = csHPBase.CharacterType.CharacterType_Monster;
+        _prefab.GetComponent<csHPBase>().DestroyToDie = true;
+        _prefab.GetComponent<csCharacterMove>().Body = _prefab.GetComponent<csMonsterBase>().mSpriteBody.transform;
+        _prefab.GetComponent<csCharacterRenderer>().mCharRenderer = _prefab.GetComponent<csMonsterBase>().mSpriteBody;
+    }
+
+    /// <summary>
+    /// The wanted map's node graph: node 0 is wanted_01, nodes 50-61 are monster_01-12 (index 100+ in
+    /// mPrivateIndex); wanted_01 links to monster_01, the monsters form a zigzag chain and 52-56 is a
+    /// straight shortcut. Nodes 1-49 (no table rows) stay unlinked.
+    /// </summary>
+    static void WantedMap(GameObject _prefab)
+    {
+        csPopupWantedController wanted = _prefab.GetComponent<csPopupWantedController>();
+        List<csPopupWantedList> nodes = wanted.mTotalList;
+        Action<int, int> link = (a, b) => { nodes[a].mLinkedNodes.Add(nodes[b].gameObject); nodes[b].mLinkedNodes.Add(nodes[a].gameObject); };
+        nodes[0].mPrivateIndex = 0;
+        nodes[0].transform.localPosition = new Vector3(0f, 0f, 0f);
+        wanted.mListCom.Add(nodes[0]);
+        for (int i = 50; i < 62; i++)
+        {
+            nodes[i].mPrivateIndex = i + 50;
+            nodes[i].mNormal = false;
+            nodes[i].transform.localPosition = new Vector3(i - 49, i % 2 * 2f, 0f);
+            wanted.mMonCom.Add(nodes[i]);
+            link(i, i == 50 ? 0 : i - 1);
+        }
+        link(52, 56);
+    }
+
+    /// <summary>Values a prefab (by name) or a scene object (by "Class.field") was saved with: tags and inspector settings the code reads.</summary>
+    public static readonly Dictionary<string, Action<GameObject>> Settings = new Dictionary<string, Action<GameObject>>
+    {
+        { "csTutorialPlayGame.mMovePosition_1", g => g.transform.localPosition = new Vector3(3f, 0f, 0f) },
+        { "csTutorialPlayGame.mMovePosition_2", g => { g.transform.localPosition = new Vector3(-3f, 0f, 0f); g.GetComponent<csTutorialInGameArrow>().mTutoState = csTutorialPlayGame.PlayGameTuto.PlayGameTuto_MoveLeftDone; } },
+        { "NewCharacterBase", g => { g.tag = "UserHero"; g.GetComponent<csPlayerMove>().Body = g.GetComponent<csNewCharacterController>().Body; } },
+        { "MonsterBase", Monster }, { "BoxMonsterBase", Monster },
+        { "SalaryBoxBase", g => g.GetComponent<csHPBase>().mCurrentCharType = csHPBase.CharacterType.CharacterType_SalaryBox },
+        { "PopupWanted", WantedMap },
+        { "DamageBase", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DamageLabel },
+        { "DefaultHPGuage", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DefaultProgress },
+        { "BoxHpGuage", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_BoxHPProgress },
+        { "CharaChargingGauge", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_PlayerChargeProgress },
+        { "PartyHpGauge", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_PartyHPProgress },
+    };
+
+    /// <summary>"Class.field" of public fields the code sets itself at run time: a scene leaves them empty.</summary>
+    public static readonly HashSet<string> CodeSet = new HashSet<string>
+    {
+        "csPlayerController.mMainMemeberController", "csPlayerController.mMainMemeberRenderer", "csNewCharacterController.mPlayerController",
+        "csNewCharacterController.mTargetObject", "csNewCharacterController.mChargeProgress", "csNewCharacterController.mMainCharInfo",
+        "csNewCharacterController.mHpProgress", "csNewCharacterController.mPartyInfo", "csPlayerMove.mTargetObject",
+        "csUIInGameCharInfo.mMainCharacterController", "csUIInGamePartyInfo.mHeroContoller", "csUIPlayGameBottomSkillCell.mMainCharacterController",
+    };
+
     static readonly List<Component> mLaidOut = new List<Component>();
 
     public static void Install()
@@ -207,6 +295,11 @@ public static class SceneLayout
             if (Prefabs.TryGetValue(path.Substring(path.LastIndexOf('/') + 1), out types))
             {
                 Build(prefab, types);
+            }
+            Action<GameObject> setting;
+            if (Settings.TryGetValue(path.Substring(path.LastIndexOf('/') + 1), out setting))
+            {
+                setting(prefab);
             }
         };
     }
@@ -243,12 +336,17 @@ public static class SceneLayout
 
     static void Build(GameObject _prefab, Type[] _types)
     {
+        List<Component> added = new List<Component>();
         foreach (Type type in _types)
         {
             if (_prefab.GetComponent(type) == null)
             {
-                Wire(_prefab.AddComponent(type), 0);
+                added.Add(_prefab.AddComponent(type));
             }
+        }
+        foreach (Component component in added)
+        {
+            Wire(component, 0);
         }
     }
 
@@ -259,7 +357,7 @@ public static class SceneLayout
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (field.IsNotSerialized || !field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)
+                if (field.IsNotSerialized || !field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || CodeSet.Contains(type.Name + "." + field.Name))
                 {
                     continue;
                 }
@@ -271,14 +369,14 @@ public static class SceneLayout
                 Type fieldType = field.FieldType;
                 if (IsWired(fieldType) && (value == null || (value is UnityEngine.Object && (UnityEngine.Object)value == null)))
                 {
-                    field.SetValue(_component, (object)Shared(fieldType, _component) ?? Blank(fieldType, field.Name, _component, _depth, items, count));
+                    field.SetValue(_component, Carry((object)Shared(fieldType, _component) ?? Blank(fieldType, field.Name, _component, _depth, items, count), type.Name + "." + field.Name));
                 }
                 else if (fieldType.IsArray && IsWired(fieldType.GetElementType()) && (value == null || count > 0 && ((Array)value).Length == 0))
                 {
                     Array array = Array.CreateInstance(fieldType.GetElementType(), count);
                     for (int i = 0; i < count; i++)
                     {
-                        array.SetValue(Blank(fieldType.GetElementType(), field.Name + i, _component, _depth, items), i);
+                        array.SetValue(Carry(Blank(fieldType.GetElementType(), field.Name + i, _component, _depth, items), type.Name + "." + field.Name), i);
                     }
                     field.SetValue(_component, array);
                 }
@@ -287,7 +385,7 @@ public static class SceneLayout
                     IList list = (IList)(value ?? Activator.CreateInstance(fieldType));
                     for (int i = list.Count; i < count; i++)
                     {
-                        list.Add(Blank(fieldType.GetGenericArguments()[0], field.Name + i, _component, _depth, items));
+                        list.Add(Carry(Blank(fieldType.GetGenericArguments()[0], field.Name + i, _component, _depth, items), type.Name + "." + field.Name));
                     }
                     field.SetValue(_component, list);
                 }
@@ -320,6 +418,21 @@ public static class SceneLayout
         return null;
     }
 
+    static object Carry(object _blank, string _key)
+    {
+        Type[] types;
+        if (_blank != null && FieldComponents.TryGetValue(_key, out types))
+        {
+            Build(_blank is GameObject ? (GameObject)_blank : ((Component)_blank).gameObject, types);
+        }
+        Action<GameObject> setting;
+        if (_blank != null && Settings.TryGetValue(_key, out setting))
+        {
+            setting(_blank is GameObject ? (GameObject)_blank : ((Component)_blank).gameObject);
+        }
+        return _blank;
+    }
+
     static bool IsWired(Type _type)
     {
         return _type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(_type) && !_type.IsAbstract);
@@ -331,6 +444,11 @@ public static class SceneLayout
     /// </summary>
     static object Blank(Type _type, string _name, Component _owner, int _depth, Type[] _items = null, int _rows = 0)
     {
+        Component own = _type == typeof(GameObject) || _type == typeof(Transform) ? null : _owner.gameObject.GetComponent(_type);
+        if (own != null)
+        {
+            return own;
+        }
         if (_type != typeof(GameObject) && _type.Assembly != typeof(MonoBehaviour).Assembly)
         {
             for (Transform t = _owner.transform.parent; t != null; t = t.parent)

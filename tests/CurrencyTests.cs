@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class CurrencyTests : PlayerTest
+public class CurrencyTests : NewPlayerTest
 {
     [Fact]
     public void SpendingGemsDrawsFreeGemsFirstAndFeedsTheGemUseEvent()

@@ -6,7 +6,7 @@ using Xunit;
 /// The dungeon's bag window, opened over the battle scene's stage controller (the battle itself is
 /// not run here).
 /// </summary>
-public class DungeonBagTests : PlayerTest
+public class DungeonBagTests : NewPlayerTest
 {
     static csPopupDungeonInventory DungeonBag()
     {

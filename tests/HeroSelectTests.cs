@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class HeroSelectTests : PlayerTest
+public class HeroSelectTests : NewPlayerTest
 {
     [Fact]
     public void HeroSelectShowsTheAccountSkillsTheTotalLevelUnlocksAndStoresTheChosenSlot()

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class HeroTests : PlayerTest
+public class HeroTests : NewPlayerTest
 {
     static csPopupHeroInfoController HeroInfo(string _key)
     {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class ItemTests : PlayerTest
+public class ItemTests : NewPlayerTest
 {
     static string Starter { get { return csEquipItemManager.GetEquipItemPidList()[0]; } }
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class RecruitTests : PlayerTest
+public class RecruitTests : NewPlayerTest
 {
     static csPopupHeroPickController Recruit()
     {

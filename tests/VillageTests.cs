@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class VillageTests : PlayerTest
+public class VillageTests : NewPlayerTest
 {
     static csVillageGameController EnterVillage(bool _tutorialDone = true)
     {
