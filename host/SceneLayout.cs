@@ -164,9 +164,9 @@ public static class SceneLayout
         { "csPopupMinerList.mMinerUse", 10 }, { "csPopupMinerList.mBottomOnList", 10 }, { "csPopupMinerList.mBottomImage", 10 },
         { "csPopupMinerList.mBottomGrade", 10 }, { "csPopupMinerList.mBottomLv", 10 }, { "csPopupPlayGetRewardController.mGetRewardCount", 7 },
         { "csPopupPvpController.mEnemyHeroName", 10 }, { "csPopupPvpController.mEnemyHeroGrade", 10 }, { "csPopupPvpController.mEnemyHeroImg", 10 },
-        { "csPopupPvpController.mTopTenNick", 10 }, { "csPopupPvpController.mToptenPoint", 10 }, { "csPopupPvpMyPartyInfo.mOnObj", 10 },
-        { "csPopupPvpMyPartyInfo.mOffObj", 10 }, { "csPopupPvpMyPartyInfo.mGradeImage", 10 }, { "csPopupPvpMyPartyInfo.mHeroImage", 10 },
-        { "csPopupPvpMyPartyInfo.mLevelText", 10 }, { "csPopupPvpRewardController.mHeroImage", 10 }, { "csPopupPvpRewardController.mHeroGrade", 10 },
+        { "csPopupPvpController.mTopTenNick", 10 }, { "csPopupPvpController.mToptenPoint", 10 }, { "csPopupPvpMyPartyInfo.mOnObj", 6 },
+        { "csPopupPvpMyPartyInfo.mOffObj", 6 }, { "csPopupPvpMyPartyInfo.mGradeImage", 6 }, { "csPopupPvpMyPartyInfo.mHeroImage", 6 },
+        { "csPopupPvpMyPartyInfo.mLevelText", 6 }, { "csPopupPvpRewardController.mHeroImage", 10 }, { "csPopupPvpRewardController.mHeroGrade", 10 },
         { "csPopupPvpRewardController.mHeroLev", 10 }, { "csPopupPvpRewardController.mDeadText", 10 }, { "csPopupPvpStartController.mMyHeroImage", 10 },
         { "csPopupPvpStartController.mEnemyHeroImage", 10 }, { "csPopupPvpStartController.mMyHeroGrade", 10 }, { "csPopupPvpStartController.mEnemyHeroGrade", 10 },
         { "csPopupPvpUserHeroInfo.mTapImage", 10 }, { "csPopupPvpUserHeroInfo.mPartyListObj", 10 }, { "csPopupPvpUserHeroInfo.mGradeList", 10 },
@@ -194,7 +194,7 @@ public static class SceneLayout
         { "csPopupHeroInfoController.mHeroAllState", 8 }, { "csPopupHeroInfoController.mStatUpEff", 8 }, { "csPopupHeroInfoController.mStateNameText", 4 },
         { "csPopupHeroInfoController.mCurrentStateText", 4 }, { "csPopupHeroInfoController.mStatPlusButtonOn", 4 }, { "csPopupHeroInfoController.mStateButtonOn", 4 },
         { "csPopupHeroInfoController.mStateUpArrow", 4 },
-        { "csUIGameInfoControl.mPartyContainer", 3 },
+        { "csUIGameInfoControl.mPartyContainer", 3 }, { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_0", 3 }, { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_1", 3 },
         { "csPopupMapController.mOnObjList", 6 }, { "csPopupMapController.mFlagObjList", 6 }, { "csPopupMapInfo.mTeamButtonOn", 10 },
     };
 
@@ -259,6 +259,20 @@ public static class SceneLayout
         link(52, 56);
     }
 
+    /// <summary>
+    /// The arena lobby: its party panel (with the party summary inside) and its sub-windows start
+    /// closed; the buttons open them.
+    /// </summary>
+    static void PvpLobby(GameObject _prefab)
+    {
+        csPopupPvpController lobby = _prefab.GetComponent<csPopupPvpController>();
+        lobby.mMyPartyInfoCom.transform.SetParent(lobby.mMyPartyInfoPopup.transform);
+        foreach (GameObject panel in new[] { lobby.mMyPartyInfoPopup, lobby.mUserPartyInfoPopup.gameObject, lobby.mEnemyPartyInfoPopup, lobby.mPvpInfoPopup, lobby.mPvpRewardInfoPopup })
+        {
+            panel.SetActive(false);
+        }
+    }
+
     /// <summary>Values a prefab (by name) or a scene object (by "Class.field") was saved with: tags and inspector settings the code reads.</summary>
     public static readonly Dictionary<string, Action<GameObject>> Settings = new Dictionary<string, Action<GameObject>>
     {
@@ -267,7 +281,8 @@ public static class SceneLayout
         { "NewCharacterBase", g => { g.tag = "UserHero"; g.GetComponent<csPlayerMove>().Body = g.GetComponent<csNewCharacterController>().Body; } },
         { "MonsterBase", Monster }, { "BoxMonsterBase", Monster },
         { "SalaryBoxBase", g => g.GetComponent<csHPBase>().mCurrentCharType = csHPBase.CharacterType.CharacterType_SalaryBox },
-        { "PopupWanted", WantedMap },
+        { "PopupWanted", WantedMap }, { "csPopupPvpController", PvpLobby },
+        { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_0", g => g.SetActive(false) }, { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_1", g => g.SetActive(false) },
         { "DamageBase", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DamageLabel },
         { "DefaultHPGuage", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DefaultProgress },
         { "BoxHpGuage", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_BoxHPProgress },
