@@ -15,6 +15,13 @@ public class PvpTests : PlayerTest
         return csCashItemInfoManager.GetInstance().GetItemCountCashInt(_type);
     }
 
+    /// <summary>The text of the newest system message.</summary>
+    static string SystemMessage()
+    {
+        csPopupSystem[] shown = Popups.GetComponentsInChildren<csPopupSystem>();
+        return shown.Length == 0 ? null : shown[shown.Length - 1].mText.text;
+    }
+
     /// <summary>A form post to the server stand-in as the user holding _token; returns the reply.</summary>
     JSONObject Post(string _path, Dictionary<string, string> _form, string _token = "")
     {
@@ -40,6 +47,8 @@ public class PvpTests : PlayerTest
         return token;
     }
 
+    string mRival;
+
     /// <summary>A level-30 guest owning a party of six, with a rival to match, standing in the arena lobby.</summary>
     csPopupPvpController Lobby()
     {
@@ -49,7 +58,7 @@ public class PvpTests : PlayerTest
             csHeroInfoManager.AddHeroCount(Party[i]);
         }
         csStringUtill.SetPlayerNickName("Tester");
-        Rival("Rival");
+        mRival = Rival("Rival");
         Live<csPopupAttendController>().ButtonActionClose();
         EngineLoop.Run(0.2f);
         csVillageGameController.GetVillageContrller().VillageButtonClick("DeugeonSelect");
@@ -81,6 +90,11 @@ public class PvpTests : PlayerTest
         csPopupPvpController lobby = Lobby();
         Assert.Equal(8000, Count(csCashItemInfoManager.CashStateType.CashStateType_PVPWANTED));
         Assert.True(EngineLoop.RunUntil(() => lobby.mTopTenNick[0].text == "Rival", 5f));
+        lobby.ButtonActionTopTenInfo(0);
+        Assert.True(EngineLoop.RunUntil(() => lobby.mEnemyPartyInfoPopup.activeSelf, 5f));
+        Assert.Equal("Rival", lobby.mEnemyInfoNick.text);
+        Assert.Equal("LV. 30 <color=#FEAE07FF>(+0)</color>", lobby.mEnemyHeroName[0].text);
+        lobby.ButtonActionEnemyInfoClose();
         SetParty(lobby);
         Assert.Equal(Party, csHeroInfoManager.GetKeyFromBattleHeroKey(20).ToArray());
         Assert.Equal("8,000", lobby.mMyPartyInfoCom.mPvpPriceText.text);
@@ -114,6 +128,118 @@ public class PvpTests : PlayerTest
         Assert.Equal("1", csPlayerSecure.GetInstance().GetString("PvpWinCount"));
         result.ButtonActionAutoEnd();
         Assert.True(Reached("SceneVillage"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>In auto mode the result counts down and, the arena still open, matches the next rival, pays
+    /// the new wanted fee and starts the next battle in a new room.</summary>
+    [Fact]
+    public void AutoModeStartsTheNextBattleAfterTheCountdown()
+    {
+        csPopupPvpController lobby = Lobby();
+        SetParty(lobby);
+        lobby.ButtonActionAutoBattle();
+        csCashItemInfoManager.GetInstance().SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GOLD, 20000);
+        lobby.ButtonActionBattleStart();
+        Assert.True(Reached("ScenePlayGame"));
+        Assert.True(EngineLoop.RunUntil(() => Live<csPopupPvpRewardController>() != null, 120f, 0.05f));
+        csPopupPvpRewardController result = Live<csPopupPvpRewardController>();
+        Assert.True(EngineLoop.RunUntil(() => result.mCurrentWantedText.text != string.Empty, 5f));
+        Assert.StartsWith("Auto_", result.mAnim.lastTrigger);
+        int gold = Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD);
+        int wanted = Count(csCashItemInfoManager.CashStateType.CashStateType_PVPWANTED);
+        result.AutoOn();
+        Assert.True(EngineLoop.RunUntil(() => csPVPPlayerInfoManager.GetInstance().mRoomId == "\"R2\"", 10f));
+        Assert.Equal(gold - wanted, Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD));
+        Assert.True(EngineLoop.RunUntil(() => result == null && Live<csPopupPvpStartController>() != null, 5f));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>No reward before a battle; a battle played today (a room and its result on the server) makes
+    /// the day's and the season's rewards claimable once each on reopening the lobby: free gems and arena
+    /// points for the day, arena points, honor, keys and heroes for the season, by grade.</summary>
+    [Fact]
+    public void TheDayAndSeasonRewardsAreClaimedOnceAfterABattle()
+    {
+        csPopupPvpController lobby = Lobby();
+        SetParty(lobby);
+        Assert.True(EngineLoop.RunUntil(() => lobby.mDayRewardButton.color.a == 0.5f, 5f));
+        lobby.ButtonActionGetReward("day");
+        Assert.Equal(LO.UILabelString("Text1669"), SystemMessage());
+        string token = csSolrofenHttpManager.GetInstance().GetPlayerAccessToken();
+        string room = Post("/sak/pvp/makeRoom", new Dictionary<string, string> { { "targetUserId", "2" } }, token).GetField("result").GetField("pvpKey").str;
+        Post("/sak/pvp/resultRoom", new Dictionary<string, string> { { "roomId", room }, { "result", "W" } }, token);
+        lobby.ButtonActionClose();
+        EngineLoop.Step();
+        Live<csPopupDungeonSelect>().ButtonActionSelectDungeon("Pvp");
+        lobby = Live<csPopupPvpController>();
+        lobby.mDayRewardButton.color = new Color(1f, 1f, 1f, 0f);
+        Assert.True(EngineLoop.RunUntil(() => lobby.mDayRewardButton.color.a == 1f, 5f));
+        int gems = Count(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE);
+        lobby.ButtonActionGetReward("day");
+        Assert.Equal(gems + 20, Count(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE));
+        Assert.Equal(1, Count(csCashItemInfoManager.CashStateType.CashStateType_PVPPOINT));
+        Assert.NotNull(Live<csPopupItemReceive>());
+        Assert.True(EngineLoop.RunUntil(() => Post("/sak/pvp/checkReward", new Dictionary<string, string> { { "type", "day" } }, token).GetField("status").str == "-2", 5f));
+        lobby.ButtonActionGetReward("day");
+        Assert.Equal(LO.UILabelString("Text1668"), SystemMessage());
+        Assert.Equal(gems + 20, Count(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE));
+        int honor = Count(csCashItemInfoManager.CashStateType.CashStateType_HONOR);
+        lobby.ButtonActionGetReward("season");
+        Assert.Equal(LO.UILabelString("Text1670"), SystemMessage());
+        Assert.Equal(11, Count(csCashItemInfoManager.CashStateType.CashStateType_PVPPOINT));
+        Assert.Equal(honor + 100, Count(csCashItemInfoManager.CashStateType.CashStateType_HONOR));
+        Assert.True(Count(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY) >= 5);
+        Assert.True(EngineLoop.RunUntil(() => Post("/sak/pvp/checkReward", new Dictionary<string, string> { { "type", "week" } }, token).GetField("status").str == "-2", 5f));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>A swap of opponent costs 10 free gems and matches anew; with fewer gems it is refused.</summary>
+    [Fact]
+    public void ChangingTheOpponentCostsTenFreeGems()
+    {
+        csPopupPvpController lobby = Lobby();
+        Rival("Second");
+        // The first rival beats the second and moves away in points: the second is the nearest match now.
+        string room = Post("/sak/pvp/makeRoom", new Dictionary<string, string> { { "targetUserId", "3" } }, mRival).GetField("result").GetField("pvpKey").str;
+        Post("/sak/pvp/resultRoom", new Dictionary<string, string> { { "roomId", room }, { "result", "W" } }, mRival);
+        csCashItemInfoManager.GetInstance().SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE, 15);
+        lobby.ButtonActionChangeEnemy();
+        Live<csPopupNoticeCash>().ButtonActionOk();
+        Assert.Equal(5, Count(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE));
+        Assert.True(EngineLoop.RunUntil(() => lobby.mEnemyNick.text == "Second", 5f));
+        Assert.Equal("3", csPlayerSecure.GetInstance().GetString("Pvp_Enemy_UserId"));
+        EngineLoop.Step();
+        lobby.ButtonActionChangeEnemy();
+        Live<csPopupNoticeCash>().ButtonActionOk();
+        Assert.Equal(LO.UILabelString("Text1711"), SystemMessage());
+        Assert.Equal(5, Count(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>The party screen takes one leader and confirms only a full party; the battle starts only
+    /// with a party of six sent and the entry fee in gold.</summary>
+    [Fact]
+    public void ABattleNeedsAFullPartyAndTheEntryFee()
+    {
+        csPopupPvpController lobby = Lobby();
+        csHeroInfoManager.AddHeroCount("Hero_57");
+        lobby.ButtonActionBattleStart();
+        Assert.True(EngineLoop.RunUntil(() => SystemMessage() == LO.UILabelString("Text1724"), 5f));
+        lobby.ButtonActionBattleReady(true);
+        lobby.mMyPartyInfoCom.ButtonActionSlot(0);
+        lobby.mUserPartyInfoPopup.SetPartyHero("Hero_56");
+        lobby.mUserPartyInfoPopup.SetPartyHero("Hero_57");
+        Assert.Equal(LO.UILabelString("Text1675"), SystemMessage());
+        lobby.mUserPartyInfoPopup.ButtonActionClose();
+        Assert.Equal(LO.UILabelString("Text1673"), SystemMessage());
+        Assert.True(lobby.mUserPartyInfoPopup.gameObject.activeSelf);
+        SetParty(lobby);
+        csCashItemInfoManager.GetInstance().SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GOLD, 7999);
+        lobby.ButtonActionBattleStart();
+        Assert.True(EngineLoop.RunUntil(() => SystemMessage() == LO.UILabelString("Text689"), 5f));
+        Assert.Equal(7999, Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD));
+        Assert.Equal("SceneVillage", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.Empty(EngineLoop.Exceptions);
     }
 }
