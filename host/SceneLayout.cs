@@ -214,6 +214,9 @@ public static class SceneLayout
         { "csPopupItemCollection.mScrollView", new[] { typeof(csPopupItemCollectionList) } }, { "csPopupItemCollectionSet.mScrollView", new[] { typeof(csPopupItemCollectionSetList) } },
     };
 
+    /// <summary>A button a tutorial highlights (it copies the button and listens to the copy's clicks).</summary>
+    static readonly Type[] TutoButton = { typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button) };
+
     /// <summary>"Class.field" to the components the object wired there carries besides the field's own type (the code GetComponent&lt;&gt;s them from it).</summary>
     public static readonly Dictionary<string, Type[]> FieldComponents = new Dictionary<string, Type[]>
     {
@@ -224,6 +227,8 @@ public static class SceneLayout
         { "csPopupWantedController.mCharAnim", new[] { typeof(UnityEngine.UI.Image) } },
         { "csSalaryBoxBase.mTwinklerContainer", new[] { typeof(SpriteRenderer) } }, { "csHeroBase.mSpriteTwinkler", new[] { typeof(SpriteRenderer) } },
         { "csMonsterBase.mSpriteTwinkler", new[] { typeof(SpriteRenderer) } },
+        { "csPopupMinerInfo.mTutoEventObject_1", TutoButton }, { "csTutorialMine.mTutoEventObject_1", TutoButton }, { "csTutorialMine.mTutoEventObject_2", TutoButton },
+        { "csPopupMinerList.mTutoEventObject_2", TutoButton }, { "csPopupMinerList.mTutoEventObject_3", TutoButton },
     };
 
     static void Monster(GameObject _prefab)
@@ -282,6 +287,7 @@ public static class SceneLayout
         { "MonsterBase", Monster }, { "BoxMonsterBase", Monster },
         { "SalaryBoxBase", g => g.GetComponent<csHPBase>().mCurrentCharType = csHPBase.CharacterType.CharacterType_SalaryBox },
         { "PopupWanted", WantedMap }, { "csPopupPvpController", PvpLobby },
+        { "csTutorialMine.mTutoEventObject_1", g => g.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => csMineController.GetMineController().mPopupMiner.ButtonActionSelectSlot(0)) },
         { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_0", g => g.SetActive(false) }, { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_1", g => g.SetActive(false) },
         { "DamageBase", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DamageLabel },
         { "DefaultHPGuage", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DefaultProgress },

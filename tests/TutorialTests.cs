@@ -1,0 +1,133 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using State = csTutorialManager.EnableTutoralState;
+
+public class TutorialTests : PlayerTest
+{
+    /// <summary>A guest past the battle tutorial at main-hero level _level, with the level tutorials before _next seen.</summary>
+    void PlayerBefore(State _next, int _level)
+    {
+        NewPlayer();
+        csPlayerSecure.GetInstance().SetString("GetStoryModeType", "DONE");
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "LEV", _level - 1);
+        for (State state = State.EnableTutoralState_Default; state < _next; state++)
+        {
+            csTutorialManager.SetTutorialDone(state);
+        }
+    }
+
+    /// <summary>Reads every helper message (a tap each) until the helper popup closes.</summary>
+    static void ReadHelper()
+    {
+        Assert.True(EngineLoop.RunUntil(() => Live<csPopupHelperMessage>() != null, 5f));
+        for (int i = 0; i < 10 && Live<csPopupHelperMessage>() != null; i++)
+        {
+            Live<csPopupHelperMessage>().MessageButtonAction();
+            EngineLoop.Run(0.1f);
+        }
+        Assert.Null(Live<csPopupHelperMessage>());
+    }
+
+    /// <summary>Taps the highlighted copy.</summary>
+    static void Tap(GameObject _highlight)
+    {
+        _highlight.GetComponent<Button>().onClick.Invoke();
+        EngineLoop.Run(0.1f);
+    }
+
+    /// <summary>At level 10 the village gives the first miner, shows it and points at the mine; the mine's
+    /// tutorial walks the slot, the miner list and the gold box, then returns to the village.</summary>
+    [Fact]
+    public void TheLevelTenTutorialLeadsThroughTheMineAndBack()
+    {
+        PlayerBefore(State.EnableTutoralState_Lev10, 10);
+        LoadScene("SceneVillage");
+        Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("IsPlayingTuto_Mine"));
+        ReadHelper();
+        Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("Tutorial_Item_Used_1"));
+        Assert.Equal(State.EnableTutoralState_Nothing, csTutorialManager.CheckTutorialState());
+        csPopupMinerInfo miner = Live<csPopupMinerInfo>();
+        Tap(miner.mTutoEventObject_1);
+        ReadHelper();
+        csTutorialVillage village = Live<csTutorialVillage>();
+        Assert.True(village.mTutoBtnMine.activeSelf);
+        village.ButtonActionMine();
+        Assert.True(Reached("SceneMine"));
+        csTutorialMine mine = Live<csTutorialMine>();
+        ReadHelper();
+        Tap(mine.mCurrentObject);
+        ReadHelper();
+        Assert.NotNull(Live<csPopupMinerList>());
+        Tap(mine.mCurrentObject);
+        Tap(mine.mCurrentObject);
+        ReadHelper();
+        Tap(mine.mCurrentObject);
+        ReadHelper();
+        Assert.True(Reached("SceneVillage"));
+        Assert.Equal("N", csPlayerSecure.GetInstance().GetString("IsPlayingTuto_Mine"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>The story scene marks the story seen, runs the king's conversation and goes on to the village.</summary>
+    [Fact]
+    public void TheStoryConversationLeadsToTheVillage()
+    {
+        NewPlayer();
+        LoadScene("SceneStory");
+        Assert.Equal("DONE", csPlayerSecure.GetInstance().GetString("GetStoryModeType"));
+        Assert.True(EngineLoop.RunUntil(() => Live<csPopupStoryConversation>() != null, 3f));
+        for (int i = 0; i < 12 && Live<csPopupStoryConversation>() != null; i++)
+        {
+            Live<csPopupStoryConversation>().MessageButtonAction();
+            EngineLoop.Run(0.1f);
+        }
+        Assert.True(Reached("SceneVillage"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>The main screen's tutorial: three taps through the helper messages and the highlighted
+    /// objects, then on to the story the player has not seen.</summary>
+    [Fact]
+    public void TheMainScreenTutorialGoesOnToTheStory()
+    {
+        NewPlayer();
+        LoadScene("SceneMain");
+        csTutorialMainGame tutorial = Live<csTutorialMainGame>();
+        tutorial.ButtonActionDefault();
+        ReadHelper();
+        Assert.Equal(csTutorialMainGame.MainGameTuto.MainGameTuto_Introuduce_1, tutorial.mWaitTutoState);
+        Assert.True(tutorial.mTutoBackgroud.gameObject.activeSelf);
+        tutorial.ButtonActionDefault();
+        ReadHelper();
+        Assert.Equal(csTutorialMainGame.MainGameTuto.MainGameTuto_Introuduce_2, tutorial.mWaitTutoState);
+        tutorial.ButtonActionDefault();
+        Assert.True(Reached("SceneStory"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+}
+
+/// <summary>The tutorial state machine: the first step not yet done whose main-hero level is reached.</summary>
+public class TutorialStateTests : NewPlayerTest
+{
+    [Fact]
+    public void EachLevelTutorialComesOnceInOrder()
+    {
+        Assert.Equal(State.EnableTutoralState_Default, csTutorialManager.CheckTutorialState());
+        csTutorialManager.SetTutorialDone(State.EnableTutoralState_Default);
+        Assert.Equal(State.EnableTutoralState_Nothing, csTutorialManager.GetCurrentTutoState());
+        SetHero("Hero_56", "LEV", "9");
+        Assert.Equal(State.EnableTutoralState_Lev3, csTutorialManager.CheckTutorialState());
+        csTutorialManager.SetTutorialDone(State.EnableTutoralState_Lev3);
+        Assert.Equal(State.EnableTutoralState_Lev5, csTutorialManager.GetCurrentTutoState());
+        csTutorialManager.SetTutorialDone(State.EnableTutoralState_Lev5);
+        Assert.Equal(State.EnableTutoralState_Lev8, csTutorialManager.GetCurrentTutoState());
+        csTutorialManager.SetTutorialDone(State.EnableTutoralState_Lev8);
+        Assert.Equal(State.EnableTutoralState_Nothing, csTutorialManager.GetCurrentTutoState());
+        SetHero("Hero_56", "LEV", "10");
+        Assert.Equal(State.EnableTutoralState_Lev10, csTutorialManager.CheckTutorialState());
+        csTutorialManager.SetTutorialDone(State.EnableTutoralState_Lev10);
+        Assert.Equal(State.EnableTutoralState_Nothing, csTutorialManager.GetCurrentTutoState());
+        Assert.Equal("Y", Store.GetString("EnableTutoralState_Lev10"));
+    }
+}
