@@ -111,8 +111,8 @@ public static class SceneLayout
         { "csPopupAttendController.mCheckEff", 10 }, { "csPopupBeginerrControlller.mSuccessList", 10 }, { "csPopupBeginerrControlller.mGetButtonList", 10 },
         { "csPopupBossCharInfo.mPartyOnObj", 10 }, { "csPopupBossCharList.mItemList", 10 }, { "csPopupBossController.mPartyHeroImage", 10 },
         { "csPopupBossController.mPartyHeroExpGauge", 10 }, { "csPopupBossController.mPartyHeroLevel", 10 }, { "csPopupBossController.mPartyGrade", 10 },
-        { "csPopupBossController.mPartyOnObj", 10 }, { "csPopupBossController.mRewardText", 4 }, { "csPopupBossController.mStageText", 10 },
-        { "csPopupBossController.mMonOnList", 10 }, { "csPopupBossController.mMonOffList", 10 }, { "csPopupBossController.mBgList", 2 },
+        { "csPopupBossController.mPartyOnObj", 10 }, { "csPopupBossController.mRewardText", 4 }, { "csPopupBossController.mStageText", 3 },
+        { "csPopupBossController.mMonOnList", 3 }, { "csPopupBossController.mMonOffList", 3 }, { "csPopupBossController.mBgList", 2 },
         { "csPopupBossController.mGrList", 2 }, { "csPopupBossRewardController.mHeroOnList", 10 }, { "csPopupBossRewardController.mHeroOffList", 10 },
         { "csPopupBossRewardController.mHeroImage", 10 }, { "csPopupBossRewardController.mHeroLevelName", 10 }, { "csPopupBossRewardController.mHeroExpGauge", 10 },
         { "csPopupBossRewardController.mHeroExpText", 10 }, { "csPopupBossRewardController.mExpArrow", 10 }, { "csPopupBoxDungeonController.mPartyHeroImage", 10 },
@@ -225,10 +225,15 @@ public static class SceneLayout
         { "csTutorialPlayGame.mMovePosition_2", new[] { typeof(csTutorialInGameArrow) } },
         { "csPlayGameController.mGameFieldObject", new[] { typeof(csFieldBUFF_DEBUFF) } },
         { "csPopupWantedController.mCharAnim", new[] { typeof(UnityEngine.UI.Image) } },
+        { "csPopupBossController.mMonOnList", new[] { typeof(UnityEngine.UI.Image) } },
+        { "csPopupBossController.mMainDeathObj", new[] { typeof(UnityEngine.UI.Image) } },
         { "csSalaryBoxBase.mTwinklerContainer", new[] { typeof(SpriteRenderer) } }, { "csHeroBase.mSpriteTwinkler", new[] { typeof(SpriteRenderer) } },
         { "csMonsterBase.mSpriteTwinkler", new[] { typeof(SpriteRenderer) } },
         { "csPopupMinerInfo.mTutoEventObject_1", TutoButton }, { "csTutorialMine.mTutoEventObject_1", TutoButton }, { "csTutorialMine.mTutoEventObject_2", TutoButton },
         { "csPopupMinerList.mTutoEventObject_2", TutoButton }, { "csPopupMinerList.mTutoEventObject_3", TutoButton },
+        { "csPopupLabController.mTutorialEvent_1", new[] { typeof(csPopupLabList) } }, { "csPopupLabList.mBtnObject", TutoButton },
+        { "csPopupLabController.mTutorialEvent_2", TutoButton }, { "csPopupBossController.mTutoEventObject3", TutoButton },
+        { "csPopupWantedController.mTutoEventObject3", TutoButton },
     };
 
     static void Monster(GameObject _prefab)

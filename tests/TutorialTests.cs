@@ -23,16 +23,41 @@ public class TutorialTests : PlayerTest
         Assert.True(EngineLoop.RunUntil(() => Live<csPopupHelperMessage>() != null, 5f));
         for (int i = 0; i < 10 && Live<csPopupHelperMessage>() != null; i++)
         {
-            Live<csPopupHelperMessage>().MessageButtonAction();
+            csPopupHelperMessage helper = Live<csPopupHelperMessage>();
+            InFrame(helper.MessageButtonAction);
             EngineLoop.Run(0.1f);
         }
         Assert.Null(Live<csPopupHelperMessage>());
     }
 
+    /// <summary>A tap, handled inside a frame as the event system handles it (what it destroys goes at that frame's end).</summary>
+    static void InFrame(System.Action _tap)
+    {
+        GameObject input = new GameObject("Input");
+        input.AddComponent<Tapper>().mTap = _tap;
+        EngineLoop.Step();
+        Object.Destroy(input);
+    }
+
+    class Tapper : MonoBehaviour
+    {
+        public System.Action mTap;
+
+        void Update()
+        {
+            System.Action tap = mTap;
+            mTap = null;
+            if (tap != null)
+            {
+                tap();
+            }
+        }
+    }
+
     /// <summary>Taps the highlighted copy.</summary>
     static void Tap(GameObject _highlight)
     {
-        _highlight.GetComponent<Button>().onClick.Invoke();
+        InFrame(_highlight.GetComponent<Button>().onClick.Invoke);
         EngineLoop.Run(0.1f);
     }
 
@@ -66,6 +91,86 @@ public class TutorialTests : PlayerTest
         ReadHelper();
         Assert.True(Reached("SceneVillage"));
         Assert.Equal("N", csPlayerSecure.GetInstance().GetString("IsPlayingTuto_Mine"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>At level 5 the king's button opens the lab, where the tutorial raises the first lab item and
+    /// then the income item by a level each for free.</summary>
+    [Fact]
+    public void TheLevelFiveTutorialRaisesTwoLabItems()
+    {
+        PlayerBefore(State.EnableTutoralState_Lev5, 5);
+        LoadScene("SceneVillage");
+        csTutorialVillage village = Live<csTutorialVillage>();
+        ReadHelper();
+        Assert.True(village.mTutoBtnKing.activeSelf);
+        int first = csLabManager.GetLabItemLev("lab_item_01"), income = csLabManager.GetLabItemLev("lab_item_15");
+        village.ButtonActionKing();
+        ReadHelper();
+        EngineLoop.Step();
+        Tap(village.mCurrentObject.GetComponent<csPopupLabList>().mBtnObject);
+        Assert.Equal(first + 1, csLabManager.GetLabItemLev("lab_item_01"));
+        ReadHelper();
+        Tap(village.mCurrentObject);
+        ReadHelper();
+        EngineLoop.Step();
+        Tap(village.mCurrentObject.GetComponent<csPopupLabList>().mBtnObject);
+        Assert.Equal(income + 1, csLabManager.GetLabItemLev("lab_item_15"));
+        ReadHelper();
+        Assert.Equal(State.EnableTutoralState_Nothing, csTutorialManager.GetCurrentTutoState());
+        Assert.True(EngineLoop.RunUntil(() => Live<csTutorialVillage>() != village, 3f));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>At level 8 the battle button leads to the boss mode, whose popup the tutorial explains.</summary>
+    [Fact]
+    public void TheLevelEightTutorialOpensTheBossMode()
+    {
+        PlayerBefore(State.EnableTutoralState_Lev8, 8);
+        LoadScene("SceneVillage");
+        csTutorialVillage village = Live<csTutorialVillage>();
+        ReadHelper();
+        village.ButtonActionBattle();
+        Assert.True(village.mTutoBtnBossMode.activeSelf);
+        village.ButtonActionBossMode();
+        ReadHelper();
+        Assert.NotNull(Live<csPopupBossController>());
+        village.ButtonTutoAction();
+        ReadHelper();
+        village.ButtonTutoAction();
+        ReadHelper();
+        Tap(village.mCurrentObject);
+        Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("EnableTutoralState_Lev8"));
+        Assert.True(EngineLoop.RunUntil(() => Live<csTutorialVillage>() != village, 3f));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>At level 3 the battle button leads to the wanted dungeon, whose map the tutorial explains.</summary>
+    [Fact]
+    public void TheLevelThreeTutorialOpensTheWantedMap()
+    {
+        PlayerBefore(State.EnableTutoralState_Lev3, 3);
+        LoadScene("SceneVillage");
+        csTutorialVillage village = Live<csTutorialVillage>();
+        ReadHelper();
+        village.ButtonActionBattle();
+        Assert.True(village.mTutoBtnWannted.activeSelf);
+        village.ButtonActionBattle_Wanted();
+        ReadHelper();
+        Assert.NotNull(Live<csPopupWantedController>());
+        village.ButtonTutoAction();
+        ReadHelper();
+        village.ButtonTutoAction();
+        ReadHelper();
+        Tap(village.mCurrentObject);
+        ReadHelper();
+        village.ButtonTutoAction();
+        ReadHelper();
+        village.ButtonTutoAction();
+        ReadHelper();
+        Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("EnableTutoralState_Lev3"));
+        Assert.Null(Live<csPopupWantedController>());
+        Assert.True(EngineLoop.RunUntil(() => Live<csTutorialVillage>() != village, 3f));
         Assert.Empty(EngineLoop.Exceptions);
     }
 
