@@ -234,6 +234,10 @@ public static class SceneLayout
         { "csPopupLabController.mTutorialEvent_1", new[] { typeof(csPopupLabList) } }, { "csPopupLabList.mBtnObject", TutoButton },
         { "csPopupLabController.mTutorialEvent_2", TutoButton }, { "csPopupBossController.mTutoEventObject3", TutoButton },
         { "csPopupWantedController.mTutoEventObject3", TutoButton },
+        { "csTutorialVillage.mMainEventObject_1", TutoButton }, { "csTutorialVillage.mMainEventObject_2", TutoButton },
+        { "csPopupHeroPickController.mTutoBtnObject1", TutoButton }, { "csPopupHeroPickController.mResultObj", TutoButton },
+        { "csPopupNotice.mTutoEventObject_1", TutoButton }, { "csPopupMapController.mTutoEventObject2", TutoButton },
+        { "csPopupMapController.mTutoEventObject6", TutoButton },
     };
 
     static void Monster(GameObject _prefab)
@@ -283,6 +287,12 @@ public static class SceneLayout
         }
     }
 
+    /// <summary>The handler a button's click runs, as the scene or prefab wires it.</summary>
+    static void OnClick(GameObject _button, UnityEngine.Events.UnityAction _action)
+    {
+        _button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(_action);
+    }
+
     /// <summary>Values a prefab (by name) or a scene object (by "Class.field") was saved with: tags and inspector settings the code reads.</summary>
     public static readonly Dictionary<string, Action<GameObject>> Settings = new Dictionary<string, Action<GameObject>>
     {
@@ -292,7 +302,11 @@ public static class SceneLayout
         { "MonsterBase", Monster }, { "BoxMonsterBase", Monster },
         { "SalaryBoxBase", g => g.GetComponent<csHPBase>().mCurrentCharType = csHPBase.CharacterType.CharacterType_SalaryBox },
         { "PopupWanted", WantedMap }, { "csPopupPvpController", PvpLobby },
-        { "csTutorialMine.mTutoEventObject_1", g => g.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => csMineController.GetMineController().mPopupMiner.ButtonActionSelectSlot(0)) },
+        { "csTutorialMine.mTutoEventObject_1", g => OnClick(g, () => csMineController.GetMineController().mPopupMiner.ButtonActionSelectSlot(0)) },
+        { "csTutorialVillage.mMainEventObject_1", g => OnClick(g, () => csVillageGameController.GetVillageContrller().mUIBottomController.ButtonActionHeroPickPopup()) },
+        { "csTutorialVillage.mMainEventObject_2", g => OnClick(g, () => csVillageGameController.GetVillageContrller().mUIBottomController.ButtonActionMainInfo()) },
+        { "csPopupHeroPickController.mTutoBtnObject1", g => OnClick(g, g.transform.parent.gameObject.GetComponent<csPopupHeroPickController>().ButtonActionHeroPickNormal) },
+        { "csPopupNotice.mTutoEventObject_1", g => OnClick(g, g.transform.parent.gameObject.GetComponent<csPopupNotice>().ButtonActionOk) },
         { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_0", g => g.SetActive(false) }, { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_1", g => g.SetActive(false) },
         { "DamageBase", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DamageLabel },
         { "DefaultHPGuage", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DefaultProgress },

@@ -94,6 +94,65 @@ public class TutorialTests : PlayerTest
         Assert.Empty(EngineLoop.Exceptions);
     }
 
+    /// <summary>The first visit to the village: the tutorial points at the recruit button, whose popup gives
+    /// the first recruit free, then marks the first tutorial seen and mutes the village buttons while it
+    /// points at the team list.</summary>
+    [Fact]
+    public void TheFirstVillageVisitRecruitsAHero()
+    {
+        PlayerBefore(State.EnableTutoralState_Default, 1);
+        LoadScene("SceneVillage");
+        csTutorialVillage village = Live<csTutorialVillage>();
+        ReadHelper();
+        Tap(village.mCurrentObject);
+        ReadHelper();
+        Assert.NotNull(Live<csPopupHeroPickController>());
+        Tap(village.mCurrentObject);
+        Tap(village.mCurrentObject);
+        Assert.Contains("Hero_21", csHeroInfoManager.GetEnableHeroKeyList(false));
+        Tap(village.mCurrentObject);
+        Assert.Equal(State.EnableTutoralState_Nothing, csTutorialManager.GetCurrentTutoState());
+        Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("MuteVillageBtn_Moment"));
+        ReadHelper();
+        Tap(village.mCurrentObject);
+        Assert.NotNull(Live<csPopupHeroSettingController>());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>The end of the first visit's tutorial: from the battle button to the world map, whose parts it
+    /// explains step by step, then it unmutes the village and reloads it.</summary>
+    [Fact]
+    public void TheFirstVisitTutorialEndsOnTheWorldMap()
+    {
+        PlayerBefore(State.EnableTutoralState_Lev3, 1);
+        csPlayerSecure.GetInstance().SetString("MuteVillageBtn_Moment", "Y");
+        LoadScene("SceneVillage");
+        csTutorialVillage village = Live<csTutorialVillage>();
+        village.StartTuto_WorldMap();
+        ReadHelper();
+        Assert.True(village.mTutoBtnBattle.activeSelf);
+        village.ButtonActionBattle();
+        ReadHelper();
+        village.ButtonActionDungeon();
+        ReadHelper();
+        Assert.NotNull(Live<csPopupMapController>());
+        village.ButtonTutoAction();
+        ReadHelper();
+        Tap(village.mCurrentObject);
+        ReadHelper();
+        village.ButtonTutoAction();
+        ReadHelper();
+        village.ButtonTutoAction();
+        ReadHelper();
+        village.ButtonTutoAction();
+        ReadHelper();
+        Tap(village.mCurrentObject);
+        Assert.Equal("N", csPlayerSecure.GetInstance().GetString("MuteVillageBtn_Moment"));
+        Assert.Null(Live<csPopupMapController>());
+        Assert.True(EngineLoop.RunUntil(() => Live<csTutorialVillage>() != village, 3f));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
     /// <summary>At level 5 the king's button opens the lab, where the tutorial raises the first lab item and
     /// then the income item by a level each for free.</summary>
     [Fact]
