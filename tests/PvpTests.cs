@@ -50,7 +50,7 @@ public class PvpTests : PlayerTest
     string mRival;
 
     /// <summary>A level-30 guest owning a party of six, with a rival to match, standing in the arena lobby.</summary>
-    csPopupPvpController Lobby()
+    csPopupPvpController Lobby(int _rivalBonus = 0)
     {
         VillagePlayer(30);
         for (int i = 1; i < Party.Length; i++)
@@ -58,7 +58,11 @@ public class PvpTests : PlayerTest
             csHeroInfoManager.AddHeroCount(Party[i]);
         }
         csStringUtill.SetPlayerNickName("Tester");
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "str", _rivalBonus);
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "con", _rivalBonus);
         mRival = Rival("Rival");
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "str", -_rivalBonus);
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "con", -_rivalBonus);
         Live<csPopupAttendController>().ButtonActionClose();
         EngineLoop.Run(0.2f);
         csVillageGameController.GetVillageContrller().VillageButtonClick("DeugeonSelect");
@@ -128,6 +132,27 @@ public class PvpTests : PlayerTest
         Assert.Equal("1", csPlayerSecure.GetInstance().GetString("PvpWinCount"));
         result.ButtonActionAutoEnd();
         Assert.True(Reached("SceneVillage"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>A lost battle: the fee stays spent, the wanted drops by 100, the streak ends and one arena point is paid.</summary>
+    [Fact]
+    public void ALostBattleLowersTheWantedAndPaysOnePoint()
+    {
+        csPopupPvpController lobby = Lobby(600);
+        SetParty(lobby);
+        csPlayerSecure.GetInstance().SetString("PvpWinCount", "3");
+        csCashItemInfoManager.GetInstance().SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GOLD, 10000);
+        lobby.ButtonActionBattleStart();
+        Assert.True(Reached("ScenePlayGame"));
+        Assert.True(EngineLoop.RunUntil(() => Live<csPopupPvpRewardController>() != null, 120f, 0.05f));
+        csPopupPvpRewardController result = Live<csPopupPvpRewardController>();
+        Assert.True(EngineLoop.RunUntil(() => result.mCurrentWantedText.text != string.Empty, 5f));
+        Assert.Equal("Lose", result.mAnim.lastTrigger);
+        Assert.Equal(7900, Count(csCashItemInfoManager.CashStateType.CashStateType_PVPWANTED));
+        Assert.Equal(2000, Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD));
+        Assert.Equal(1, Count(csCashItemInfoManager.CashStateType.CashStateType_PVPPOINT));
+        Assert.Equal("0", csPlayerSecure.GetInstance().GetString("PvpWinCount"));
         Assert.Empty(EngineLoop.Exceptions);
     }
 
