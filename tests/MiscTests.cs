@@ -41,6 +41,10 @@ public class MiscTests : PlayerTest
         LoadScene("SceneMain");
         Assert.Equal("YOUR_CHANNEL_CODE_JP", GLink.sharedInstance().ChannelCode);
         Assert.Equal(opened + 2, GLink.sharedInstance().HomeOpenCount);
+        csStageController.SetSelectMap("1", "1", "NORMAL");
+        LoadScene("ScenePlayGame");
+        csStageController.GetInstance().ButtonAcitonNaver();
+        Assert.Equal(opened + 3, GLink.sharedInstance().HomeOpenCount);
         Assert.Empty(EngineLoop.Exceptions);
     }
 }

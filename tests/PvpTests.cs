@@ -122,6 +122,9 @@ public class PvpTests : PlayerTest
         lobby.ButtonActionBattleStart();
         Assert.True(Reached("ScenePlayGame"));
         Assert.Equal(2000, Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD));
+        Assert.True(EngineLoop.RunUntil(() => Live<csPopupPvpStartController>() != null, 2f));
+        Assert.Equal("Rival", Live<csPopupPvpStartController>().mEnemyNickName.text);
+        Assert.Equal("8,000", Live<csPopupPvpStartController>().mMyWanted.text);
         Assert.True(EngineLoop.RunUntil(() => Live<csPopupPvpRewardController>() != null, 120f, 0.05f));
         csPopupPvpRewardController result = Live<csPopupPvpRewardController>();
         Assert.True(EngineLoop.RunUntil(() => result.mCurrentWantedText.text != string.Empty, 5f));
