@@ -83,13 +83,15 @@ public static class Program
         GameObject popup = popups != null ? popups.mCurrentPopup : null;
         foreach (MonoBehaviour component in EngineLoop.ActiveBehaviours(popup))
         {
-            MethodInfo method = component.GetType().GetMethod(_handler, BindingFlags.Instance | BindingFlags.Public);
-            if (method == null || method.GetParameters().Length > 1)
+            MethodInfo method = Array.Find(component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public),
+                m => m.Name == _handler && m.GetParameters().Length == (_argument == null ? 0 : 1));
+            if (method == null)
             {
                 continue;
             }
             Console.WriteLine("> " + component.GetType().Name + "." + _handler);
-            method.Invoke(component, method.GetParameters().Length == 0 ? null : new object[] { _argument });
+            ParameterInfo[] parameters = method.GetParameters();
+            method.Invoke(component, parameters.Length == 0 ? null : new[] { Convert.ChangeType(_argument, parameters[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) });
             return true;
         }
         Console.WriteLine("No handler " + _handler + " in the scene");

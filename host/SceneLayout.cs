@@ -357,7 +357,7 @@ public static class SceneLayout
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (field.IsNotSerialized || !field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || CodeSet.Contains(type.Name + "." + field.Name))
+                if (field.GetCustomAttribute<NonSerializedAttribute>() != null || !field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || CodeSet.Contains(type.Name + "." + field.Name))
                 {
                     continue;
                 }
