@@ -81,7 +81,8 @@ public static class SceneLayout
         { "Skill_Saint_ArrowBase", new[] { typeof(csArrowDefault) } }, { "Skill_WaterMagicEffect", new[] { typeof(csWaterMagicEffect) } },
         { "Skill_Haide_Attack", new[] { typeof(csHaideAttackDefault) } }, { "Skill_ChargeMagic", new[] { typeof(csChargeMagic) } },
         { "Skill_ChargeWaterMagic", new[] { typeof(csChargeMagic) } }, { "Skill_SueAtk", new[] { typeof(csAttackEffectBase) } },
-        { "Skill_Hellen_Root", new[] { typeof(csAttackEffectBase) } }, { "Skill_ArrowShawer", new[] { typeof(csSkillArrowShawer) } },
+        { "Skill_Hellen_Root", new[] { typeof(csAttackEffectBase) } }, { "Skill_EntBase", new[] { typeof(csAttackEffectBase) } },
+        { "Skill_SeedBase", new[] { typeof(csAttackEffectBase) } }, { "Skill_ArrowShawer", new[] { typeof(csSkillArrowShawer) } },
         { "Skill_Blizzard", new[] { typeof(csSkillBlizzard) } }, { "CharaSkill", new[] { typeof(csBattleSkillInfo) } },
         { "InGameRewardItem", new[] { typeof(csUIGetItemToBag) } }, { "ManaBirdBase", new[] { typeof(BoxCollider), typeof(csPigeonBase) } },
         { "MinerBase", new[] { typeof(csMineCharacterController) } },
@@ -104,8 +105,8 @@ public static class SceneLayout
         { "csPopupAttendController.mCheckEff", 10 }, { "csPopupBeginerrControlller.mSuccessList", 10 }, { "csPopupBeginerrControlller.mGetButtonList", 10 },
         { "csPopupBossCharInfo.mPartyOnObj", 10 }, { "csPopupBossCharList.mItemList", 10 }, { "csPopupBossController.mPartyHeroImage", 10 },
         { "csPopupBossController.mPartyHeroExpGauge", 10 }, { "csPopupBossController.mPartyHeroLevel", 10 }, { "csPopupBossController.mPartyGrade", 10 },
-        { "csPopupBossController.mPartyOnObj", 10 }, { "csPopupBossController.mRewardText", 4 }, { "csPopupBossController.mStageText", 10 },
-        { "csPopupBossController.mMonOnList", 10 }, { "csPopupBossController.mMonOffList", 10 }, { "csPopupBossController.mBgList", 2 },
+        { "csPopupBossController.mPartyOnObj", 10 }, { "csPopupBossController.mRewardText", 4 }, { "csPopupBossController.mStageText", 3 },
+        { "csPopupBossController.mMonOnList", 3 }, { "csPopupBossController.mMonOffList", 3 }, { "csPopupBossController.mBgList", 2 },
         { "csPopupBossController.mGrList", 2 }, { "csPopupBossRewardController.mHeroOnList", 10 }, { "csPopupBossRewardController.mHeroOffList", 10 },
         { "csPopupBossRewardController.mHeroImage", 10 }, { "csPopupBossRewardController.mHeroLevelName", 10 }, { "csPopupBossRewardController.mHeroExpGauge", 10 },
         { "csPopupBossRewardController.mHeroExpText", 10 }, { "csPopupBossRewardController.mExpArrow", 10 }, { "csPopupBoxDungeonController.mPartyHeroImage", 10 },
@@ -192,6 +193,8 @@ public static class SceneLayout
         { "csTutorialPlayGame.mMovePosition_2", new[] { typeof(csTutorialInGameArrow) } },
         { "csPlayGameController.mGameFieldObject", new[] { typeof(csFieldBUFF_DEBUFF) } },
         { "csPopupWantedController.mCharAnim", new[] { typeof(UnityEngine.UI.Image) } },
+        { "csPopupBossController.mMonOnList", new[] { typeof(UnityEngine.UI.Image) } },
+        { "csPopupBossController.mMainDeathObj", new[] { typeof(UnityEngine.UI.Image) } },
         { "csSalaryBoxBase.mTwinklerContainer", new[] { typeof(SpriteRenderer) } }, { "csHeroBase.mSpriteTwinkler", new[] { typeof(SpriteRenderer) } },
         { "csMonsterBase.mSpriteTwinkler", new[] { typeof(SpriteRenderer) } },
     };
@@ -251,7 +254,7 @@ public static class SceneLayout
         "csPlayerController.mMainMemeberController", "csPlayerController.mMainMemeberRenderer", "csNewCharacterController.mPlayerController",
         "csNewCharacterController.mTargetObject", "csNewCharacterController.mChargeProgress", "csNewCharacterController.mMainCharInfo",
         "csNewCharacterController.mHpProgress", "csNewCharacterController.mPartyInfo", "csPlayerMove.mTargetObject",
-        "csUIInGameCharInfo.mMainCharacterController", "csUIInGamePartyInfo.mHeroContoller", "csUIPlayGameBottomSkillCell.mMainCharacterController",
+        "csPoolingObjectBase.mPoolingController", "csUIInGameCharInfo.mMainCharacterController", "csUIInGamePartyInfo.mHeroContoller", "csUIPlayGameBottomSkillCell.mMainCharacterController",
     };
 
     static readonly List<Component> mLaidOut = new List<Component>();

@@ -62,6 +62,7 @@ public class csMonsterBase : csHPBase {
 	/// </summary>
 	public virtual void InitInfo( Dictionary<string, string> _mapInfo, MonsterType _monsterType = MonsterType.MonsterType_Normal) {
 
+		mCurrentMonsterType = _monsterType;
 		Dictionary<string, string> dicMapInfo = _mapInfo;
 		BigInteger monsterHp = new BigInteger( dicMapInfo["hp"], 10)	;
 		mDef = new BigInteger(dicMapInfo["def"], 10);

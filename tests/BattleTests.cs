@@ -34,7 +34,7 @@ public class BattleTests : PlayerTest
         EnterFirstStage();
         Assert.True(EngineLoop.RunUntil(() => csPlayerSecure.GetInstance().GetString("MAX_STAGE_LEVEL_1") == "2", 120f, 0.05f));
         Assert.Equal("2", csStageController.GetCurrentStage("1"));
-        Assert.NotEqual("0", csHeroInfoManager.GetHeroInfoValue("Hero_56", "EXP"));
+        Assert.NotEqual("0", csHeroInfoManager.GetHeroInfoValue("Hero_56", "HeroEXP"));
         BigInteger earned = csCashItemInfoManager.GetInstance().GetItemCount("Dungeon_Get_Gold");
         Assert.True(earned > 0);
         gold = Gold();

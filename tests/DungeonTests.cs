@@ -52,7 +52,83 @@ public class DungeonTests : PlayerTest
         EngineLoop.Run(5f);
         reward.ButtonActionHome();
         Assert.True(Reached("SceneVillage"));
-        Assert.NotEqual("0", csHeroInfoManager.GetHeroInfoValue("Hero_56", "EXP"));
+        Assert.NotEqual("0", csHeroInfoManager.GetHeroInfoValue("Hero_56", "HeroEXP"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>The boss dungeon, played by hand: the main hero enters floor 1 alone, climbs floors until it
+    /// falls, the highest floor is recorded, the result pays EXP, and the hero is left recovering.</summary>
+    [Fact]
+    public void TheBossDungeonClimbsFloorsUntilTheHeroFalls()
+    {
+        VillagePlayer(10);
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "str", 600);
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "con", 600);
+        csPopupController.GetPopupController().ShowBossPopup();
+        csPopupBossController boss = Live<csPopupBossController>();
+        boss.ButtonActionDungeonEnter();
+        Assert.True(Reached("ScenePlayGame"));
+        Assert.Equal("N", csHeroInfoManager.GetHeroInfoValue("Hero_56", "BossBattleState"));
+        Assert.True(Fight(() => Live<csPopupBossRewardController>() != null, 600f));
+        Assert.True(int.Parse(csPlayerSecure.GetInstance().GetString("Boss_Dungeon_Max_Level")) >= 2);
+        string exp = csHeroInfoManager.GetHeroInfoValue("Hero_56", "HeroEXP");
+        EngineLoop.Run(10f);
+        Assert.NotEqual(exp, csHeroInfoManager.GetHeroInfoValue("Hero_56", "HeroEXP"));
+        Live<csPopupBossRewardController>().ButtonActionHome();
+        Assert.True(Reached("SceneVillage"));
+        Assert.Equal("N", csHeroInfoManager.GetHeroInfoValue("Hero_56", "BossBattleState"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>The box dungeon spends one of its two daily entries, the mimic is beaten and its level is
+    /// marked cleared; the box reward popup opens.</summary>
+    [Fact]
+    public void TheBoxDungeonSpendsAnEntryAndClearsTheMimic()
+    {
+        VillagePlayer(30);
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "str", 3000);
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "con", 600);
+        csPopupController.GetPopupController().ShowDungeonSelectPopup();
+        Live<csPopupDungeonSelect>().ButtonActionSelectDungeon("Box");
+        Live<csPopupBoxDungeonController>().EnterBoxDungeon("box_boss_01");
+        Assert.Equal("1", csPlayerSecure.GetInstance().GetString("BoxDungeon_Enter_Count"));
+        Assert.True(Reached("ScenePlayGame"));
+        Assert.True(EngineLoop.RunUntil(() => Live<csPopupBoxReward>() != null, 130f, 0.05f));
+        Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("BoxDungeon_Clear_1"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    static string SystemMessage()
+    {
+        csPopupSystem newest = (csPopupSystem)EngineLoop.ActiveBehaviours().FindLast(m => m is csPopupSystem);
+        return newest == null ? null : newest.mText.text;
+    }
+
+    /// <summary>The dungeon gates: wanted needs main-hero level 3; with no box entries left entry is refused, a
+    /// recharge without the gems is refused, and a paid one costs its price and gives one entry back.</summary>
+    [Fact]
+    public void DungeonEntriesAreRefusedUntilEarnedOrPaidFor()
+    {
+        VillagePlayer(30);
+        csPlayerSecure.GetInstance().SetString("BoxDungeon_Enter_Count", "0");
+        csCashItemInfoManager.GetInstance().SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM, 0L);
+        csCashItemInfoManager.GetInstance().SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE, 0L);
+        csPopupController.GetPopupController().ShowBoxDungeonPopup();
+        csPopupBoxDungeonController box = Live<csPopupBoxDungeonController>();
+        box.EnterBoxDungeon("box_boss_01");
+        Assert.Equal(LO.UILabelString("Text1469"), SystemMessage());
+        box.ButtonActionRecharge();
+        Assert.Equal(LO.UILabelString("Text999"), SystemMessage());
+        csCashItemInfoManager.GetInstance().AddItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM, new BigInteger(100));
+        box.ButtonActionRecharge();
+        Live<csPopupNoticeCash>().ButtonActionOk();
+        Assert.Equal("1", csPlayerSecure.GetInstance().GetString("BoxDungeon_Enter_Count"));
+        Assert.Equal(0, csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_GEM));
+        csHeroInfoManager.SubValueHeroInfo("Hero_56", "LEV", 29);
+        csPopupController.GetPopupController().ShowDungeonSelectPopup();
+        Live<csPopupDungeonSelect>().ButtonActionSelectDungeon("Wanted");
+        Assert.Null(Live<csPopupWantedController>());
+        Assert.Equal(LO.UILabelString("Text966").Replace("[VALUE]", "3"), SystemMessage());
         Assert.Empty(EngineLoop.Exceptions);
     }
 }

@@ -43,4 +43,42 @@ public abstract class PlayerTest : GameTest
         LoadScene("SceneVillage");
         EngineLoop.Run(0.5f);
     }
+
+    /// <summary>Plays the main hero by hand through the joystick buttons: walk to the nearest monster and
+    /// swing at it, until _done or _seconds of game time.</summary>
+    protected static bool Fight(System.Func<bool> _done, float _seconds)
+    {
+        csUIJoystickController joystick = csPlayerController.GetInstance().mJoystickController;
+        for (float t = 0f; t < _seconds && !_done(); t += 0.25f)
+        {
+            csNewCharacterController hero = csPlayerController.GetInstance().mMainMemeberController;
+            GameObject near = null;
+            if (hero == null)
+            {
+                EngineLoop.Run(0.25f, 0.05f);
+                continue;
+            }
+            foreach (GameObject monster in csMonsterFactoryController.GetMonsterFactoryController().mActiveMonsterContainer)
+            {
+                if (near == null || Mathf.Abs(monster.transform.position.x - hero.transform.position.x) < Mathf.Abs(near.transform.position.x - hero.transform.position.x))
+                {
+                    near = monster;
+                }
+            }
+            float dx = near == null ? 0f : near.transform.position.x - hero.transform.position.x;
+            if (Mathf.Abs(dx) > 1f)
+            {
+                if (dx > 0f) { joystick.ButtonActionRightDown(); } else { joystick.ButtonActionLeftDown(); }
+                EngineLoop.Run(0.25f, 0.05f);
+                if (dx > 0f) { joystick.ButtonActionRightUp(); } else { joystick.ButtonActionLeftUp(); }
+            }
+            else
+            {
+                joystick.ButtonActionAttackDown();
+                joystick.ButtonActionAttackUp();
+                EngineLoop.Run(0.25f, 0.05f);
+            }
+        }
+        return _done();
+    }
 }
