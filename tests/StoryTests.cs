@@ -3,13 +3,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class StoryTests : GameTest
+public class StoryTests : PlayerTest
 {
-    static T Live<T>() where T : MonoBehaviour
-    {
-        return (T)EngineLoop.ActiveBehaviours().Find(m => m is T);
-    }
-
     /// <summary>Reads every helper message (a tap each) until the helper popup closes.</summary>
     static void ReadHelper()
     {
@@ -34,10 +29,7 @@ public class StoryTests : GameTest
     [Fact]
     public void ANewPlayerGoesFromThePrologueThroughTheTutorialBattleToTheVillage()
     {
-        StartServer();
-        LoadScene("SceneIntro");
-        csLoginGameController.GetLoginController().ButtonActoinLoginGuest();
-        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "ScenePrologue", 10f));
+        NewPlayer();
         EngineLoop.Run(0.1f);
         for (int i = 0; i < 4; i++)
         {
@@ -80,6 +72,26 @@ public class StoryTests : GameTest
         EngineLoop.Run(3f);
         Assert.Equal("DONE", csPlayerSecure.GetInstance().GetString("GetStoryModeType"));
         Assert.Equal(csTutorialManager.EnableTutoralState.EnableTutoralState_Default, csTutorialManager.CheckTutorialState());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>The tutorial steps come in order Default, Lev3, Lev5, Lev8, Lev10, each once its total
+    /// main-hero level is reached and until it is marked done.</summary>
+    [Fact]
+    public void TutorialStepsFollowTheHeroLevelInOrder()
+    {
+        NewPlayer();
+        Assert.Equal(csTutorialManager.EnableTutoralState.EnableTutoralState_Default, csTutorialManager.CheckTutorialState());
+        csTutorialManager.SetTutorialDone(csTutorialManager.EnableTutoralState.EnableTutoralState_Default);
+        Assert.Equal(csTutorialManager.EnableTutoralState.EnableTutoralState_Nothing, csTutorialManager.CheckTutorialState());
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "LEV", 8);
+        Assert.Equal(csTutorialManager.EnableTutoralState.EnableTutoralState_Lev3, csTutorialManager.CheckTutorialState());
+        csTutorialManager.SetTutorialDone(csTutorialManager.EnableTutoralState.EnableTutoralState_Lev3);
+        Assert.Equal(csTutorialManager.EnableTutoralState.EnableTutoralState_Lev5, csTutorialManager.CheckTutorialState());
+        csTutorialManager.SetTutorialDone(csTutorialManager.EnableTutoralState.EnableTutoralState_Lev5);
+        Assert.Equal(csTutorialManager.EnableTutoralState.EnableTutoralState_Lev8, csTutorialManager.CheckTutorialState());
+        csTutorialManager.SetTutorialDone(csTutorialManager.EnableTutoralState.EnableTutoralState_Lev8);
+        Assert.Equal(csTutorialManager.EnableTutoralState.EnableTutoralState_Nothing, csTutorialManager.CheckTutorialState());
         Assert.Empty(EngineLoop.Exceptions);
     }
 }
