@@ -69,4 +69,42 @@ public class BattleTests : PlayerTest
         Assert.True(Reached("SceneVillage"));
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    /// <summary>Auto battle in a stage: without the lifetime pass turning it on goes through the auto-battle
+    /// popup, off is free; the pass purchase is refused by the store, and once paid the pass toggles
+    /// auto battle directly.</summary>
+    [Fact]
+    public void AutoBattleNeedsThePopupOrTheLifetimePass()
+    {
+        VillagePlayer();
+        EnterFirstStage();
+        csPlayGameController game = csPlayGameController.GetGameController();
+        game.ButtonActionAutoBattle();
+        csPopupAutoBattleController popup = Live<csPopupAutoBattleController>();
+        popup.ButtonActionPenaltyInappBuy();
+        Assert.Equal(string.Empty, csPlayerSecure.GetInstance().GetString("LifeTime_Buy_State"));
+        popup.ButtonActionOk();
+        EngineLoop.Step();
+        Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("Normal_Auto_Battle"));
+        game.ButtonActionAutoBattle();
+        Assert.Equal("N", csPlayerSecure.GetInstance().GetString("Normal_Auto_Battle"));
+        StoreStandIn.pays = true;
+        try
+        {
+            game.ButtonActionAutoBattle();
+            Live<csPopupAutoBattleController>().ButtonActionPenaltyInappBuy();
+        }
+        finally
+        {
+            StoreStandIn.pays = false;
+        }
+        Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("LifeTime_Buy_State"));
+        Live<csPopupAutoBattleController>().ButtonActionClose(false);
+        EngineLoop.Step();
+        game.ButtonActionAutoBattle();
+        Assert.Null(Live<csPopupAutoBattleController>());
+        Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("Normal_Auto_Battle"));
+        Assert.True(game.mBuffObject2.activeSelf);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
