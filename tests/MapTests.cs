@@ -1,0 +1,71 @@
+using System.Numerics;
+using UnityEngine;
+using Xunit;
+
+public class MapTests : PlayerTest
+{
+    static int Cash(csCashItemInfoManager.CashStateType _type)
+    {
+        return csCashItemInfoManager.GetInstance().GetItemCountCashInt(_type);
+    }
+
+    static string NewestSystemMessage()
+    {
+        csPopupSystem newest = (csPopupSystem)EngineLoop.ActiveBehaviours().FindLast(m => m is csPopupSystem);
+        return newest == null ? null : newest.mText.text;
+    }
+
+    /// <summary>The map reset trades stage progress for honor: 11 stages past the start give 11 + a 50 bonus;
+    /// with no progress the reset is refused. The gem reset pays double for 60 gems.</summary>
+    [Fact]
+    public void AMapResetTradesStagesForHonor()
+    {
+        VillagePlayer();
+        csPopupController.GetPopupController().ShowMapPopup();
+        csPopupMapController map = Live<csPopupMapController>();
+        map.ButtonActionMapReset();
+        Assert.Equal(LO.UILabelString("Text960"), NewestSystemMessage());
+        csPlayerSecure.GetInstance().SetString("MAX_STAGE_LEVEL_1", "12");
+        map.RefreshWorldMap();
+        int honor = Cash(csCashItemInfoManager.CashStateType.CashStateType_HONOR);
+        map.ButtonActionMapReset();
+        Assert.Equal(honor + 61, Cash(csCashItemInfoManager.CashStateType.CashStateType_HONOR));
+        Assert.Equal("1", csPlayerSecure.GetInstance().GetString("MAX_STAGE_LEVEL_1"));
+        csPlayerSecure.GetInstance().SetString("MAX_STAGE_LEVEL_1", "12");
+        map.RefreshWorldMap();
+        csCashItemInfoManager.GetInstance().SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM, 60L);
+        csCashItemInfoManager.GetInstance().SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE, 0L);
+        map.ButtonActionGemReset();
+        Live<csPopupNoticeCash>().ButtonActionOk();
+        Assert.Equal(honor + 61 + 122, Cash(csCashItemInfoManager.CashStateType.CashStateType_HONOR));
+        Assert.Equal(0, Cash(csCashItemInfoManager.CashStateType.CashStateType_GEM));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>The world-map event box opens 10 minutes after the last one; taking it pays one of free gems,
+    /// honor, gold or a stat item, counts it and closes the box until the next wait.</summary>
+    [Fact]
+    public void TheWorldMapEventBoxPaysOnceItsWaitIsOver()
+    {
+        VillagePlayer();
+        int now = csTimerCheckedUtill.GetInstance().GetTime();
+        csPlayerSecure.GetInstance().SetString("WorldMap_Event_Box_ServerTime", now.ToString());
+        csPlayerSecure.GetInstance().SetString("WorldMap_Event_Get_Index", "0");
+        csPopupController.GetPopupController().ShowMapPopup();
+        csPopupMapController map = Live<csPopupMapController>();
+        Assert.False(map.mEventBoxButton.activeSelf);
+        csPlayerSecure.GetInstance().SetString("WorldMap_Event_Box_ServerTime", (now - 600).ToString());
+        map.RefreshEventBoxTimeSetting();
+        Assert.True(map.mEventBoxButton.activeSelf);
+        int before = Cash(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE) + Cash(csCashItemInfoManager.CashStateType.CashStateType_HONOR)
+            + Cash(csCashItemInfoManager.CashStateType.CashStateType_GOLD) + Cash(csCashItemInfoManager.CashStateType.CashStateType_STAT_S);
+        map.ButtonActionEventGetItem();
+        int after = Cash(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE) + Cash(csCashItemInfoManager.CashStateType.CashStateType_HONOR)
+            + Cash(csCashItemInfoManager.CashStateType.CashStateType_GOLD) + Cash(csCashItemInfoManager.CashStateType.CashStateType_STAT_S);
+        Assert.True(after > before);
+        Assert.Equal("1", csPlayerSecure.GetInstance().GetString("WorldMap_Event_Get_Index"));
+        Assert.False(map.mEventBoxButton.activeSelf);
+        Assert.NotNull(Live<csPopupItemReceive>());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+}
