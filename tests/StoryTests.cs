@@ -94,4 +94,24 @@ public class StoryTests : PlayerTest
         Assert.Equal(csTutorialManager.EnableTutoralState.EnableTutoralState_Nothing, csTutorialManager.CheckTutorialState());
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    /// <summary>A player still in the first tutorial on the main screen: three taps through the introduction
+    /// lead to the story scene while the story is unseen.</summary>
+    [Fact]
+    public void TheMainScreenTutorialLeadsToTheStory()
+    {
+        NewPlayer();
+        LoadScene("SceneMain");
+        EngineLoop.Run(0.5f);
+        csTutorialMainGame tuto = Live<csTutorialMainGame>();
+        tuto.ButtonActionDefault();
+        ReadHelper();
+        Assert.Equal(csTutorialMainGame.MainGameTuto.MainGameTuto_Introuduce_1, tuto.mWaitTutoState);
+        tuto.ButtonActionDefault();
+        ReadHelper();
+        Assert.Equal(csTutorialMainGame.MainGameTuto.MainGameTuto_Introuduce_2, tuto.mWaitTutoState);
+        tuto.ButtonActionDefault();
+        Assert.True(Reached("SceneStory"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
