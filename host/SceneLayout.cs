@@ -158,9 +158,9 @@ public static class SceneLayout
         { "csPopupMinerList.mMinerUse", 10 }, { "csPopupMinerList.mBottomOnList", 10 }, { "csPopupMinerList.mBottomImage", 10 },
         { "csPopupMinerList.mBottomGrade", 10 }, { "csPopupMinerList.mBottomLv", 10 }, { "csPopupPlayGetRewardController.mGetRewardCount", 7 },
         { "csPopupPvpController.mEnemyHeroName", 10 }, { "csPopupPvpController.mEnemyHeroGrade", 10 }, { "csPopupPvpController.mEnemyHeroImg", 10 },
-        { "csPopupPvpController.mTopTenNick", 10 }, { "csPopupPvpController.mToptenPoint", 10 }, { "csPopupPvpMyPartyInfo.mOnObj", 10 },
-        { "csPopupPvpMyPartyInfo.mOffObj", 10 }, { "csPopupPvpMyPartyInfo.mGradeImage", 10 }, { "csPopupPvpMyPartyInfo.mHeroImage", 10 },
-        { "csPopupPvpMyPartyInfo.mLevelText", 10 }, { "csPopupPvpRewardController.mHeroImage", 10 }, { "csPopupPvpRewardController.mHeroGrade", 10 },
+        { "csPopupPvpController.mTopTenNick", 10 }, { "csPopupPvpController.mToptenPoint", 10 }, { "csPopupPvpMyPartyInfo.mOnObj", 6 },
+        { "csPopupPvpMyPartyInfo.mOffObj", 6 }, { "csPopupPvpMyPartyInfo.mGradeImage", 6 }, { "csPopupPvpMyPartyInfo.mHeroImage", 6 },
+        { "csPopupPvpMyPartyInfo.mLevelText", 6 }, { "csPopupPvpRewardController.mHeroImage", 10 }, { "csPopupPvpRewardController.mHeroGrade", 10 },
         { "csPopupPvpRewardController.mHeroLev", 10 }, { "csPopupPvpRewardController.mDeadText", 10 }, { "csPopupPvpStartController.mMyHeroImage", 10 },
         { "csPopupPvpStartController.mEnemyHeroImage", 10 }, { "csPopupPvpStartController.mMyHeroGrade", 10 }, { "csPopupPvpStartController.mEnemyHeroGrade", 10 },
         { "csPopupPvpUserHeroInfo.mTapImage", 10 }, { "csPopupPvpUserHeroInfo.mPartyListObj", 10 }, { "csPopupPvpUserHeroInfo.mGradeList", 10 },
@@ -232,6 +232,17 @@ public static class SceneLayout
         link(52, 56);
     }
 
+    /// <summary>The arena popup opens on its ranking page: the party page (holding the party panel), the
+    /// enemy party and the party editor start hidden.</summary>
+    static void PvpLobby(GameObject _prefab)
+    {
+        csPopupPvpController pvp = _prefab.GetComponent<csPopupPvpController>();
+        pvp.mMyPartyInfoCom.transform.SetParent(pvp.mMyPartyInfoPopup.transform);
+        pvp.mMyPartyInfoPopup.SetActive(false);
+        pvp.mEnemyPartyInfoPopup.SetActive(false);
+        pvp.mUserPartyInfoPopup.gameObject.SetActive(false);
+    }
+
     /// <summary>Values a prefab (by name) or a scene object (by "Class.field") was saved with: tags and inspector settings the code reads.</summary>
     public static readonly Dictionary<string, Action<GameObject>> Settings = new Dictionary<string, Action<GameObject>>
     {
@@ -240,7 +251,7 @@ public static class SceneLayout
         { "NewCharacterBase", g => { g.tag = "UserHero"; g.GetComponent<csPlayerMove>().Body = g.GetComponent<csNewCharacterController>().Body; } },
         { "MonsterBase", Monster }, { "BoxMonsterBase", Monster },
         { "SalaryBoxBase", g => g.GetComponent<csHPBase>().mCurrentCharType = csHPBase.CharacterType.CharacterType_SalaryBox },
-        { "PopupWanted", WantedMap },
+        { "PopupWanted", WantedMap }, { "csPopupPvpController", PvpLobby },
         { "DamageBase", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DamageLabel },
         { "DefaultHPGuage", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DefaultProgress },
         { "BoxHpGuage", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_BoxHPProgress },
@@ -386,10 +397,13 @@ public static class SceneLayout
 
     static object Blank(Type _type, string _name, Component _owner, int _depth)
     {
-        Component own = _type == typeof(GameObject) || _type == typeof(Transform) ? null : _owner.gameObject.GetComponent(_type);
-        if (own != null)
+        for (Transform up = _owner.transform; up != null && _type != typeof(GameObject) && _type != typeof(Transform); up = up.parent)
         {
-            return own;
+            Component own = up.gameObject.GetComponent(_type);
+            if (own != null)
+            {
+                return own;
+            }
         }
         if (_type != typeof(GameObject) && _type.Assembly != typeof(MonoBehaviour).Assembly)
         {

@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Valvivel.JSON;
+using Xunit;
+
+public class PvpTests : PlayerTest
+{
+    static readonly List<string> Party = new List<string> { "Hero_56", "Hero_01", "Hero_02", "Hero_03", "Hero_21", "Hero_51" };
+
+    /// <summary>Another player on the server, logged in as a guest from another device, with the given party
+    /// (built in the game's own format); returns that player's id.</summary>
+    string Rival(List<string> _heroes)
+    {
+        JSONObject heroes = new JSONObject();
+        foreach (Dictionary<string, string> hero in csPVPPlayerInfoManager.GetInstance().CreateHeroInfo(_heroes))
+        {
+            heroes.Add(new JSONObject(hero));
+        }
+        using (HttpClient http = new HttpClient())
+        {
+            JsonNode login = JsonNode.Parse(http.PostAsync(mServer.BaseUrl + "/public/auth/login",
+                new FormUrlEncodedContent(new Dictionary<string, string> { { "authType", "GUEST" }, { "authId", "rival-device" } })).Result.Content.ReadAsStringAsync().Result);
+            HttpRequestMessage set = new HttpRequestMessage(HttpMethod.Post, mServer.BaseUrl + "/sak/pvp/setHeros")
+            {
+                Content = new FormUrlEncodedContent(new Dictionary<string, string> { { "heroInfo", heroes.ToString() } })
+            };
+            set.Headers.Add("accesstoken", (string)login["result"]["ACCESSTOKEN"]);
+            Assert.Equal("1", (string)JsonNode.Parse(http.Send(set).Content.ReadAsStringAsync().Result)["status"]);
+            return (string)login["result"]["USER_ID"];
+        }
+    }
+
+    /// <summary>A player with six heroes opens the arena: the rival is matched, the player's party is stored on
+    /// the server, and the top ranks come back.</summary>
+    [Fact]
+    public void TheLobbyMatchesARivalAndStoresThePlayersParty()
+    {
+        VillagePlayer(10);
+        foreach (string hero in Party.GetRange(1, 5))
+        {
+            csHeroInfoManager.AddHeroCount(hero);
+        }
+        string rival = Rival(Party);
+        csPopupController.GetPopupController().ShowPvp();
+        csPopupPvpController pvp = Live<csPopupPvpController>();
+        Assert.True(EngineLoop.RunUntil(() => csPlayerSecure.GetInstance().GetString("Pvp_Enemy_UserId") == rival
+            && csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_PVPWANTED) > 0, 5f));
+        pvp.SettingUserHeroInfo(Party);
+        EngineLoop.Run(1f);
+        Assert.Equal("Hero_51", csHeroInfoManager.GetKeyFromPartyHeroSlot(20, 5));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+}
