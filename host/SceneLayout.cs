@@ -182,6 +182,7 @@ public static class SceneLayout
         { "csSalaryBoxBase.mTwinklerContainer", 10 }, { "csUIPlayerControlBase.mSkillCellContaienr", 10 }, { "csUIVillageBottom.mItemContainer", 10 },
         { "csUIVillageBottom.mTeamOnList", 10 }, { "csVillageGameController.mLeftBox", 10 }, { "csVillageGameController.mRightBOx", 10 },
         { "csVillageGameController.mButtonLockList", 4 }, { "csUIGameInfoControl.mPartyContainer", 3 },
+        { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_0", 5 }, { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_1", 5 },
         { "csPopupMapController.mOnObjList", 6 }, { "csPopupMapController.mFlagObjList", 6 }, { "csPopupMapInfo.mTeamButtonOn", 10 },
     };
 
@@ -251,7 +252,9 @@ public static class SceneLayout
         { "NewCharacterBase", g => { g.tag = "UserHero"; g.GetComponent<csPlayerMove>().Body = g.GetComponent<csNewCharacterController>().Body; } },
         { "MonsterBase", Monster }, { "BoxMonsterBase", Monster },
         { "SalaryBoxBase", g => g.GetComponent<csHPBase>().mCurrentCharType = csHPBase.CharacterType.CharacterType_SalaryBox },
-        { "PopupWanted", WantedMap }, { "csPopupPvpController", PvpLobby },
+        { "PopupWanted", WantedMap },
+        { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_0", g => g.SetActive(false) },
+        { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_1", g => g.SetActive(false) }, { "csPopupPvpController", PvpLobby },
         { "DamageBase", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DamageLabel },
         { "DefaultHPGuage", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DefaultProgress },
         { "BoxHpGuage", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_BoxHPProgress },
@@ -408,7 +411,7 @@ public static class SceneLayout
         if (_type != typeof(GameObject) && _type.Assembly != typeof(MonoBehaviour).Assembly)
         {
             Component existing = mLaidOut.Find(c => _type.IsInstanceOfType(c));
-            if (existing != null || _depth >= 2)
+            if (existing != null || _depth >= 3)
             {
                 return existing;
             }

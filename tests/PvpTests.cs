@@ -53,4 +53,30 @@ public class PvpTests : PlayerTest
         Assert.Equal("Hero_51", csHeroInfoManager.GetKeyFromPartyHeroSlot(20, 5));
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    /// <summary>An arena fight: the entry fee in gold is paid, a room is made on the server, both parties fight
+    /// in the battle scene, and the result is sent back and rewarded.</summary>
+    [Fact]
+    public void AnArenaBattleIsFoughtAndItsResultRecorded()
+    {
+        VillagePlayer(10);
+        foreach (string hero in Party.GetRange(1, 5))
+        {
+            csHeroInfoManager.AddHeroCount(hero);
+        }
+        Rival(Party);
+        csCashItemInfoManager.GetInstance().AddItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GOLD, new BigInteger(20000));
+        csPopupController.GetPopupController().ShowPvp();
+        csPopupPvpController pvp = Live<csPopupPvpController>();
+        Assert.True(EngineLoop.RunUntil(() => csPlayerSecure.GetInstance().GetString("Pvp_Enemy_UserId") != string.Empty
+            && csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_PVPWANTED) > 0, 5f));
+        pvp.SettingUserHeroInfo(Party);
+        EngineLoop.Run(0.5f);
+        pvp.ButtonActionBattleStart();
+        Assert.True(Reached("ScenePlayGame"));
+        Assert.True(EngineLoop.RunUntil(() => Live<csPopupPvpRewardController>() != null, 120f, 0.05f));
+        Assert.True(EngineLoop.RunUntil(() => csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_PVPPOINT) > 0, 5f));
+        Assert.NotEqual("0", csPlayerSecure.GetInstance().GetString("PvpDayGetPoint"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
