@@ -54,8 +54,9 @@ public class PvpTests : PlayerTest
         Assert.Empty(EngineLoop.Exceptions);
     }
 
-    /// <summary>An arena fight: the entry fee in gold is paid, a room is made on the server, both parties fight
-    /// in the battle scene, and the result is sent back and rewarded.</summary>
+    /// <summary>An arena fight: a room is made on the server, both parties fight in the battle scene, the
+    /// result is recorded by the server and rewarded; back in the village the arena reopens and the day's
+    /// reward is claimed once.</summary>
     [Fact]
     public void AnArenaBattleIsFoughtAndItsResultRecorded()
     {
@@ -77,6 +78,17 @@ public class PvpTests : PlayerTest
         Assert.True(EngineLoop.RunUntil(() => Live<csPopupPvpRewardController>() != null, 120f, 0.05f));
         Assert.True(EngineLoop.RunUntil(() => csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_PVPPOINT) > 0, 5f));
         Assert.NotEqual("0", csPlayerSecure.GetInstance().GetString("PvpDayGetPoint"));
+        Live<csPopupPvpRewardController>().ManualEnd();
+        Assert.True(Reached("SceneVillage"));
+        EngineLoop.Run(2f);
+        pvp = Live<csPopupPvpController>();
+        int gems = csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE);
+        pvp.ButtonActionGetReward("day");
+        EngineLoop.Run(2f);
+        Assert.Equal(gems + 20, csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE));
+        pvp.ButtonActionGetReward("day");
+        Assert.Equal(LO.UILabelString("Text1668"), ((csPopupSystem)EngineLoop.ActiveBehaviours().FindLast(m => m is csPopupSystem)).mText.text);
+        Assert.Equal(gems + 20, csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE));
         Assert.Empty(EngineLoop.Exceptions);
     }
 }
