@@ -33,8 +33,8 @@ public class PvpTests : PlayerTest
         }
     }
 
-    /// <summary>A player with six heroes opens the arena: the rival is matched, the player's party is stored on
-    /// the server, and the top ranks come back.</summary>
+    /// <summary>The arena lobby matches the rival; a fight is refused without a six-hero party and a new rival
+    /// without the free gems; the player's six-hero party is then stored.</summary>
     [Fact]
     public void TheLobbyMatchesARivalAndStoresThePlayersParty()
     {
@@ -48,9 +48,16 @@ public class PvpTests : PlayerTest
         csPopupPvpController pvp = Live<csPopupPvpController>();
         Assert.True(EngineLoop.RunUntil(() => csPlayerSecure.GetInstance().GetString("Pvp_Enemy_UserId") == rival
             && csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_PVPWANTED) > 0, 5f));
+        pvp.ButtonActionBattleStart();
+        EngineLoop.Run(1f);
+        Assert.Equal(LO.UILabelString("Text1724"), ((csPopupSystem)EngineLoop.ActiveBehaviours().FindLast(m => m is csPopupSystem)).mText.text);
+        csCashItemInfoManager.GetInstance().SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE, 0L);
+        pvp.Listener("ChangeEnemy");
+        Assert.Equal(LO.UILabelString("Text1711"), ((csPopupSystem)EngineLoop.ActiveBehaviours().FindLast(m => m is csPopupSystem)).mText.text);
         pvp.SettingUserHeroInfo(Party);
         EngineLoop.Run(1f);
         Assert.Equal("Hero_51", csHeroInfoManager.GetKeyFromPartyHeroSlot(20, 5));
+        Assert.Equal("SceneVillage", SceneManager.GetActiveScene().name);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
