@@ -84,7 +84,8 @@ public static class SceneLayout
         { "Skill_Saint_ArrowBase", new[] { typeof(csArrowDefault) } }, { "Skill_WaterMagicEffect", new[] { typeof(csWaterMagicEffect) } },
         { "Skill_Haide_Attack", new[] { typeof(csHaideAttackDefault) } }, { "Skill_ChargeMagic", new[] { typeof(csChargeMagic) } },
         { "Skill_ChargeWaterMagic", new[] { typeof(csChargeMagic) } }, { "Skill_SueAtk", new[] { typeof(csAttackEffectBase) } },
-        { "Skill_Hellen_Root", new[] { typeof(csAttackEffectBase) } }, { "Skill_ArrowShawer", new[] { typeof(csSkillArrowShawer) } },
+        { "Skill_Hellen_Root", new[] { typeof(csAttackEffectBase) } }, { "Skill_EntBase", new[] { typeof(csAttackEffectBase) } },
+        { "Skill_SeedBase", new[] { typeof(csAttackEffectBase) } }, { "Skill_ArrowShawer", new[] { typeof(csSkillArrowShawer) } },
         { "Skill_Blizzard", new[] { typeof(csSkillBlizzard) } }, { "CharaSkill", new[] { typeof(csBattleSkillInfo) } },
         { "InGameRewardItem", new[] { typeof(csUIGetItemToBag) } }, { "ManaBirdBase", new[] { typeof(BoxCollider), typeof(csPigeonBase) } },
     };
@@ -111,8 +112,8 @@ public static class SceneLayout
         { "csPopupAttendController.mCheckEff", 10 }, { "csPopupBeginerrControlller.mSuccessList", 10 }, { "csPopupBeginerrControlller.mGetButtonList", 10 },
         { "csPopupBossCharInfo.mPartyOnObj", 10 }, { "csPopupBossCharList.mItemList", 10 }, { "csPopupBossController.mPartyHeroImage", 10 },
         { "csPopupBossController.mPartyHeroExpGauge", 10 }, { "csPopupBossController.mPartyHeroLevel", 10 }, { "csPopupBossController.mPartyGrade", 10 },
-        { "csPopupBossController.mPartyOnObj", 10 }, { "csPopupBossController.mRewardText", 4 }, { "csPopupBossController.mStageText", 10 },
-        { "csPopupBossController.mMonOnList", 10 }, { "csPopupBossController.mMonOffList", 10 }, { "csPopupBossController.mBgList", 2 },
+        { "csPopupBossController.mPartyOnObj", 10 }, { "csPopupBossController.mRewardText", 4 }, { "csPopupBossController.mStageText", 3 },
+        { "csPopupBossController.mMonOnList", 3 }, { "csPopupBossController.mMonOffList", 3 }, { "csPopupBossController.mBgList", 2 },
         { "csPopupBossController.mGrList", 2 }, { "csPopupBossRewardController.mHeroOnList", 10 }, { "csPopupBossRewardController.mHeroOffList", 10 },
         { "csPopupBossRewardController.mHeroImage", 10 }, { "csPopupBossRewardController.mHeroLevelName", 10 }, { "csPopupBossRewardController.mHeroExpGauge", 10 },
         { "csPopupBossRewardController.mHeroExpText", 10 }, { "csPopupBossRewardController.mExpArrow", 10 }, { "csPopupBoxDungeonController.mPartyHeroImage", 10 },
@@ -164,9 +165,9 @@ public static class SceneLayout
         { "csPopupMinerList.mMinerUse", 10 }, { "csPopupMinerList.mBottomOnList", 10 }, { "csPopupMinerList.mBottomImage", 10 },
         { "csPopupMinerList.mBottomGrade", 10 }, { "csPopupMinerList.mBottomLv", 10 }, { "csPopupPlayGetRewardController.mGetRewardCount", 7 },
         { "csPopupPvpController.mEnemyHeroName", 10 }, { "csPopupPvpController.mEnemyHeroGrade", 10 }, { "csPopupPvpController.mEnemyHeroImg", 10 },
-        { "csPopupPvpController.mTopTenNick", 10 }, { "csPopupPvpController.mToptenPoint", 10 }, { "csPopupPvpMyPartyInfo.mOnObj", 10 },
-        { "csPopupPvpMyPartyInfo.mOffObj", 10 }, { "csPopupPvpMyPartyInfo.mGradeImage", 10 }, { "csPopupPvpMyPartyInfo.mHeroImage", 10 },
-        { "csPopupPvpMyPartyInfo.mLevelText", 10 }, { "csPopupPvpRewardController.mHeroImage", 10 }, { "csPopupPvpRewardController.mHeroGrade", 10 },
+        { "csPopupPvpController.mTopTenNick", 10 }, { "csPopupPvpController.mToptenPoint", 10 }, { "csPopupPvpMyPartyInfo.mOnObj", 6 },
+        { "csPopupPvpMyPartyInfo.mOffObj", 6 }, { "csPopupPvpMyPartyInfo.mGradeImage", 6 }, { "csPopupPvpMyPartyInfo.mHeroImage", 6 },
+        { "csPopupPvpMyPartyInfo.mLevelText", 6 }, { "csPopupPvpRewardController.mHeroImage", 10 }, { "csPopupPvpRewardController.mHeroGrade", 10 },
         { "csPopupPvpRewardController.mHeroLev", 10 }, { "csPopupPvpRewardController.mDeadText", 10 }, { "csPopupPvpStartController.mMyHeroImage", 10 },
         { "csPopupPvpStartController.mEnemyHeroImage", 10 }, { "csPopupPvpStartController.mMyHeroGrade", 10 }, { "csPopupPvpStartController.mEnemyHeroGrade", 10 },
         { "csPopupPvpUserHeroInfo.mTapImage", 10 }, { "csPopupPvpUserHeroInfo.mPartyListObj", 10 }, { "csPopupPvpUserHeroInfo.mGradeList", 10 },
@@ -195,6 +196,7 @@ public static class SceneLayout
         { "csPopupHeroInfoController.mCurrentStateText", 4 }, { "csPopupHeroInfoController.mStatPlusButtonOn", 4 }, { "csPopupHeroInfoController.mStateButtonOn", 4 },
         { "csPopupHeroInfoController.mStateUpArrow", 4 },
         { "csUIGameInfoControl.mPartyContainer", 3 },
+        { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_0", 5 }, { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_1", 5 },
         { "csPopupMapController.mOnObjList", 6 }, { "csPopupMapController.mFlagObjList", 6 }, { "csPopupMapInfo.mTeamButtonOn", 10 },
     };
 
@@ -222,6 +224,8 @@ public static class SceneLayout
         { "csTutorialPlayGame.mMovePosition_2", new[] { typeof(csTutorialInGameArrow) } },
         { "csPlayGameController.mGameFieldObject", new[] { typeof(csFieldBUFF_DEBUFF) } },
         { "csPopupWantedController.mCharAnim", new[] { typeof(UnityEngine.UI.Image) } },
+        { "csPopupBossController.mMonOnList", new[] { typeof(UnityEngine.UI.Image) } },
+        { "csPopupBossController.mMainDeathObj", new[] { typeof(UnityEngine.UI.Image) } },
         { "csSalaryBoxBase.mTwinklerContainer", new[] { typeof(SpriteRenderer) } }, { "csHeroBase.mSpriteTwinkler", new[] { typeof(SpriteRenderer) } },
         { "csMonsterBase.mSpriteTwinkler", new[] { typeof(SpriteRenderer) } },
     };
@@ -259,6 +263,17 @@ public static class SceneLayout
         link(52, 56);
     }
 
+    /// <summary>The arena popup opens on its ranking page: the party page (holding the party panel), the
+    /// enemy party and the party editor start hidden.</summary>
+    static void PvpLobby(GameObject _prefab)
+    {
+        csPopupPvpController pvp = _prefab.GetComponent<csPopupPvpController>();
+        pvp.mMyPartyInfoCom.transform.SetParent(pvp.mMyPartyInfoPopup.transform);
+        pvp.mMyPartyInfoPopup.SetActive(false);
+        pvp.mEnemyPartyInfoPopup.SetActive(false);
+        pvp.mUserPartyInfoPopup.gameObject.SetActive(false);
+    }
+
     /// <summary>Values a prefab (by name) or a scene object (by "Class.field") was saved with: tags and inspector settings the code reads.</summary>
     public static readonly Dictionary<string, Action<GameObject>> Settings = new Dictionary<string, Action<GameObject>>
     {
@@ -268,6 +283,8 @@ public static class SceneLayout
         { "MonsterBase", Monster }, { "BoxMonsterBase", Monster },
         { "SalaryBoxBase", g => g.GetComponent<csHPBase>().mCurrentCharType = csHPBase.CharacterType.CharacterType_SalaryBox },
         { "PopupWanted", WantedMap },
+        { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_0", g => g.SetActive(false) },
+        { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_1", g => g.SetActive(false) }, { "csPopupPvpController", PvpLobby },
         { "DamageBase", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DamageLabel },
         { "DefaultHPGuage", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DefaultProgress },
         { "BoxHpGuage", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_BoxHPProgress },
@@ -281,7 +298,7 @@ public static class SceneLayout
         "csPlayerController.mMainMemeberController", "csPlayerController.mMainMemeberRenderer", "csNewCharacterController.mPlayerController",
         "csNewCharacterController.mTargetObject", "csNewCharacterController.mChargeProgress", "csNewCharacterController.mMainCharInfo",
         "csNewCharacterController.mHpProgress", "csNewCharacterController.mPartyInfo", "csPlayerMove.mTargetObject",
-        "csUIInGameCharInfo.mMainCharacterController", "csUIInGamePartyInfo.mHeroContoller", "csUIPlayGameBottomSkillCell.mMainCharacterController",
+        "csPoolingObjectBase.mPoolingController", "csUIInGameCharInfo.mMainCharacterController", "csUIInGamePartyInfo.mHeroContoller", "csUIPlayGameBottomSkillCell.mMainCharacterController",
     };
 
     static readonly List<Component> mLaidOut = new List<Component>();
@@ -444,10 +461,13 @@ public static class SceneLayout
     /// </summary>
     static object Blank(Type _type, string _name, Component _owner, int _depth, Type[] _items = null, int _rows = 0)
     {
-        Component own = _type == typeof(GameObject) || _type == typeof(Transform) ? null : _owner.gameObject.GetComponent(_type);
-        if (own != null)
+        for (Transform up = _owner.transform; up != null && _type != typeof(GameObject) && _type != typeof(Transform); up = up.parent)
         {
-            return own;
+            Component own = up.gameObject.GetComponent(_type);
+            if (own != null)
+            {
+                return own;
+            }
         }
         if (_type != typeof(GameObject) && _type.Assembly != typeof(MonoBehaviour).Assembly)
         {

@@ -34,7 +34,7 @@ public class BattleTests : PlayerTest
         EnterFirstStage();
         Assert.True(EngineLoop.RunUntil(() => csPlayerSecure.GetInstance().GetString("MAX_STAGE_LEVEL_1") == "2", 120f, 0.05f));
         Assert.Equal("2", csStageController.GetCurrentStage("1"));
-        Assert.NotEqual("0", csHeroInfoManager.GetHeroInfoValue("Hero_56", "EXP"));
+        Assert.NotEqual("0", csHeroInfoManager.GetHeroInfoValue("Hero_56", "HeroEXP"));
         BigInteger earned = csCashItemInfoManager.GetInstance().GetItemCount("Dungeon_Get_Gold");
         Assert.True(earned > 0);
         gold = Gold();
@@ -67,6 +67,44 @@ public class BattleTests : PlayerTest
         Assert.Equal("ScenePlayGame", SceneManager.GetActiveScene().name);
         die.ButtonActionReturn();
         Assert.True(Reached("SceneVillage"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>Auto battle in a stage: without the lifetime pass turning it on goes through the auto-battle
+    /// popup, off is free; the pass purchase is refused by the store, and once paid the pass toggles
+    /// auto battle directly.</summary>
+    [Fact]
+    public void AutoBattleNeedsThePopupOrTheLifetimePass()
+    {
+        VillagePlayer();
+        EnterFirstStage();
+        csPlayGameController game = csPlayGameController.GetGameController();
+        game.ButtonActionAutoBattle();
+        csPopupAutoBattleController popup = Live<csPopupAutoBattleController>();
+        popup.ButtonActionPenaltyInappBuy();
+        Assert.Equal(string.Empty, csPlayerSecure.GetInstance().GetString("LifeTime_Buy_State"));
+        popup.ButtonActionOk();
+        EngineLoop.Step();
+        Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("Normal_Auto_Battle"));
+        game.ButtonActionAutoBattle();
+        Assert.Equal("N", csPlayerSecure.GetInstance().GetString("Normal_Auto_Battle"));
+        StoreStandIn.pays = true;
+        try
+        {
+            game.ButtonActionAutoBattle();
+            Live<csPopupAutoBattleController>().ButtonActionPenaltyInappBuy();
+        }
+        finally
+        {
+            StoreStandIn.pays = false;
+        }
+        Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("LifeTime_Buy_State"));
+        Live<csPopupAutoBattleController>().ButtonActionClose(false);
+        EngineLoop.Step();
+        game.ButtonActionAutoBattle();
+        Assert.Null(Live<csPopupAutoBattleController>());
+        Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("Normal_Auto_Battle"));
+        Assert.True(game.mBuffObject2.activeSelf);
         Assert.Empty(EngineLoop.Exceptions);
     }
 }
