@@ -84,7 +84,8 @@ public static class SceneLayout
         { "Skill_Saint_ArrowBase", new[] { typeof(csArrowDefault) } }, { "Skill_WaterMagicEffect", new[] { typeof(csWaterMagicEffect) } },
         { "Skill_Haide_Attack", new[] { typeof(csHaideAttackDefault) } }, { "Skill_ChargeMagic", new[] { typeof(csChargeMagic) } },
         { "Skill_ChargeWaterMagic", new[] { typeof(csChargeMagic) } }, { "Skill_SueAtk", new[] { typeof(csAttackEffectBase) } },
-        { "Skill_Hellen_Root", new[] { typeof(csAttackEffectBase) } }, { "Skill_ArrowShawer", new[] { typeof(csSkillArrowShawer) } },
+        { "Skill_Hellen_Root", new[] { typeof(csAttackEffectBase) } }, { "Skill_EntBase", new[] { typeof(csAttackEffectBase) } },
+        { "Skill_SeedBase", new[] { typeof(csAttackEffectBase) } }, { "Skill_ArrowShawer", new[] { typeof(csSkillArrowShawer) } },
         { "Skill_Blizzard", new[] { typeof(csSkillBlizzard) } }, { "CharaSkill", new[] { typeof(csBattleSkillInfo) } },
         { "InGameRewardItem", new[] { typeof(csUIGetItemToBag) } }, { "ManaBirdBase", new[] { typeof(BoxCollider), typeof(csPigeonBase) } },
     };
@@ -194,7 +195,8 @@ public static class SceneLayout
         { "csPopupHeroInfoController.mHeroAllState", 8 }, { "csPopupHeroInfoController.mStatUpEff", 8 }, { "csPopupHeroInfoController.mStateNameText", 4 },
         { "csPopupHeroInfoController.mCurrentStateText", 4 }, { "csPopupHeroInfoController.mStatPlusButtonOn", 4 }, { "csPopupHeroInfoController.mStateButtonOn", 4 },
         { "csPopupHeroInfoController.mStateUpArrow", 4 },
-        { "csUIGameInfoControl.mPartyContainer", 3 }, { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_0", 3 }, { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_1", 3 },
+        { "csUIGameInfoControl.mPartyContainer", 3 },
+        { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_0", 5 }, { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_1", 5 },
         { "csPopupMapController.mOnObjList", 6 }, { "csPopupMapController.mFlagObjList", 6 }, { "csPopupMapInfo.mTeamButtonOn", 10 },
     };
 
@@ -307,7 +309,8 @@ public static class SceneLayout
         { "csTutorialVillage.mMainEventObject_2", g => OnClick(g, () => csVillageGameController.GetVillageContrller().mUIBottomController.ButtonActionMainInfo()) },
         { "csPopupHeroPickController.mTutoBtnObject1", g => OnClick(g, g.transform.parent.gameObject.GetComponent<csPopupHeroPickController>().ButtonActionHeroPickNormal) },
         { "csPopupNotice.mTutoEventObject_1", g => OnClick(g, g.transform.parent.gameObject.GetComponent<csPopupNotice>().ButtonActionOk) },
-        { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_0", g => g.SetActive(false) }, { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_1", g => g.SetActive(false) },
+        { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_0", g => g.SetActive(false) },
+        { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_1", g => g.SetActive(false) },
         { "DamageBase", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DamageLabel },
         { "DefaultHPGuage", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DefaultProgress },
         { "BoxHpGuage", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_BoxHPProgress },
@@ -321,7 +324,7 @@ public static class SceneLayout
         "csPlayerController.mMainMemeberController", "csPlayerController.mMainMemeberRenderer", "csNewCharacterController.mPlayerController",
         "csNewCharacterController.mTargetObject", "csNewCharacterController.mChargeProgress", "csNewCharacterController.mMainCharInfo",
         "csNewCharacterController.mHpProgress", "csNewCharacterController.mPartyInfo", "csPlayerMove.mTargetObject",
-        "csUIInGameCharInfo.mMainCharacterController", "csUIInGamePartyInfo.mHeroContoller", "csUIPlayGameBottomSkillCell.mMainCharacterController",
+        "csPoolingObjectBase.mPoolingController", "csUIInGameCharInfo.mMainCharacterController", "csUIInGamePartyInfo.mHeroContoller", "csUIPlayGameBottomSkillCell.mMainCharacterController",
     };
 
     static readonly List<Component> mLaidOut = new List<Component>();
@@ -397,7 +400,7 @@ public static class SceneLayout
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (field.IsNotSerialized || !field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || CodeSet.Contains(type.Name + "." + field.Name))
+                if (field.GetCustomAttribute<NonSerializedAttribute>() != null || !field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || CodeSet.Contains(type.Name + "." + field.Name))
                 {
                     continue;
                 }
@@ -484,10 +487,13 @@ public static class SceneLayout
     /// </summary>
     static object Blank(Type _type, string _name, Component _owner, int _depth, Type[] _items = null, int _rows = 0)
     {
-        Component own = _type == typeof(GameObject) || _type == typeof(Transform) ? null : _owner.gameObject.GetComponent(_type);
-        if (own != null)
+        for (Transform up = _owner.transform; up != null && _type != typeof(GameObject) && _type != typeof(Transform); up = up.parent)
         {
-            return own;
+            Component own = up.gameObject.GetComponent(_type);
+            if (own != null)
+            {
+                return own;
+            }
         }
         if (_type != typeof(GameObject) && _type.Assembly != typeof(MonoBehaviour).Assembly)
         {

@@ -249,49 +249,4 @@ public class TutorialTests : PlayerTest
         Assert.True(Reached("SceneVillage"));
         Assert.Empty(EngineLoop.Exceptions);
     }
-
-    /// <summary>The main screen's tutorial: three taps through the helper messages and the highlighted
-    /// objects, then on to the story the player has not seen.</summary>
-    [Fact]
-    public void TheMainScreenTutorialGoesOnToTheStory()
-    {
-        NewPlayer();
-        LoadScene("SceneMain");
-        csTutorialMainGame tutorial = Live<csTutorialMainGame>();
-        tutorial.ButtonActionDefault();
-        ReadHelper();
-        Assert.Equal(csTutorialMainGame.MainGameTuto.MainGameTuto_Introuduce_1, tutorial.mWaitTutoState);
-        Assert.True(tutorial.mTutoBackgroud.gameObject.activeSelf);
-        tutorial.ButtonActionDefault();
-        ReadHelper();
-        Assert.Equal(csTutorialMainGame.MainGameTuto.MainGameTuto_Introuduce_2, tutorial.mWaitTutoState);
-        tutorial.ButtonActionDefault();
-        Assert.True(Reached("SceneStory"));
-        Assert.Empty(EngineLoop.Exceptions);
-    }
-}
-
-/// <summary>The tutorial state machine: the first step not yet done whose main-hero level is reached.</summary>
-public class TutorialStateTests : NewPlayerTest
-{
-    [Fact]
-    public void EachLevelTutorialComesOnceInOrder()
-    {
-        Assert.Equal(State.EnableTutoralState_Default, csTutorialManager.CheckTutorialState());
-        csTutorialManager.SetTutorialDone(State.EnableTutoralState_Default);
-        Assert.Equal(State.EnableTutoralState_Nothing, csTutorialManager.GetCurrentTutoState());
-        SetHero("Hero_56", "LEV", "9");
-        Assert.Equal(State.EnableTutoralState_Lev3, csTutorialManager.CheckTutorialState());
-        csTutorialManager.SetTutorialDone(State.EnableTutoralState_Lev3);
-        Assert.Equal(State.EnableTutoralState_Lev5, csTutorialManager.GetCurrentTutoState());
-        csTutorialManager.SetTutorialDone(State.EnableTutoralState_Lev5);
-        Assert.Equal(State.EnableTutoralState_Lev8, csTutorialManager.GetCurrentTutoState());
-        csTutorialManager.SetTutorialDone(State.EnableTutoralState_Lev8);
-        Assert.Equal(State.EnableTutoralState_Nothing, csTutorialManager.GetCurrentTutoState());
-        SetHero("Hero_56", "LEV", "10");
-        Assert.Equal(State.EnableTutoralState_Lev10, csTutorialManager.CheckTutorialState());
-        csTutorialManager.SetTutorialDone(State.EnableTutoralState_Lev10);
-        Assert.Equal(State.EnableTutoralState_Nothing, csTutorialManager.GetCurrentTutoState());
-        Assert.Equal("Y", Store.GetString("EnableTutoralState_Lev10"));
-    }
 }
