@@ -171,7 +171,7 @@ public static class SceneLayout
         { "csPopupPvpRewardController.mHeroLev", 10 }, { "csPopupPvpRewardController.mDeadText", 10 }, { "csPopupPvpStartController.mMyHeroImage", 10 },
         { "csPopupPvpStartController.mEnemyHeroImage", 10 }, { "csPopupPvpStartController.mMyHeroGrade", 10 }, { "csPopupPvpStartController.mEnemyHeroGrade", 10 },
         { "csPopupPvpUserHeroInfo.mTapImage", 10 }, { "csPopupPvpUserHeroInfo.mPartyListObj", 10 }, { "csPopupPvpUserHeroInfo.mGradeList", 10 },
-        { "csPopupPvpUserHeroInfo.mPartyHeroImage", 10 }, { "csPopupPvpUserHeroInfo.mPartyHeroLevel", 10 }, { "csPopupPvpUserHeroList.mItemList", 10 },
+        { "csPopupPvpUserHeroInfo.mPartyHeroImage", 10 }, { "csPopupPvpUserHeroInfo.mPartyHeroLevel", 10 }, { "csPopupPvpUserHeroList.mItemList", 6 }, { "csPopupPvpUserHeroInfo.mScrollView", 10 },
         { "csPopupRewardInfo.mInCharObj", 4 }, { "csPopupRewardInfo.mOutCharObj", 4 }, { "csPopupRewardInfo.mHeroImage", 4 },
         { "csPopupRewardInfo.mHeroLvName", 4 }, { "csPopupRewardInfo.mHeroExpGauge", 4 }, { "csPopupRewardInfo.mHeroGetExpText", 4 },
         { "csPopupRewardInfo.mHeroDeadImage", 4 }, { "csPopupRewardInfo.mLevelUpEff", 4 }, { "csPopupSalaryBoxController.mGetIncomeText", 10 },
@@ -207,7 +207,7 @@ public static class SceneLayout
     public static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>
     {
         { "csPopupShopItem.mItemObjList", new[] { typeof(csPopupShopItemList) } }, { "csPopupShopPackage.mPackageInfoObj", new[] { typeof(csPopupShopPackInfo) } },
-        { "csMailPopupController.mScroll", new[] { typeof(csMailList) } },
+        { "csMailPopupController.mScroll", new[] { typeof(csMailList) } }, { "csPopupPvpUserHeroInfo.mScrollView", new[] { typeof(csPopupPvpUserHeroList) } },
         { "csPopupMinerInfo.mUpgradeObj", new[] { typeof(Animator) } }, { "csPopupMinerController.mGetGoldButton", new[] { typeof(Animator) } },
         { "csVillageMinerController.mGetGoldButton", new[] { typeof(Animator) } },
         { "csPopupShopItemList.mInGameCashButton", new[] { typeof(UnityEngine.UI.Image) } }, { "csPopupShopItemList.mAdButton", new[] { typeof(UnityEngine.UI.Image) } },

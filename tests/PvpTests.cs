@@ -73,6 +73,14 @@ public class PvpTests : PlayerTest
         return lobby;
     }
 
+    /// <summary>Taps the hero in the party screen's list (rows of six).</summary>
+    static void Pick(csPopupPvpUserHeroInfo _screen, string _hero)
+    {
+        int index = _screen.mPartyKeyList.IndexOf(_hero);
+        GameObject row = _screen.mScrollView.PumbaGetItemList()[index / 6];
+        row.GetComponent<csPopupPvpUserHeroList>().mItemList[index % 6].ButtonActionShowHeroInfoPopup();
+    }
+
     /// <summary>Opens the party panel, picks the six heroes in the party screen and confirms.</summary>
     static void SetParty(csPopupPvpController _lobby)
     {
@@ -80,7 +88,7 @@ public class PvpTests : PlayerTest
         _lobby.mMyPartyInfoCom.ButtonActionSlot(0);
         foreach (string hero in Party)
         {
-            _lobby.mUserPartyInfoPopup.SetPartyHero(hero);
+            Pick(_lobby.mUserPartyInfoPopup, hero);
         }
         _lobby.mUserPartyInfoPopup.ButtonActionClose();
         Assert.True(EngineLoop.RunUntil(() => !_lobby.mUserPartyInfoPopup.gameObject.activeSelf, 5f));
@@ -256,8 +264,8 @@ public class PvpTests : PlayerTest
         Assert.True(EngineLoop.RunUntil(() => SystemMessage() == LO.UILabelString("Text1724"), 5f));
         lobby.ButtonActionBattleReady(true);
         lobby.mMyPartyInfoCom.ButtonActionSlot(0);
-        lobby.mUserPartyInfoPopup.SetPartyHero("Hero_56");
-        lobby.mUserPartyInfoPopup.SetPartyHero("Hero_57");
+        Pick(lobby.mUserPartyInfoPopup, "Hero_56");
+        Pick(lobby.mUserPartyInfoPopup, "Hero_57");
         Assert.Equal(LO.UILabelString("Text1675"), SystemMessage());
         lobby.mUserPartyInfoPopup.ButtonActionClose();
         Assert.Equal(LO.UILabelString("Text1673"), SystemMessage());
