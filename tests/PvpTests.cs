@@ -49,13 +49,18 @@ public class PvpTests : PlayerTest
 
     string mRival;
 
-    /// <summary>A level-30 guest owning a party of six, with a rival to match, standing in the arena lobby.</summary>
-    csPopupPvpController Lobby(int _rivalBonus = 0)
+    /// <summary>A level-30 guest owning a party of six, with a rival to match (its leader stronger by _rivalBonus,
+    /// every hero of both sides tougher by _bothCon), standing in the arena lobby.</summary>
+    csPopupPvpController Lobby(int _rivalBonus = 0, int _bothCon = 0)
     {
         VillagePlayer(30);
-        for (int i = 1; i < Party.Length; i++)
+        for (int i = 0; i < Party.Length; i++)
         {
-            csHeroInfoManager.AddHeroCount(Party[i]);
+            if (i > 0)
+            {
+                csHeroInfoManager.AddHeroCount(Party[i]);
+            }
+            csHeroInfoManager.AddValueHeroInfo(Party[i], "con", _bothCon);
         }
         csStringUtill.SetPlayerNickName("Tester");
         csHeroInfoManager.AddValueHeroInfo("Hero_56", "str", _rivalBonus);
@@ -164,6 +169,26 @@ public class PvpTests : PlayerTest
         Assert.Equal(2000, Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD));
         Assert.Equal(1, Count(csCashItemInfoManager.CashStateType.CashStateType_PVPPOINT));
         Assert.Equal("0", csPlayerSecure.GetInstance().GetString("PvpWinCount"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>Two parties that cannot fall in the minute the arena allows: the timeout compares the heroes
+    /// alive, an even count is a draw, the fee comes back and the wanted stays.</summary>
+    [Fact]
+    public void ADrawnBattleAtTheTimeoutRefundsTheFee()
+    {
+        csPopupPvpController lobby = Lobby(0, 100000);
+        SetParty(lobby);
+        csCashItemInfoManager.GetInstance().SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GOLD, 10000);
+        lobby.ButtonActionBattleStart();
+        Assert.True(Reached("ScenePlayGame"));
+        Assert.True(EngineLoop.RunUntil(() => Live<csPopupPvpRewardController>() != null, 120f, 0.05f));
+        csPopupPvpRewardController result = Live<csPopupPvpRewardController>();
+        Assert.True(EngineLoop.RunUntil(() => result.mCurrentWantedText.text != string.Empty, 5f));
+        Assert.Equal("FINISH", csStageController.GetInstance().mTimerText.text);
+        Assert.Equal("Draw", result.mAnim.lastTrigger);
+        Assert.Equal(8000, Count(csCashItemInfoManager.CashStateType.CashStateType_PVPWANTED));
+        Assert.Equal(10000, Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD));
         Assert.Empty(EngineLoop.Exceptions);
     }
 
