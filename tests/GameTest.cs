@@ -24,6 +24,13 @@ public abstract class GameTest : IDisposable
         EngineLoop.Reset();
     }
 
+    protected static csCashItemInfoManager Cash { get { return csCashItemInfoManager.GetInstance(); } }
+
+    protected static long Count(csCashItemInfoManager.CashStateType _type)
+    {
+        return long.Parse(Cash.GetItemCountCash(_type).ToString());
+    }
+
     protected void StartServer()
     {
         mServer = new GameServer.GameServerStandIn();

@@ -7,7 +7,6 @@ using Valvivel.JSON;
 /// </summary>
 public abstract class NewPlayerTest : GameTest
 {
-    protected static csCashItemInfoManager Cash { get { return csCashItemInfoManager.GetInstance(); } }
     protected static csPlayerSecure Store { get { return csPlayerSecure.GetInstance(); } }
 
     protected NewPlayerTest()
@@ -29,11 +28,6 @@ public abstract class NewPlayerTest : GameTest
         EngineLoop.Step();
         EngineLoop.Step();
         return csVillageGameController.GetVillageContrller();
-    }
-
-    protected static long Count(csCashItemInfoManager.CashStateType _type)
-    {
-        return long.Parse(Cash.GetItemCountCash(_type).ToString());
     }
 
     /// <summary>Writes one field of a hero's record.</summary>

@@ -8,7 +8,6 @@ using Xunit;
 /// </summary>
 public abstract class VillagePlayerTest : GameTest
 {
-    protected static csCashItemInfoManager Cash => csCashItemInfoManager.GetInstance();
     protected static csPlayerSecure Secure => csPlayerSecure.GetInstance();
     protected static csPopupController Popups => csPopupController.GetPopupController();
 
@@ -62,11 +61,6 @@ public abstract class VillagePlayerTest : GameTest
         {
             StoreStandIn.pays = false;
         }
-    }
-
-    protected static long Count(csCashItemInfoManager.CashStateType _type)
-    {
-        return long.Parse(Cash.GetItemCountCash(_type).ToString());
     }
 
     /// <summary>The newest open popup carrying T, after a frame has removed the closed ones.</summary>
