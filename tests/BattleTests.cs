@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -105,6 +106,36 @@ public class BattleTests : PlayerTest
         Assert.Null(Live<csPopupAutoBattleController>());
         Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("Normal_Auto_Battle"));
         Assert.True(game.mBuffObject2.activeSelf);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>In auto battle the main hero casts its learned skill (Skill_01: 5 s effect, 10 s cool-down); it
+    /// cannot cast it again until both have run out.</summary>
+    [Fact]
+    public void ASkillIsCastAgainOnlyAfterItsCoolDown()
+    {
+        VillagePlayer();
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "askill1_Info", 1);
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "str", 600);
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "con", 600);
+        EnterFirstStage();
+        Assert.True(EngineLoop.RunUntil(() => csPlayerController.GetInstance().mMainMemeberController != null, 10f));
+        csSkillCoolTimeController skills = csPlayerController.GetInstance().mMainMemeberController.mSkillController;
+        csSkillCoolTimeController.SkillStateInfoItem skill = skills.mEnableSkillList["Skill_01"];
+        List<float> casts = new List<float>();
+        bool wasActive = false;
+        for (float t = 0f; t < 60f && casts.Count < 3; t += 0.05f)
+        {
+            EngineLoop.Step(0.05f);
+            if (skill.mIsDuration && !wasActive)
+            {
+                casts.Add(Time.time);
+                Assert.False(skills.IsEnableSkill("Skill_01"));
+            }
+            wasActive = skill.mIsDuration;
+        }
+        Assert.True(casts.Count >= 2);
+        Assert.True(casts[1] - casts[0] >= 15f - 0.1f);
         Assert.Empty(EngineLoop.Exceptions);
     }
 }
