@@ -138,4 +138,28 @@ public class BattleTests : PlayerTest
         Assert.True(casts[1] - casts[0] >= 15f - 0.1f);
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    /// <summary>A party hero who falls in a normal stage is brought back from its party card for 2 gems, at
+    /// full HP; without the gems the revive is refused.</summary>
+    [Fact]
+    public void AFallenPartyHeroIsRevivedForGems()
+    {
+        VillagePlayer();
+        csHeroInfoManager.AddHeroCount("Hero_01");
+        csHeroInfoManager.SetKeyPartyHeroSlot(csHeroInfoManager.GetCurrentSelectTeam(), 0, "Hero_01");
+        csCashItemInfoManager.GetInstance().SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM, 0L);
+        EnterFirstStage();
+        csUIInGamePartyInfo card = csPlayGameController.GetGameController().mInGameInfo.mPartyContainer[0];
+        Assert.True(EngineLoop.RunUntil(() => card.mHeroContoller != null && card.mHeroContoller.IsDIE(), 120f, 0.05f));
+        Assert.True(card.mDieBaseObject.activeSelf);
+        card.ButtonActionRevive();
+        Assert.Equal(LO.UILabelString("Text999"), ((csPopupSystem)EngineLoop.ActiveBehaviours().FindLast(m => m is csPopupSystem)).mText.text);
+        csCashItemInfoManager.GetInstance().SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM, 5L);
+        card.ButtonActionRevive();
+        Live<csPopupNoticeCash>().ButtonActionOk();
+        Assert.False(card.mHeroContoller.IsDIE());
+        Assert.Equal(card.mHeroContoller.mMaxHp, card.mHeroContoller.mCurrentHp);
+        Assert.Equal(3, csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_GEM));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
