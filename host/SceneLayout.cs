@@ -27,11 +27,11 @@ public static class SceneLayout
         { "ScenePrologue", new Dictionary<string, Type[]> { { "GameController", new[] { typeof(csPrologueController) } } } },
         { "SceneStory", new Dictionary<string, Type[]> { { "GameController", new[] { typeof(csStoryGameController) } } } },
         { "SceneVillage", new Dictionary<string, Type[]> {
-            { "GameController", new[] { typeof(csVillageGameController), typeof(csTutorialVillage), typeof(csMailController), typeof(csNewIconController) } },
+            { "GameController", new[] { typeof(csVillageGameController), typeof(csTutorialVillage), typeof(csNewIconController), typeof(csMailController) } },
             { "VillageMinerController", new[] { typeof(csVillageMinerController) } },
             { "InappItemController", InappObject } } },
         { "SceneMine", new Dictionary<string, Type[]> {
-            { "GameController", new[] { typeof(csMineController), typeof(csTutorialMine) } },
+            { "GameController", new[] { typeof(csMineController), typeof(csTutorialMine), typeof(csNewIconController) } },
             { "InappItemController", InappObject } } },
         { "ScenePlayGame", new Dictionary<string, Type[]> {
             { "GameController", new[] { typeof(csStageController), typeof(csPlayerController), typeof(csMonsterFactoryController),
@@ -59,6 +59,9 @@ public static class SceneLayout
         { "PopupReceive", new[] { typeof(csPopupItemReceive) } }, { "PopupReceive1", new[] { typeof(csPopupGetItemController) } },
         { "PopupReceive_Dia", new[] { typeof(csPopupDailyGemController) } }, { "PopupSetting", new[] { typeof(csPopupSetting) } },
         { "PopupShop", new[] { typeof(csPopupShopController) } }, { "PopupStoryConversation", new[] { typeof(csPopupStoryConversation) } },
+        { "PopupEvent", new[] { typeof(csPopupEventController) } }, { "PopupEventShop", new[] { typeof(csPopupEventShopController) } },
+        { "PopupSalaryBox", new[] { typeof(csPopupSalaryBoxController) } },
+        { "MinerBase", new[] { typeof(csMineCharacterController) } },
         { "PopupTina", new[] { typeof(csPopupTinaPackController) } }, { "PopupWanted", new[] { typeof(csPopupWantedController) } },
         { "PopupWantedReward", new[] { typeof(csPopupWantedRewardController) } }, { "csPopupBeginerrControlller", new[] { typeof(csPopupBeginerrControlller) } },
         { "csPopupBoxDungeonController", new[] { typeof(csPopupBoxDungeonController) } }, { "csPopupDayQuestController", new[] { typeof(csPopupDayQuestController) } },
@@ -85,7 +88,6 @@ public static class SceneLayout
         { "Skill_SeedBase", new[] { typeof(csAttackEffectBase) } }, { "Skill_ArrowShawer", new[] { typeof(csSkillArrowShawer) } },
         { "Skill_Blizzard", new[] { typeof(csSkillBlizzard) } }, { "CharaSkill", new[] { typeof(csBattleSkillInfo) } },
         { "InGameRewardItem", new[] { typeof(csUIGetItemToBag) } }, { "ManaBirdBase", new[] { typeof(BoxCollider), typeof(csPigeonBase) } },
-        { "MinerBase", new[] { typeof(csMineCharacterController) } },
     };
 
     /// <summary>
@@ -98,8 +100,13 @@ public static class SceneLayout
         { "SpriteSwitcher.SpriteFrames", 10 }, { "csIntroController.mState", 4 }, { "csIntroController.mStateValue", 4 },
         { "csIntroController.mSelectObj", 10 }, { "csIntroController.mOnObj", 10 }, { "csIntroController.mOffObj", 10 },
         { "csIntroController.mHeroLevel", 10 }, { "csIntroController.mHeroName", 10 }, { "csIntroController.mHeroName_2", 10 },
-        { "csIntroController.mTotalSkillCover", 10 }, { "csIntroController.mTotalSkillLv", 10 }, { "csIntroLanguage.mCheckObj", 3 },
+        { "csIntroController.mTotalSkillCover", 8 }, { "csIntroController.mTotalSkillLv", 8 }, { "csIntroLanguage.mCheckObj", 3 },
         { "csLoginGameController.mLoginIconContainer", 4 }, { "csMainGameController.mCharInfoContainer", 10 }, { "csMineController.mTargetPoint", 10 },
+        { "csMailPopupController.mScroll", 10 }, { "csPopupEventController.mNewIcon", 4 }, { "csPopupEventShopController.mGetButton", 4 },
+        { "csPopupEventShopController.mPriceText", 4 }, { "csPopupGemUseController.mGaugeGetCount", 5 }, { "csPopupGemUseController.mGaugePoint", 5 },
+        { "csPopupGemUseController.mGauge", 5 }, { "csPopupGemUseController.mRewardObj", 5 }, { "csPopupGemUseController.mRewardGetCount", 5 },
+        { "csPopupGemUseController.mGetButton", 5 }, { "csPopupGemUseController.mPosList", 5 }, { "csPopupLuciferPackController.mGetRewardObj", 6 },
+        { "csPopupLuciferPackController.mGetButton", 6 },
         { "csPopupAchieveController.mTitle", 10 }, { "csPopupAchieveController.mCount", 10 }, { "csPopupAchieveController.mCountGauge", 10 },
         { "csPopupAchieveController.mRewardCount", 10 }, { "csPopupAchieveController.mGetButton", 10 }, { "csPopupAttendController.mGetCheck", 10 },
         { "csPopupAttendController.mCheckEff", 10 }, { "csPopupBeginerrControlller.mSuccessList", 10 }, { "csPopupBeginerrControlller.mGetButtonList", 10 },
@@ -130,9 +137,9 @@ public static class SceneLayout
         { "csPopupHeroInfoSkill.mSkill_3_Cover", 10 }, { "csPopupHeroInfoSkill.mSkill_3_PlusOn", 10 }, { "csPopupHeroInfoSkill.mSkill_3_NeedPoint", 10 },
         { "csPopupHeroInfoSkill.mSkill_3_Lev", 10 }, { "csPopupHeroInfoSkill.mSkill_2_Image", 10 }, { "csPopupHeroInfoSkill.mSkill_2_Cover", 10 },
         { "csPopupHeroInfoSkill.mSkill_2_PlusOn", 10 }, { "csPopupHeroInfoSkill.mSkill_2_NeedPoint", 10 }, { "csPopupHeroInfoSkill.mSkill_2_Lev", 10 },
-        { "csPopupHeroInventory.mItemList", 10 }, { "csPopupHeroLvReward.mGaugePoint", 10 }, { "csPopupHeroLvReward.mGauge", 10 },
-        { "csPopupHeroLvReward.mRewardObj", 10 }, { "csPopupHeroLvReward.mGetButton", 10 }, { "csPopupHeroLvReward.mPosList", 10 },
-        { "csPopupHeroLvReward.mCheckEff", 10 }, { "csPopupHeroPickController.mInfoPerList", 5 }, { "csPopupHeroPickController.mLetterImage", 10 },
+        { "csPopupHeroInventory.mItemList", 16 }, { "csPopupHeroLvReward.mGaugePoint", 5 }, { "csPopupHeroLvReward.mGauge", 4 },
+        { "csPopupHeroLvReward.mRewardObj", 5 }, { "csPopupHeroLvReward.mGetButton", 5 }, { "csPopupHeroLvReward.mPosList", 5 },
+        { "csPopupHeroLvReward.mCheckEff", 5 }, { "csPopupHeroPickController.mInfoPerList", 5 }, { "csPopupHeroPickController.mLetterImage", 10 },
         { "csPopupHeroPickController.mEffectList", 10 }, { "csPopupHeroSettingController.mTapImage", 10 }, { "csPopupHeroSettingController.mPartyListObj", 10 },
         { "csPopupHeroSettingController.mGradeList", 10 }, { "csPopupHeroSettingController.mPartyHeroImage", 10 }, { "csPopupHeroSettingController.mPartyHeroExpGauge", 10 },
         { "csPopupHeroSettingController.mPartyHeroLevel", 10 }, { "csPopupHeroSettingController.mTeamOut", 10 }, { "csPopupHeroSettingController.mTeamIn", 10 },
@@ -147,7 +154,7 @@ public static class SceneLayout
         { "csPopupItemReceive.mItemCountText_4", 10 }, { "csPopupItemReceive.mItemGrade_4", 10 }, { "csPopupItemTypeSale.mGradeCheck", 10 },
         { "csPopupItemTypeSale.mTypeCHeck", 10 }, { "csPopupItemUpgrade.mItemOpName", 10 }, { "csPopupItemUpgrade.mItemValue", 10 },
         { "csPopupItemUpgrade.mNewList", 10 }, { "csPopupItemUpgradeSpell.mSpellCountText", 10 }, { "csPopupLabController.mTapOnList", 10 },
-        { "csPopupLabController.mListCom", 10 }, { "csPopupLanguage.mOnList", 10 }, { "csPopupLanguage.mOffList", 10 },
+        { "csPopupLabController.mListCom", 9 }, { "csPopupLanguage.mOnList", 10 }, { "csPopupLanguage.mOffList", 10 },
         { "csPopupMapInfo.mPartyHeroImage", 10 }, { "csPopupMapInfo.mPartyHeroExpGauge", 10 }, { "csPopupMapInfo.mPartyHeroLevel", 10 },
         { "csPopupMapInfo.mPartyHeroGrade", 10 }, { "csPopupMapInfo.mPartyOnObj", 10 }, { "csPopupMapInfo.mLineList", 10 },
         { "csPopupMapInfo.mItemImage", 10 }, { "csPopupMapInfo.mItemGrade", 10 }, { "csPopupMapStageLine.mStageNumber", 10 },
@@ -181,9 +188,32 @@ public static class SceneLayout
         { "csPopupWantedRewardController.mHeroExpGauge", 4 }, { "csPopupWantedRewardController.mHeroExpText", 4 }, { "csPopupWantedRewardController.mExpArrow", 4 },
         { "csSalaryBoxBase.mTwinklerContainer", 10 }, { "csUIPlayerControlBase.mSkillCellContaienr", 10 }, { "csUIVillageBottom.mItemContainer", 10 },
         { "csUIVillageBottom.mTeamOnList", 10 }, { "csVillageGameController.mLeftBox", 10 }, { "csVillageGameController.mRightBOx", 10 },
-        { "csVillageGameController.mButtonLockList", 4 }, { "csUIGameInfoControl.mPartyContainer", 3 },
+        { "csVillageGameController.mButtonLockList", 4 },
+        { "csPopupHeroInfoController.mTapPopupObj", 3 }, { "csPopupHeroInfoController.mTapButtonOnObj", 3 }, { "csPopupHeroInfoController.mTapNewIcon", 3 },
+        { "csPopupHeroInfoController.mStatUpEffObj", 4 }, { "csPopupHeroInfoController.mEquipBgImage", 6 }, { "csPopupHeroInfoController.mNoneImage", 6 },
+        { "csPopupHeroInfoController.mEquipImageList", 6 }, { "csPopupHeroInfoController.mEquipGrade", 6 }, { "csPopupHeroInfoController.mEquipLev", 6 },
+        { "csPopupHeroInfoController.mHeroAllState", 8 }, { "csPopupHeroInfoController.mStatUpEff", 8 }, { "csPopupHeroInfoController.mStateNameText", 4 },
+        { "csPopupHeroInfoController.mCurrentStateText", 4 }, { "csPopupHeroInfoController.mStatPlusButtonOn", 4 }, { "csPopupHeroInfoController.mStateButtonOn", 4 },
+        { "csPopupHeroInfoController.mStateUpArrow", 4 },
+        { "csUIGameInfoControl.mPartyContainer", 3 },
         { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_0", 5 }, { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_1", 5 },
         { "csPopupMapController.mOnObjList", 6 }, { "csPopupMapController.mFlagObjList", 6 }, { "csPopupMapInfo.mTeamButtonOn", 10 },
+    };
+
+    /// <summary>
+    /// "Class.field" of a GameObject field or list to the components that object (each entry)
+    /// carries; of a scroll view, to the components of its rows (ListCounts of them, else one).
+    /// </summary>
+    public static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>
+    {
+        { "csPopupShopItem.mItemObjList", new[] { typeof(csPopupShopItemList) } }, { "csPopupShopPackage.mPackageInfoObj", new[] { typeof(csPopupShopPackInfo) } },
+        { "csMailPopupController.mScroll", new[] { typeof(csMailList) } },
+        { "csPopupMinerInfo.mUpgradeObj", new[] { typeof(Animator) } }, { "csPopupMinerController.mGetGoldButton", new[] { typeof(Animator) } },
+        { "csVillageMinerController.mGetGoldButton", new[] { typeof(Animator) } },
+        { "csPopupShopItemList.mInGameCashButton", new[] { typeof(UnityEngine.UI.Image) } }, { "csPopupShopItemList.mAdButton", new[] { typeof(UnityEngine.UI.Image) } },
+        { "csPopupHeroInfoController.mStatPlusButtonOn", new[] { typeof(UnityEngine.UI.Image) } },
+        { "csPopupItemMakeSetting.mScrollView", new[] { typeof(csPopupItemMakeSettingList) } },
+        { "csPopupItemCollection.mScrollView", new[] { typeof(csPopupItemCollectionList) } }, { "csPopupItemCollectionSet.mScrollView", new[] { typeof(csPopupItemCollectionSetList) } },
     };
 
     /// <summary>"Class.field" to the components the object wired there carries besides the field's own type (the code GetComponent&lt;&gt;s them from it).</summary>
@@ -344,24 +374,26 @@ public static class SceneLayout
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || CodeSet.Contains(type.Name + "." + field.Name))
+                if (field.GetCustomAttribute<NonSerializedAttribute>() != null || !field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || CodeSet.Contains(type.Name + "." + field.Name))
                 {
                     continue;
                 }
                 object value = field.GetValue(_component);
                 int count;
+                Type[] items;
                 ListCounts.TryGetValue(type.Name + "." + field.Name, out count);
+                Carries.TryGetValue(type.Name + "." + field.Name, out items);
                 Type fieldType = field.FieldType;
                 if (IsWired(fieldType) && (value == null || (value is UnityEngine.Object && (UnityEngine.Object)value == null)))
                 {
-                    field.SetValue(_component, Carry(Blank(fieldType, field.Name, _component, _depth), type.Name + "." + field.Name));
+                    field.SetValue(_component, Carry((object)Shared(fieldType, _component) ?? Blank(fieldType, field.Name, _component, _depth, items, count), type.Name + "." + field.Name));
                 }
                 else if (fieldType.IsArray && IsWired(fieldType.GetElementType()) && (value == null || count > 0 && ((Array)value).Length == 0))
                 {
                     Array array = Array.CreateInstance(fieldType.GetElementType(), count);
                     for (int i = 0; i < count; i++)
                     {
-                        array.SetValue(Carry(Blank(fieldType.GetElementType(), field.Name + i, _component, _depth), type.Name + "." + field.Name), i);
+                        array.SetValue(Carry(Blank(fieldType.GetElementType(), field.Name + i, _component, _depth, items), type.Name + "." + field.Name), i);
                     }
                     field.SetValue(_component, array);
                 }
@@ -370,12 +402,37 @@ public static class SceneLayout
                     IList list = (IList)(value ?? Activator.CreateInstance(fieldType));
                     for (int i = list.Count; i < count; i++)
                     {
-                        list.Add(Carry(Blank(fieldType.GetGenericArguments()[0], field.Name + i, _component, _depth), type.Name + "." + field.Name));
+                        list.Add(Carry(Blank(fieldType.GetGenericArguments()[0], field.Name + i, _component, _depth, items), type.Name + "." + field.Name));
                     }
                     field.SetValue(_component, list);
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// A sub-popup (an event listener) a prefab or scene holds once and wires into several fields:
+    /// the one already made under the same root, if any.
+    /// </summary>
+    static Component Shared(Type _type, Component _owner)
+    {
+        if (!typeof(csEventListener).IsAssignableFrom(_type))
+        {
+            return null;
+        }
+        Transform root = _owner.transform;
+        while (root.parent != null)
+        {
+            root = root.parent;
+        }
+        foreach (MonoBehaviour behaviour in root.gameObject.GetComponentsInChildren<MonoBehaviour>(true))
+        {
+            if (behaviour.GetType() == _type)
+            {
+                return behaviour;
+            }
+        }
+        return null;
     }
 
     static object Carry(object _blank, string _key)
@@ -398,7 +455,11 @@ public static class SceneLayout
         return _type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(_type) && !_type.IsAbstract);
     }
 
-    static object Blank(Type _type, string _name, Component _owner, int _depth)
+    /// <summary>
+    /// A game component field takes the one the owner sits under (a prefab's root popup) or the
+    /// scene's; otherwise a blank object is made, carrying _items.
+    /// </summary>
+    static object Blank(Type _type, string _name, Component _owner, int _depth, Type[] _items = null, int _rows = 0)
     {
         for (Transform up = _owner.transform; up != null && _type != typeof(GameObject) && _type != typeof(Transform); up = up.parent)
         {
@@ -410,16 +471,33 @@ public static class SceneLayout
         }
         if (_type != typeof(GameObject) && _type.Assembly != typeof(MonoBehaviour).Assembly)
         {
+            for (Transform t = _owner.transform.parent; t != null; t = t.parent)
+            {
+                Component above = t.gameObject.GetComponent(_type);
+                if (above != null)
+                {
+                    return above;
+                }
+            }
             Component existing = mLaidOut.Find(c => _type.IsInstanceOfType(c));
-            if (existing != null || _depth >= 3)
+            if (existing != null || _depth >= 8)
             {
                 return existing;
+            }
+            // A window is a prefab of its own: a part inside another window points to none.
+            if (_depth > 0 && typeof(csPopupBase).IsAssignableFrom(_type))
+            {
+                return null;
             }
         }
         GameObject obj = new GameObject(_name);
         obj.transform.SetParent(_owner.transform);
         if (_type == typeof(GameObject))
         {
+            if (_items != null)
+            {
+                Build(obj, _items);
+            }
             return obj;
         }
         if (_type == typeof(Transform))
@@ -428,6 +506,12 @@ public static class SceneLayout
         }
         Component component = obj.AddComponent(_type);
         Wire(component, _depth + 1);
+        for (int i = 0; _items != null && i < Math.Max(_rows, 1); i++)
+        {
+            GameObject row = new GameObject(_name + "Row" + i);
+            row.transform.SetParent(obj.transform);
+            Build(row, _items);
+        }
         return component;
     }
 }
