@@ -225,10 +225,25 @@ public static class SceneLayout
         { "csPlayGameController.mGameFieldObject", new[] { typeof(csFieldBUFF_DEBUFF) } },
         { "csPopupWantedController.mCharAnim", new[] { typeof(UnityEngine.UI.Image) } },
         { "csPopupBossController.mMonOnList", new[] { typeof(UnityEngine.UI.Image) } },
+        { "csPopupMinerInfo.mTutoEventObject_1", new[] { typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button) } },
+        { "csTutorialMine.mTutoEventObject_1", new[] { typeof(UnityEngine.UI.Button) } }, { "csTutorialMine.mTutoEventObject_2", new[] { typeof(UnityEngine.UI.Button) } },
+        { "csPopupMinerList.mTutoEventObject_2", new[] { typeof(UnityEngine.UI.Button) } }, { "csPopupMinerList.mTutoEventObject_3", new[] { typeof(UnityEngine.UI.Button) } },
         { "csPopupBossController.mMainDeathObj", new[] { typeof(UnityEngine.UI.Image) } },
         { "csSalaryBoxBase.mTwinklerContainer", new[] { typeof(SpriteRenderer) } }, { "csHeroBase.mSpriteTwinkler", new[] { typeof(SpriteRenderer) } },
         { "csMonsterBase.mSpriteTwinkler", new[] { typeof(SpriteRenderer) } },
     };
+
+    /// <summary>The call a button was given in the editor (its persistent onClick listener).</summary>
+    static void OnClick(GameObject _button, UnityEngine.Events.UnityAction _call)
+    {
+        _button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(_call);
+    }
+
+    /// <summary>The open popup a button of a popup prefab belongs to (a clone's listeners still name the prefab's).</summary>
+    static T Open<T>() where T : Component
+    {
+        return csPopupController.GetPopupController().mCurrentPopup.GetComponent<T>();
+    }
 
     static void Monster(GameObject _prefab)
     {
@@ -283,6 +298,10 @@ public static class SceneLayout
         { "MonsterBase", Monster }, { "BoxMonsterBase", Monster },
         { "SalaryBoxBase", g => g.GetComponent<csHPBase>().mCurrentCharType = csHPBase.CharacterType.CharacterType_SalaryBox },
         { "PopupWanted", WantedMap },
+        { "csPopupMinerInfo.mTutoEventObject_1", g => OnClick(g, () => Open<csPopupMinerInfo>().ButtonActionLvUp()) },
+        { "csTutorialMine.mTutoEventObject_1", g => OnClick(g, () => csMineController.GetMineController().mPopupMiner.ButtonActionSelectSlot(0)) },
+        { "csPopupMinerList.mTutoEventObject_2", g => OnClick(g, () => Open<csPopupMinerList>().ButtonActionSelectMiner(0)) },
+        { "csPopupMinerList.mTutoEventObject_3", g => OnClick(g, () => Open<csPopupMinerList>().ButtonActionClose()) },
         { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_0", g => g.SetActive(false) },
         { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_1", g => g.SetActive(false) }, { "csPopupPvpController", PvpLobby },
         { "DamageBase", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DamageLabel },

@@ -114,4 +114,43 @@ public class StoryTests : PlayerTest
         Assert.True(Reached("SceneStory"));
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    /// <summary>At main-hero level 10 the village gives a first miner and points at its upgrade and the mine;
+    /// in the mine the tutorial places the miner from the list and returns to the village.</summary>
+    [Fact]
+    public void TheMineTutorialGivesAMinerAndPlacesIt()
+    {
+        NewPlayer();
+        csPlayerSecure.GetInstance().SetString("GetStoryModeType", "DONE");
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "LEV", 9);
+        csTutorialManager.SetTutorialDone(csTutorialManager.EnableTutoralState.EnableTutoralState_Default);
+        csTutorialManager.SetTutorialDone(csTutorialManager.EnableTutoralState.EnableTutoralState_Lev3);
+        csTutorialManager.SetTutorialDone(csTutorialManager.EnableTutoralState.EnableTutoralState_Lev5);
+        csTutorialManager.SetTutorialDone(csTutorialManager.EnableTutoralState.EnableTutoralState_Lev8);
+        LoadScene("SceneVillage");
+        ReadHelper();
+        Assert.Equal(csTutorialManager.EnableTutoralState.EnableTutoralState_Nothing, csTutorialManager.CheckTutorialState());
+        Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("IsPlayingTuto_Mine"));
+        csPopupMinerInfo minerInfo = Live<csPopupMinerInfo>();
+        minerInfo.mTutoEventObject_1.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        ReadHelper();
+        csTutorialVillage village = Live<csTutorialVillage>();
+        Assert.True(village.mTutoBtnMine.activeSelf);
+        village.ButtonActionMine();
+        Assert.True(Reached("SceneMine"));
+        ReadHelper();
+        csTutorialMine mine = Live<csTutorialMine>();
+        mine.mCurrentObject.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        ReadHelper();
+        mine.mCurrentObject.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        EngineLoop.Step();
+        Assert.Equal("miner_01", csMinerInfoManager.GetKeyFromMinerSlot(0));
+        mine.mCurrentObject.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        ReadHelper();
+        mine.mCurrentObject.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        ReadHelper();
+        Assert.True(Reached("SceneVillage"));
+        Assert.Equal("N", csPlayerSecure.GetInstance().GetString("IsPlayingTuto_Mine"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
