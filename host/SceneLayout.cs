@@ -257,7 +257,7 @@ public static class SceneLayout
     /// <summary>
     /// The wanted map's node graph: node 0 is wanted_01, nodes 50-61 are monster_01-12 (index 100+ in
     /// mPrivateIndex); wanted_01 links to monster_01, the monsters form a zigzag chain and 52-56 is a
-    /// straight shortcut. Nodes 1-49 (no table rows) stay unlinked.
+    /// straight shortcut. Nodes 1-49 (no table rows) stay unlinked. The move confirmation starts hidden.
     /// </summary>
     static void WantedMap(GameObject _prefab)
     {
@@ -276,6 +276,7 @@ public static class SceneLayout
             link(i, i == 50 ? 0 : i - 1);
         }
         link(52, 56);
+        wanted.mMoveNoticePopup.SetActive(false);
     }
 
     /// <summary>The arena popup opens on its ranking page: the party page (holding the party panel), the

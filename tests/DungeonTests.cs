@@ -131,4 +131,25 @@ public class DungeonTests : PlayerTest
         Assert.Equal(LO.UILabelString("Text966").Replace("[VALUE]", "3"), SystemMessage());
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    /// <summary>Wanted move points come back one per ten minutes of server time (1500 s give 2, capped at 10); a
+    /// route longer than the points left is refused.</summary>
+    [Fact]
+    public void WantedMovePointsRegenerateAndLimitTheRoute()
+    {
+        VillagePlayer(5);
+        csPlayerSecure.GetInstance().SetString("Wanted_Move_Count", "1");
+        int now = csTimerCheckedUtill.GetInstance().GetTime();
+        csPlayerSecure.GetInstance().SetString("Wanted_Move_ServerTime", (now - 1500).ToString());
+        csPopupController.GetPopupController().ShowDungeonSelectPopup();
+        Live<csPopupDungeonSelect>().ButtonActionSelectDungeon("Wanted");
+        csPopupWantedController wanted = Live<csPopupWantedController>();
+        Assert.Equal("3", csPlayerSecure.GetInstance().GetString("Wanted_Move_Count"));
+        Assert.Equal("3/10", wanted.mMoveCountText.text);
+        wanted.ButtonActionMonsterInfoPopup(7);
+        Assert.False(wanted.mMoveNoticePopup.activeSelf);
+        Assert.Equal(LO.UILabelString("Text1036"), SystemMessage());
+        Assert.Equal("3", csPlayerSecure.GetInstance().GetString("Wanted_Move_Count"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }

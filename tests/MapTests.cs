@@ -67,4 +67,36 @@ public class MapTests : PlayerTest
         Assert.NotNull(Live<csPopupItemReceive>());
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    /// <summary>The map info steps through the unlocked stages only; hard mode stays locked until the next map
+    /// is open; the chosen stage and mode are what the battle scene loads.</summary>
+    [Fact]
+    public void TheStageAndModeChosenOnTheMapAreEntered()
+    {
+        VillagePlayer();
+        csPlayerSecure.GetInstance().SetString("MAX_STAGE_LEVEL_1", "3");
+        csPopupController.GetPopupController().ShowMapPopup();
+        Live<csPopupMapController>().ButtonActionSelectMap(0);
+        csPopupMapInfo info = Live<csPopupMapInfo>();
+        info.ButtonActionNextStage();
+        Assert.Equal(LO.UILabelString("Text1380").Replace("[VALUE]", "3"), info.mCurrentStageText.text);
+        info.ButtonActionPrevStage();
+        info.ButtonActionPrevStage();
+        info.ButtonActionPrevStage();
+        Assert.Equal(LO.UILabelString("Text1380").Replace("[VALUE]", "1"), info.mCurrentStageText.text);
+        info.ButtonActionNextStage();
+        info.ButtonActionStageMode();
+        Assert.Equal(LO.UILabelString("Text736"), info.mModeText.text);
+        csPlayerSecure.GetInstance().SetString("MAX_MAP_LEVEL", "2");
+        csPlayerSecure.GetInstance().SetString("MapOpenEffectState_2", "Y");
+        info.ButtonActionStageMode();
+        Assert.Equal(LO.UILabelString("Text737"), info.mModeText.text);
+        info.ButtonActionEnterDungeon();
+        Assert.Equal("HARD", csStageController.GetSelectMap()["MODE"]);
+        Assert.Equal("2", csStageController.GetSelectMap()["STAGE"]);
+        Assert.True(Reached("ScenePlayGame"));
+        EngineLoop.Run(3f);
+        Assert.Equal("Normal", csPlayerSecure.GetInstance().GetString("CurrentDungeonState"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
