@@ -162,4 +162,34 @@ public class BattleTests : PlayerTest
         Assert.Equal(3, csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_GEM));
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    /// <summary>The joystick's auto button hands the hero to the player and back (refused while auto battle is
+    /// on); the skill button casts the learned skill, and a second tap while it runs changes nothing.</summary>
+    [Fact]
+    public void TheAutoAndSkillButtonsDriveTheMainHero()
+    {
+        VillagePlayer();
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "askill1_Info", 1);
+        EnterFirstStage();
+        Assert.True(EngineLoop.RunUntil(() => csPlayerController.GetInstance().mMainMemeberController != null, 10f));
+        csNewCharacterController hero = csPlayerController.GetInstance().mMainMemeberController;
+        csUIJoystickController joystick = csPlayerController.GetInstance().mJoystickController;
+        Assert.True(hero.IsCharAUTO());
+        joystick.ButtonActionAuto();
+        Assert.False(hero.IsCharAUTO());
+        csSkillCoolTimeController.SkillStateInfoItem skill = hero.mSkillController.mEnableSkillList["Skill_01"];
+        joystick.mSkillCellContaienr[0].ButtonActionSkill();
+        Assert.True(skill.mIsDuration);
+        EngineLoop.Run(1f);
+        float left = skill.mDurationTime;
+        joystick.mSkillCellContaienr[0].ButtonActionSkill();
+        Assert.Equal(left, skill.mDurationTime);
+        joystick.ButtonActionAuto();
+        Assert.True(hero.IsCharAUTO());
+        csPlayerSecure.GetInstance().SetString("Normal_Auto_Battle", "Y");
+        joystick.ButtonActionAuto();
+        Assert.True(hero.IsCharAUTO());
+        Assert.Equal(LO.UILabelString("Text1749"), ((csPopupSystem)EngineLoop.ActiveBehaviours().FindLast(m => m is csPopupSystem)).mText.text);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
