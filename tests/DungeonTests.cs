@@ -152,4 +152,27 @@ public class DungeonTests : PlayerTest
         Assert.Equal("3", csPlayerSecure.GetInstance().GetString("Wanted_Move_Count"));
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    /// <summary>A hero back from the boss dungeon is recovering and cannot enter again; the reset (after its
+    /// confirmation) readies every hero and restarts from floor 1.</summary>
+    [Fact]
+    public void TheBossResetReadiesRecoveringHeroes()
+    {
+        VillagePlayer(10);
+        Dictionary<string, string> hero = csHeroInfoManager.GetHeroInfo("Hero_56");
+        hero["BossBattleState"] = "N";
+        csHeroInfoManager.SetHeroInfo("Hero_56", hero);
+        csPlayerSecure.GetInstance().SetString("Current_Boss_Stage", "boss_dun_04");
+        csPopupController.GetPopupController().ShowBossPopup();
+        csPopupBossController boss = Live<csPopupBossController>();
+        boss.ButtonActionDungeonEnter();
+        Assert.Equal(LO.UILabelString("Text972"), SystemMessage());
+        boss.ButtonActionReset();
+        Live<csPopupNotice>().ButtonActionOk();
+        Assert.Equal("Y", csHeroInfoManager.GetHeroInfoValue("Hero_56", "BossBattleState"));
+        Assert.Equal("boss_dun_01", csPlayerSecure.GetInstance().GetString("Current_Boss_Stage"));
+        boss.ButtonActionDungeonEnter();
+        Assert.True(Reached("ScenePlayGame"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
