@@ -80,8 +80,8 @@ public class DungeonTests : PlayerTest
         Assert.Empty(EngineLoop.Exceptions);
     }
 
-    /// <summary>The box dungeon spends one of its two daily entries, the mimic is beaten and its level is
-    /// marked cleared; the box reward popup opens.</summary>
+    /// <summary>The box dungeon spends one of its two daily entries, the mimic is beaten, its level is marked
+    /// cleared, the box pays the row's gold and key, and the player returns to the village.</summary>
     [Fact]
     public void TheBoxDungeonSpendsAnEntryAndClearsTheMimic()
     {
@@ -90,11 +90,17 @@ public class DungeonTests : PlayerTest
         csHeroInfoManager.AddValueHeroInfo("Hero_56", "con", 600);
         csPopupController.GetPopupController().ShowDungeonSelectPopup();
         Live<csPopupDungeonSelect>().ButtonActionSelectDungeon("Box");
+        int gold = csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_GOLD);
+        int keys = csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY);
         Live<csPopupBoxDungeonController>().EnterBoxDungeon("box_boss_01");
         Assert.Equal("1", csPlayerSecure.GetInstance().GetString("BoxDungeon_Enter_Count"));
         Assert.True(Reached("ScenePlayGame"));
         Assert.True(EngineLoop.RunUntil(() => Live<csPopupBoxReward>() != null, 130f, 0.05f));
         Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("BoxDungeon_Clear_1"));
+        Assert.Equal(gold + 500, csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_GOLD));
+        Assert.Equal(keys + 1, csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY));
+        Live<csPopupBoxReward>().ButtonActionReturn();
+        Assert.True(Reached("SceneVillage"));
         Assert.Empty(EngineLoop.Exceptions);
     }
 
