@@ -99,4 +99,24 @@ public class MapTests : PlayerTest
         Assert.Equal("Normal", csPlayerSecure.GetInstance().GetString("CurrentDungeonState"));
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    /// <summary>The box odds of stage 1 of the first map: normal mode 6 % ruby, 4 % equipment, 0.5 % stat and
+    /// the rest plain; hard mode 8 %, 8 %, 1 %.</summary>
+    [Fact]
+    public void TheMapShowsTheTreasureBoxOdds()
+    {
+        VillagePlayer();
+        csPopupController.GetPopupController().ShowMapPopup();
+        csPopupMapController map = Live<csPopupMapController>();
+        map.ButtonActionSelectMap(0);
+        Live<csPopupMapInfo>().ButtonActionBoxInfo();
+        csPopupMapBoxInfo odds = map.mMapInfoObj;
+        Assert.Equal(6f.ToString("N2") + "%", odds.mRubyBoxNor.text);
+        Assert.Equal(4f.ToString("N2") + "%", odds.mEquipBoxNor.text);
+        Assert.Equal(0.5f.ToString("N2") + "%", odds.mStatBoxNor.text);
+        Assert.Equal(89.5f.ToString("N2") + "%", odds.mNorBoxNor.text);
+        Assert.Equal(8f.ToString("N2") + "%", odds.mRubyBoxHard.text);
+        Assert.Equal(83f.ToString("N2") + "%", odds.mNorBoxHard.text);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
