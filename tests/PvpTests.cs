@@ -98,4 +98,37 @@ public class PvpTests : PlayerTest
         Assert.Equal(gems + 20, csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE));
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    /// <summary>Auto arena: after a fight the result popup counts down and starts the next fight against a
+    /// newly matched rival in a new room; the auto end button stops it and returns to the village.</summary>
+    [Fact]
+    public void AutoArenaStartsTheNextFightUntilStopped()
+    {
+        VillagePlayer(10);
+        foreach (string hero in Party.GetRange(1, 5))
+        {
+            csHeroInfoManager.AddHeroCount(hero);
+        }
+        Rival(Party);
+        csCashItemInfoManager.GetInstance().AddItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GOLD, new BigInteger(50000));
+        csPopupController.GetPopupController().ShowPvp();
+        csPopupPvpController pvp = Live<csPopupPvpController>();
+        Assert.True(EngineLoop.RunUntil(() => csPlayerSecure.GetInstance().GetString("Pvp_Enemy_UserId") != string.Empty
+            && csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_PVPWANTED) > 0, 5f));
+        pvp.SettingUserHeroInfo(Party);
+        EngineLoop.Run(0.5f);
+        pvp.ButtonActionAutoBattle();
+        pvp.ButtonActionBattleStart();
+        Assert.True(Reached("ScenePlayGame"));
+        Assert.True(EngineLoop.RunUntil(() => Live<csPopupPvpRewardController>() != null, 120f, 0.05f));
+        string firstRoom = csPVPPlayerInfoManager.GetInstance().mRoomId;
+        csPopupPvpRewardController first = Live<csPopupPvpRewardController>();
+        first.AutoOn();
+        Assert.True(EngineLoop.RunUntil(() => csPVPPlayerInfoManager.GetInstance().mRoomId != firstRoom, 20f));
+        Assert.True(EngineLoop.RunUntil(() => Live<csPopupPvpRewardController>() != null && Live<csPopupPvpRewardController>() != first, 120f, 0.05f));
+        Live<csPopupPvpRewardController>().ButtonActionAutoEnd();
+        Assert.True(Reached("SceneVillage"));
+        Assert.False(csPVPPlayerInfoManager.GetInstance().mAutoMode);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
