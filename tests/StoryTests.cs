@@ -153,4 +153,39 @@ public class StoryTests : PlayerTest
         Assert.Equal("N", csPlayerSecure.GetInstance().GetString("IsPlayingTuto_Mine"));
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    /// <summary>At main-hero level 3 the village walks the player through the wanted map (battle, wanted, four
+    /// explained parts) and marks the step done.</summary>
+    [Fact]
+    public void TheWantedTutorialExplainsTheWantedMap()
+    {
+        NewPlayer();
+        csPlayerSecure.GetInstance().SetString("GetStoryModeType", "DONE");
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "LEV", 2);
+        csTutorialManager.SetTutorialDone(csTutorialManager.EnableTutoralState.EnableTutoralState_Default);
+        LoadScene("SceneVillage");
+        ReadHelper();
+        csTutorialVillage tuto = Live<csTutorialVillage>();
+        Assert.Equal(csTutorialVillage.VillageGameTuto.VillageGameTuto_Wanted_1, tuto.mWaitTutoState);
+        tuto.ButtonActionBattle();
+        Assert.Equal(tuto.mTutoBtnWannted.transform, tuto.mCustomCursor.transform.parent);
+        tuto.ButtonActionBattle_Wanted();
+        Assert.NotNull(Live<csPopupWantedController>());
+        ReadHelper();
+        tuto.ButtonTutoAction();
+        ReadHelper();
+        Assert.Equal(csTutorialVillage.VillageGameTuto.VillageGameTuto_Wanted_3, tuto.mWaitTutoState);
+        tuto.ButtonTutoAction();
+        ReadHelper();
+        tuto.mCurrentObject.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        ReadHelper();
+        Assert.Equal(csTutorialVillage.VillageGameTuto.VillageGameTuto_Wanted_4, tuto.mWaitTutoState);
+        tuto.ButtonTutoAction();
+        ReadHelper();
+        tuto.ButtonTutoAction();
+        ReadHelper();
+        Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("EnableTutoralState_Lev3"));
+        Assert.True(EngineLoop.RunUntil(() => Live<csTutorialVillage>() != null && Live<csTutorialVillage>() != tuto, 5f));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
