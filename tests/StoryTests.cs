@@ -188,4 +188,34 @@ public class StoryTests : PlayerTest
         Assert.True(EngineLoop.RunUntil(() => Live<csTutorialVillage>() != null && Live<csTutorialVillage>() != tuto, 5f));
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    /// <summary>At main-hero level 8 the village leads through battle to the boss dungeon popup, explains it and
+    /// marks the step done.</summary>
+    [Fact]
+    public void TheBossTutorialExplainsTheBossDungeon()
+    {
+        NewPlayer();
+        csPlayerSecure.GetInstance().SetString("GetStoryModeType", "DONE");
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "LEV", 7);
+        csTutorialManager.SetTutorialDone(csTutorialManager.EnableTutoralState.EnableTutoralState_Default);
+        csTutorialManager.SetTutorialDone(csTutorialManager.EnableTutoralState.EnableTutoralState_Lev3);
+        csTutorialManager.SetTutorialDone(csTutorialManager.EnableTutoralState.EnableTutoralState_Lev5);
+        LoadScene("SceneVillage");
+        ReadHelper();
+        csTutorialVillage tuto = Live<csTutorialVillage>();
+        Assert.Equal(csTutorialVillage.VillageGameTuto.VillageGameTuto_BossMode_1, tuto.mWaitTutoState);
+        tuto.ButtonActionBattle();
+        Assert.True(tuto.mTutoBtnBossMode.activeSelf);
+        tuto.ButtonActionBossMode();
+        Assert.NotNull(Live<csPopupBossController>());
+        ReadHelper();
+        tuto.ButtonTutoAction();
+        ReadHelper();
+        tuto.ButtonTutoAction();
+        ReadHelper();
+        tuto.mCurrentObject.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("EnableTutoralState_Lev8"));
+        Assert.True(EngineLoop.RunUntil(() => Live<csTutorialVillage>() != null && Live<csTutorialVillage>() != tuto, 5f));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
