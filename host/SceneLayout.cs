@@ -228,6 +228,8 @@ public static class SceneLayout
         { "csPopupMinerInfo.mTutoEventObject_1", new[] { typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button) } },
         { "csPopupWantedController.mTutoEventObject3", new[] { typeof(UnityEngine.UI.Button) } },
         { "csPopupBossController.mTutoEventObject3", new[] { typeof(UnityEngine.UI.Button) } },
+        { "csPopupLabController.mTutorialEvent_1", new[] { typeof(csPopupLabList) } }, { "csPopupLabController.mTutorialEvent_2", new[] { typeof(UnityEngine.UI.Button) } },
+        { "csPopupLabList.mBtnObject", new[] { typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button) } },
         { "csTutorialMine.mTutoEventObject_1", new[] { typeof(UnityEngine.UI.Button) } }, { "csTutorialMine.mTutoEventObject_2", new[] { typeof(UnityEngine.UI.Button) } },
         { "csPopupMinerList.mTutoEventObject_2", new[] { typeof(UnityEngine.UI.Button) } }, { "csPopupMinerList.mTutoEventObject_3", new[] { typeof(UnityEngine.UI.Button) } },
         { "csPopupBossController.mMainDeathObj", new[] { typeof(UnityEngine.UI.Image) } },

@@ -218,4 +218,39 @@ public class StoryTests : PlayerTest
         Assert.True(EngineLoop.RunUntil(() => Live<csTutorialVillage>() != null && Live<csTutorialVillage>() != tuto, 5f));
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    /// <summary>At main-hero level 5 the king's button opens the lab, where the tutorial raises two research
+    /// items a level each and marks the step done.</summary>
+    [Fact]
+    public void TheLabTutorialRaisesTwoResearchItems()
+    {
+        NewPlayer();
+        csPlayerSecure.GetInstance().SetString("GetStoryModeType", "DONE");
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "LEV", 4);
+        csTutorialManager.SetTutorialDone(csTutorialManager.EnableTutoralState.EnableTutoralState_Default);
+        csTutorialManager.SetTutorialDone(csTutorialManager.EnableTutoralState.EnableTutoralState_Lev3);
+        LoadScene("SceneVillage");
+        ReadHelper();
+        csTutorialVillage tuto = Live<csTutorialVillage>();
+        Assert.True(tuto.mTutoBtnKing.activeSelf);
+        int research = csLabManager.GetLabItemLev("lab_item_01");
+        tuto.ButtonActionKing();
+        ReadHelper();
+        EngineLoop.Step();
+        EngineLoop.Step();
+        tuto.mCurrentObject.GetComponent<csPopupLabList>().mBtnObject.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.Equal(research + 1, csLabManager.GetLabItemLev("lab_item_01"));
+        ReadHelper();
+        tuto.mCurrentObject.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        ReadHelper();
+        EngineLoop.Step();
+        EngineLoop.Step();
+        int gold = csLabManager.GetLabItemLev("lab_item_15");
+        tuto.mCurrentObject.GetComponent<csPopupLabList>().mBtnObject.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.Equal(gold + 1, csLabManager.GetLabItemLev("lab_item_15"));
+        ReadHelper();
+        Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("EnableTutoralState_Lev5"));
+        Assert.True(EngineLoop.RunUntil(() => Live<csTutorialVillage>() != null && Live<csTutorialVillage>() != tuto, 5f));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }

@@ -21,7 +21,7 @@ namespace UnityEngine
         internal static readonly List<Object> toDestroy = new List<Object>();
         internal static readonly List<AsyncOperation> operations = new List<AsyncOperation>();
 
-        // One frame: pending loads, Start, Update, coroutines, Invoke calls, LateUpdate, end-of-frame coroutines, destruction.
+        // One frame: pending loads, destruction asked for between frames, Start, Update, coroutines, Invoke calls, LateUpdate, end-of-frame coroutines, destruction.
         public static void Step(float deltaTime = 1f / 60f)
         {
             Time.frameCount++;
@@ -31,6 +31,7 @@ namespace UnityEngine
             Time.timeD += Time.deltaTime;
             foreach (AsyncOperation op in operations.ToArray())
                 if (op.Tick()) operations.Remove(op);
+            DestroyPending();
             RunStarts();
             foreach (MonoBehaviour m in behaviours.ToArray())
                 if (m.started && m.live) Call(m, m.Messages.Update);
@@ -41,13 +42,19 @@ namespace UnityEngine
                 if (m.started && m.live) Call(m, m.Messages.LateUpdate);
             foreach (Coroutine c in coroutines.FindAll(c => c.endOfFrame))
                 if (c.endOfFrame && !c.finished && !c.stopped) Advance(c);
+            DestroyPending();
+            Purge();
+        }
+
+        // Destroy requests take effect at the end of the frame; those made between frames (a tap from the host or a test) before the next one runs.
+        private static void DestroyPending()
+        {
             while (toDestroy.Count > 0)
             {
                 Object[] batch = toDestroy.ToArray();
                 toDestroy.Clear();
                 foreach (Object o in batch) DestroyNow(o);
             }
-            Purge();
         }
 
         // Steps for the given seconds of loop (unscaled) time.
