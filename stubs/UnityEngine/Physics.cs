@@ -1,5 +1,4 @@
-// Stand-in for Unity's Physics: overlap queries test the axis-aligned bounds of each live, enabled collider (a BoxCollider's
-// center and size; any other collider a body 1 wide and 2 high standing on its object's pivot) against the shape; rays hit nothing.
+// Stand-in for Unity's Physics: overlaps test each live, enabled collider's bounds (a BoxCollider's center and size, else a body 1 wide and 2 high on its pivot); rays hit nothing.
 using System;
 using System.Collections.Generic;
 
