@@ -192,4 +192,29 @@ public class BattleTests : PlayerTest
         Assert.Equal(LO.UILabelString("Text1749"), ((csPopupSystem)EngineLoop.ActiveBehaviours().FindLast(m => m is csPopupSystem)).mText.text);
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    /// <summary>With the lifetime pass (bought, the store paying, from the stage's auto-battle popup) a cleared
+    /// stage pays the income plus 50 %.</summary>
+    [Fact]
+    public void TheLifetimePassRaisesTheStageGold()
+    {
+        VillagePlayer();
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "str", 600);
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "con", 600);
+        EnterFirstStage();
+        csPlayGameController.GetGameController().ButtonActionAutoBattle();
+        StoreStandIn.pays = true;
+        try
+        {
+            Live<csPopupAutoBattleController>().ButtonActionPenaltyInappBuy();
+        }
+        finally
+        {
+            StoreStandIn.pays = false;
+        }
+        Live<csPopupAutoBattleController>().ButtonActionClose(false);
+        Assert.True(EngineLoop.RunUntil(() => csPlayerSecure.GetInstance().GetString("MAX_STAGE_LEVEL_1") == "2", 120f, 0.05f));
+        Assert.Equal(75, csCashItemInfoManager.GetInstance().GetItemCountInt("Dungeon_Get_Gold"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
