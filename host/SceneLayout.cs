@@ -242,6 +242,18 @@ public static class SceneLayout
         { "csPopupMapController.mTutoEventObject6", TutoButton },
     };
 
+    /// <summary>The call a button was given in the editor (its persistent onClick listener).</summary>
+    static void OnClick(GameObject _button, UnityEngine.Events.UnityAction _call)
+    {
+        _button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(_call);
+    }
+
+    /// <summary>The open popup a button of a popup prefab belongs to (a clone's listeners still name the prefab's).</summary>
+    static T Open<T>() where T : Component
+    {
+        return csPopupController.GetPopupController().mCurrentPopup.GetComponent<T>();
+    }
+
     static void Monster(GameObject _prefab)
     {
         _prefab.tag = "Monster";
@@ -254,7 +266,7 @@ public static class SceneLayout
     /// <summary>
     /// The wanted map's node graph: node 0 is wanted_01, nodes 50-61 are monster_01-12 (index 100+ in
     /// mPrivateIndex); wanted_01 links to monster_01, the monsters form a zigzag chain and 52-56 is a
-    /// straight shortcut. Nodes 1-49 (no table rows) stay unlinked.
+    /// straight shortcut. Nodes 1-49 (no table rows) stay unlinked. The move confirmation starts hidden.
     /// </summary>
     static void WantedMap(GameObject _prefab)
     {
@@ -273,6 +285,7 @@ public static class SceneLayout
             link(i, i == 50 ? 0 : i - 1);
         }
         link(52, 56);
+        wanted.mMoveNoticePopup.SetActive(false);
     }
 
     /// <summary>
@@ -290,11 +303,6 @@ public static class SceneLayout
     }
 
     /// <summary>The handler a button's click runs, as the scene or prefab wires it.</summary>
-    static void OnClick(GameObject _button, UnityEngine.Events.UnityAction _action)
-    {
-        _button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(_action);
-    }
-
     /// <summary>Values a prefab (by name) or a scene object (by "Class.field") was saved with: tags and inspector settings the code reads.</summary>
     public static readonly Dictionary<string, Action<GameObject>> Settings = new Dictionary<string, Action<GameObject>>
     {
@@ -309,6 +317,9 @@ public static class SceneLayout
         { "csTutorialVillage.mMainEventObject_2", g => OnClick(g, () => csVillageGameController.GetVillageContrller().mUIBottomController.ButtonActionMainInfo()) },
         { "csPopupHeroPickController.mTutoBtnObject1", g => OnClick(g, g.transform.parent.gameObject.GetComponent<csPopupHeroPickController>().ButtonActionHeroPickNormal) },
         { "csPopupNotice.mTutoEventObject_1", g => OnClick(g, g.transform.parent.gameObject.GetComponent<csPopupNotice>().ButtonActionOk) },
+        { "csPopupMinerInfo.mTutoEventObject_1", g => OnClick(g, () => Open<csPopupMinerInfo>().ButtonActionLvUp()) },
+        { "csPopupMinerList.mTutoEventObject_2", g => OnClick(g, () => Open<csPopupMinerList>().ButtonActionSelectMiner(0)) },
+        { "csPopupMinerList.mTutoEventObject_3", g => OnClick(g, () => Open<csPopupMinerList>().ButtonActionClose()) },
         { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_0", g => g.SetActive(false) },
         { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_1", g => g.SetActive(false) },
         { "DamageBase", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DamageLabel },

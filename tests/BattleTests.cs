@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -105,6 +106,115 @@ public class BattleTests : PlayerTest
         Assert.Null(Live<csPopupAutoBattleController>());
         Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("Normal_Auto_Battle"));
         Assert.True(game.mBuffObject2.activeSelf);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>In auto battle the main hero casts its learned skill (Skill_01: 5 s effect, 10 s cool-down); it
+    /// cannot cast it again until both have run out.</summary>
+    [Fact]
+    public void ASkillIsCastAgainOnlyAfterItsCoolDown()
+    {
+        VillagePlayer();
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "askill1_Info", 1);
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "str", 600);
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "con", 600);
+        EnterFirstStage();
+        Assert.True(EngineLoop.RunUntil(() => csPlayerController.GetInstance().mMainMemeberController != null, 10f));
+        csSkillCoolTimeController skills = csPlayerController.GetInstance().mMainMemeberController.mSkillController;
+        csSkillCoolTimeController.SkillStateInfoItem skill = skills.mEnableSkillList["Skill_01"];
+        List<float> casts = new List<float>();
+        bool wasActive = false;
+        for (float t = 0f; t < 60f && casts.Count < 3; t += 0.05f)
+        {
+            EngineLoop.Step(0.05f);
+            if (skill.mIsDuration && !wasActive)
+            {
+                casts.Add(Time.time);
+                Assert.False(skills.IsEnableSkill("Skill_01"));
+            }
+            wasActive = skill.mIsDuration;
+        }
+        Assert.True(casts.Count >= 2);
+        Assert.True(casts[1] - casts[0] >= 15f - 0.1f);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>A party hero who falls in a normal stage is brought back from its party card for 2 gems, at
+    /// full HP; without the gems the revive is refused.</summary>
+    [Fact]
+    public void AFallenPartyHeroIsRevivedForGems()
+    {
+        VillagePlayer();
+        csHeroInfoManager.AddHeroCount("Hero_01");
+        csHeroInfoManager.SetKeyPartyHeroSlot(csHeroInfoManager.GetCurrentSelectTeam(), 0, "Hero_01");
+        csCashItemInfoManager.GetInstance().SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM, 0L);
+        EnterFirstStage();
+        csUIInGamePartyInfo card = csPlayGameController.GetGameController().mInGameInfo.mPartyContainer[0];
+        Assert.True(EngineLoop.RunUntil(() => card.mHeroContoller != null && card.mHeroContoller.IsDIE(), 120f, 0.05f));
+        Assert.True(card.mDieBaseObject.activeSelf);
+        card.ButtonActionRevive();
+        Assert.Equal(LO.UILabelString("Text999"), ((csPopupSystem)EngineLoop.ActiveBehaviours().FindLast(m => m is csPopupSystem)).mText.text);
+        csCashItemInfoManager.GetInstance().SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM, 5L);
+        card.ButtonActionRevive();
+        Live<csPopupNoticeCash>().ButtonActionOk();
+        Assert.False(card.mHeroContoller.IsDIE());
+        Assert.Equal(card.mHeroContoller.mMaxHp, card.mHeroContoller.mCurrentHp);
+        Assert.Equal(3, csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_GEM));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>The joystick's auto button hands the hero to the player and back (refused while auto battle is
+    /// on); the skill button casts the learned skill, and a second tap while it runs changes nothing.</summary>
+    [Fact]
+    public void TheAutoAndSkillButtonsDriveTheMainHero()
+    {
+        VillagePlayer();
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "askill1_Info", 1);
+        EnterFirstStage();
+        Assert.True(EngineLoop.RunUntil(() => csPlayerController.GetInstance().mMainMemeberController != null, 10f));
+        csNewCharacterController hero = csPlayerController.GetInstance().mMainMemeberController;
+        csUIJoystickController joystick = csPlayerController.GetInstance().mJoystickController;
+        Assert.True(hero.IsCharAUTO());
+        joystick.ButtonActionAuto();
+        Assert.False(hero.IsCharAUTO());
+        csSkillCoolTimeController.SkillStateInfoItem skill = hero.mSkillController.mEnableSkillList["Skill_01"];
+        joystick.mSkillCellContaienr[0].ButtonActionSkill();
+        Assert.True(skill.mIsDuration);
+        EngineLoop.Run(1f);
+        float left = skill.mDurationTime;
+        joystick.mSkillCellContaienr[0].ButtonActionSkill();
+        Assert.Equal(left, skill.mDurationTime);
+        joystick.ButtonActionAuto();
+        Assert.True(hero.IsCharAUTO());
+        csPlayerSecure.GetInstance().SetString("Normal_Auto_Battle", "Y");
+        joystick.ButtonActionAuto();
+        Assert.True(hero.IsCharAUTO());
+        Assert.Equal(LO.UILabelString("Text1749"), ((csPopupSystem)EngineLoop.ActiveBehaviours().FindLast(m => m is csPopupSystem)).mText.text);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>With the lifetime pass (bought, the store paying, from the stage's auto-battle popup) a cleared
+    /// stage pays the income plus 50 %.</summary>
+    [Fact]
+    public void TheLifetimePassRaisesTheStageGold()
+    {
+        VillagePlayer();
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "str", 600);
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "con", 600);
+        EnterFirstStage();
+        csPlayGameController.GetGameController().ButtonActionAutoBattle();
+        StoreStandIn.pays = true;
+        try
+        {
+            Live<csPopupAutoBattleController>().ButtonActionPenaltyInappBuy();
+        }
+        finally
+        {
+            StoreStandIn.pays = false;
+        }
+        Live<csPopupAutoBattleController>().ButtonActionClose(false);
+        Assert.True(EngineLoop.RunUntil(() => csPlayerSecure.GetInstance().GetString("MAX_STAGE_LEVEL_1") == "2", 120f, 0.05f));
+        Assert.Equal(75, csCashItemInfoManager.GetInstance().GetItemCountInt("Dungeon_Get_Gold"));
         Assert.Empty(EngineLoop.Exceptions);
     }
 }

@@ -80,8 +80,8 @@ public class DungeonTests : PlayerTest
         Assert.Empty(EngineLoop.Exceptions);
     }
 
-    /// <summary>The box dungeon spends one of its two daily entries, the mimic is beaten and its level is
-    /// marked cleared; the box reward popup opens.</summary>
+    /// <summary>The box dungeon spends one of its two daily entries, the mimic is beaten, its level is marked
+    /// cleared, the box pays the row's gold and key, and the player returns to the village.</summary>
     [Fact]
     public void TheBoxDungeonSpendsAnEntryAndClearsTheMimic()
     {
@@ -90,11 +90,17 @@ public class DungeonTests : PlayerTest
         csHeroInfoManager.AddValueHeroInfo("Hero_56", "con", 600);
         csPopupController.GetPopupController().ShowDungeonSelectPopup();
         Live<csPopupDungeonSelect>().ButtonActionSelectDungeon("Box");
+        int gold = csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_GOLD);
+        int keys = csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY);
         Live<csPopupBoxDungeonController>().EnterBoxDungeon("box_boss_01");
         Assert.Equal("1", csPlayerSecure.GetInstance().GetString("BoxDungeon_Enter_Count"));
         Assert.True(Reached("ScenePlayGame"));
         Assert.True(EngineLoop.RunUntil(() => Live<csPopupBoxReward>() != null, 130f, 0.05f));
         Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("BoxDungeon_Clear_1"));
+        Assert.Equal(gold + 500, csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_GOLD));
+        Assert.Equal(keys + 1, csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY));
+        Live<csPopupBoxReward>().ButtonActionReturn();
+        Assert.True(Reached("SceneVillage"));
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -129,6 +135,50 @@ public class DungeonTests : PlayerTest
         Live<csPopupDungeonSelect>().ButtonActionSelectDungeon("Wanted");
         Assert.Null(Live<csPopupWantedController>());
         Assert.Equal(LO.UILabelString("Text966").Replace("[VALUE]", "3"), SystemMessage());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>Wanted move points come back one per ten minutes of server time (1500 s give 2, capped at 10); a
+    /// route longer than the points left is refused.</summary>
+    [Fact]
+    public void WantedMovePointsRegenerateAndLimitTheRoute()
+    {
+        VillagePlayer(5);
+        csPlayerSecure.GetInstance().SetString("Wanted_Move_Count", "1");
+        int now = csTimerCheckedUtill.GetInstance().GetTime();
+        csPlayerSecure.GetInstance().SetString("Wanted_Move_ServerTime", (now - 1500).ToString());
+        csPopupController.GetPopupController().ShowDungeonSelectPopup();
+        Live<csPopupDungeonSelect>().ButtonActionSelectDungeon("Wanted");
+        csPopupWantedController wanted = Live<csPopupWantedController>();
+        Assert.Equal("3", csPlayerSecure.GetInstance().GetString("Wanted_Move_Count"));
+        Assert.Equal("3/10", wanted.mMoveCountText.text);
+        wanted.ButtonActionMonsterInfoPopup(7);
+        Assert.False(wanted.mMoveNoticePopup.activeSelf);
+        Assert.Equal(LO.UILabelString("Text1036"), SystemMessage());
+        Assert.Equal("3", csPlayerSecure.GetInstance().GetString("Wanted_Move_Count"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>A hero back from the boss dungeon is recovering and cannot enter again; the reset (after its
+    /// confirmation) readies every hero and restarts from floor 1.</summary>
+    [Fact]
+    public void TheBossResetReadiesRecoveringHeroes()
+    {
+        VillagePlayer(10);
+        Dictionary<string, string> hero = csHeroInfoManager.GetHeroInfo("Hero_56");
+        hero["BossBattleState"] = "N";
+        csHeroInfoManager.SetHeroInfo("Hero_56", hero);
+        csPlayerSecure.GetInstance().SetString("Current_Boss_Stage", "boss_dun_04");
+        csPopupController.GetPopupController().ShowBossPopup();
+        csPopupBossController boss = Live<csPopupBossController>();
+        boss.ButtonActionDungeonEnter();
+        Assert.Equal(LO.UILabelString("Text972"), SystemMessage());
+        boss.ButtonActionReset();
+        Live<csPopupNotice>().ButtonActionOk();
+        Assert.Equal("Y", csHeroInfoManager.GetHeroInfoValue("Hero_56", "BossBattleState"));
+        Assert.Equal("boss_dun_01", csPlayerSecure.GetInstance().GetString("Current_Boss_Stage"));
+        boss.ButtonActionDungeonEnter();
+        Assert.True(Reached("ScenePlayGame"));
         Assert.Empty(EngineLoop.Exceptions);
     }
 }

@@ -67,4 +67,56 @@ public class MapTests : PlayerTest
         Assert.NotNull(Live<csPopupItemReceive>());
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    /// <summary>The map info steps through the unlocked stages only; hard mode stays locked until the next map
+    /// is open; the chosen stage and mode are what the battle scene loads.</summary>
+    [Fact]
+    public void TheStageAndModeChosenOnTheMapAreEntered()
+    {
+        VillagePlayer();
+        csPlayerSecure.GetInstance().SetString("MAX_STAGE_LEVEL_1", "3");
+        csPopupController.GetPopupController().ShowMapPopup();
+        Live<csPopupMapController>().ButtonActionSelectMap(0);
+        csPopupMapInfo info = Live<csPopupMapInfo>();
+        info.ButtonActionNextStage();
+        Assert.Equal(LO.UILabelString("Text1380").Replace("[VALUE]", "3"), info.mCurrentStageText.text);
+        info.ButtonActionPrevStage();
+        info.ButtonActionPrevStage();
+        info.ButtonActionPrevStage();
+        Assert.Equal(LO.UILabelString("Text1380").Replace("[VALUE]", "1"), info.mCurrentStageText.text);
+        info.ButtonActionNextStage();
+        info.ButtonActionStageMode();
+        Assert.Equal(LO.UILabelString("Text736"), info.mModeText.text);
+        csPlayerSecure.GetInstance().SetString("MAX_MAP_LEVEL", "2");
+        csPlayerSecure.GetInstance().SetString("MapOpenEffectState_2", "Y");
+        info.ButtonActionStageMode();
+        Assert.Equal(LO.UILabelString("Text737"), info.mModeText.text);
+        info.ButtonActionEnterDungeon();
+        Assert.Equal("HARD", csStageController.GetSelectMap()["MODE"]);
+        Assert.Equal("2", csStageController.GetSelectMap()["STAGE"]);
+        Assert.True(Reached("ScenePlayGame"));
+        EngineLoop.Run(3f);
+        Assert.Equal("Normal", csPlayerSecure.GetInstance().GetString("CurrentDungeonState"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>The box odds of stage 1 of the first map: normal mode 6 % ruby, 4 % equipment, 0.5 % stat and
+    /// the rest plain; hard mode 8 %, 8 %, 1 %.</summary>
+    [Fact]
+    public void TheMapShowsTheTreasureBoxOdds()
+    {
+        VillagePlayer();
+        csPopupController.GetPopupController().ShowMapPopup();
+        csPopupMapController map = Live<csPopupMapController>();
+        map.ButtonActionSelectMap(0);
+        Live<csPopupMapInfo>().ButtonActionBoxInfo();
+        csPopupMapBoxInfo odds = map.mMapInfoObj;
+        Assert.Equal(6f.ToString("N2") + "%", odds.mRubyBoxNor.text);
+        Assert.Equal(4f.ToString("N2") + "%", odds.mEquipBoxNor.text);
+        Assert.Equal(0.5f.ToString("N2") + "%", odds.mStatBoxNor.text);
+        Assert.Equal(89.5f.ToString("N2") + "%", odds.mNorBoxNor.text);
+        Assert.Equal(8f.ToString("N2") + "%", odds.mRubyBoxHard.text);
+        Assert.Equal(83f.ToString("N2") + "%", odds.mNorBoxHard.text);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }

@@ -114,4 +114,5 @@ public class StoryTests : PlayerTest
         Assert.True(Reached("SceneStory"));
         Assert.Empty(EngineLoop.Exceptions);
     }
+
 }
