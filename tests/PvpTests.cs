@@ -63,7 +63,7 @@ public class PvpTests : PlayerTest
 
     /// <summary>An arena fight: a room is made on the server, both parties fight in the battle scene, the
     /// result is recorded by the server and rewarded; back in the village the arena reopens and the day's
-    /// reward is claimed once.</summary>
+    /// reward is claimed once, then the season's.</summary>
     [Fact]
     public void AnArenaBattleIsFoughtAndItsResultRecorded()
     {
@@ -96,6 +96,10 @@ public class PvpTests : PlayerTest
         pvp.ButtonActionGetReward("day");
         Assert.Equal(LO.UILabelString("Text1668"), ((csPopupSystem)EngineLoop.ActiveBehaviours().FindLast(m => m is csPopupSystem)).mText.text);
         Assert.Equal(gems + 20, csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE));
+        int honor = csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_HONOR);
+        pvp.ButtonActionGetReward("season");
+        EngineLoop.Run(2f);
+        Assert.True(csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_HONOR) > honor);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
