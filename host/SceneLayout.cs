@@ -203,6 +203,7 @@ public static class SceneLayout
     /// <summary>
     /// "Class.field" of a GameObject field or list to the components that object (each entry)
     /// carries; of a scroll view, to the components of its rows (ListCounts of them, else one).
+    /// FieldComponents below adds parts to the wired object itself, whatever the field's type.
     /// </summary>
     public static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>
     {
@@ -302,7 +303,6 @@ public static class SceneLayout
         }
     }
 
-    /// <summary>The handler a button's click runs, as the scene or prefab wires it.</summary>
     /// <summary>Values a prefab (by name) or a scene object (by "Class.field") was saved with: tags and inspector settings the code reads.</summary>
     public static readonly Dictionary<string, Action<GameObject>> Settings = new Dictionary<string, Action<GameObject>>
     {
