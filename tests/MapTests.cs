@@ -3,11 +3,6 @@ using Xunit;
 
 public class MapTests : PlayerTest
 {
-    static int Cash(csCashItemInfoManager.CashStateType _type)
-    {
-        return csCashItemInfoManager.GetInstance().GetItemCountCashInt(_type);
-    }
-
     static string NewestSystemMessage()
     {
         csPopupSystem newest = (csPopupSystem)EngineLoop.ActiveBehaviours().FindLast(m => m is csPopupSystem);
@@ -26,9 +21,9 @@ public class MapTests : PlayerTest
         Assert.Equal(LO.UILabelString("Text960"), NewestSystemMessage());
         csPlayerSecure.GetInstance().SetString("MAX_STAGE_LEVEL_1", "12");
         map.RefreshWorldMap();
-        int honor = Cash(csCashItemInfoManager.CashStateType.CashStateType_HONOR);
+        long honor = Count(csCashItemInfoManager.CashStateType.CashStateType_HONOR);
         map.ButtonActionMapReset();
-        Assert.Equal(honor + 61, Cash(csCashItemInfoManager.CashStateType.CashStateType_HONOR));
+        Assert.Equal(honor + 61, Count(csCashItemInfoManager.CashStateType.CashStateType_HONOR));
         Assert.Equal("1", csPlayerSecure.GetInstance().GetString("MAX_STAGE_LEVEL_1"));
         csPlayerSecure.GetInstance().SetString("MAX_STAGE_LEVEL_1", "12");
         map.RefreshWorldMap();
@@ -36,8 +31,8 @@ public class MapTests : PlayerTest
         csCashItemInfoManager.GetInstance().SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE, 0L);
         map.ButtonActionGemReset();
         Live<csPopupNoticeCash>().ButtonActionOk();
-        Assert.Equal(honor + 61 + 122, Cash(csCashItemInfoManager.CashStateType.CashStateType_HONOR));
-        Assert.Equal(0, Cash(csCashItemInfoManager.CashStateType.CashStateType_GEM));
+        Assert.Equal(honor + 61 + 122, Count(csCashItemInfoManager.CashStateType.CashStateType_HONOR));
+        Assert.Equal(0, Count(csCashItemInfoManager.CashStateType.CashStateType_GEM));
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -56,11 +51,11 @@ public class MapTests : PlayerTest
         csPlayerSecure.GetInstance().SetString("WorldMap_Event_Box_ServerTime", (now - 600).ToString());
         map.RefreshEventBoxTimeSetting();
         Assert.True(map.mEventBoxButton.activeSelf);
-        int before = Cash(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE) + Cash(csCashItemInfoManager.CashStateType.CashStateType_HONOR)
-            + Cash(csCashItemInfoManager.CashStateType.CashStateType_GOLD) + Cash(csCashItemInfoManager.CashStateType.CashStateType_STAT_S);
+        long before = Count(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE) + Count(csCashItemInfoManager.CashStateType.CashStateType_HONOR)
+            + Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD) + Count(csCashItemInfoManager.CashStateType.CashStateType_STAT_S);
         map.ButtonActionEventGetItem();
-        int after = Cash(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE) + Cash(csCashItemInfoManager.CashStateType.CashStateType_HONOR)
-            + Cash(csCashItemInfoManager.CashStateType.CashStateType_GOLD) + Cash(csCashItemInfoManager.CashStateType.CashStateType_STAT_S);
+        long after = Count(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE) + Count(csCashItemInfoManager.CashStateType.CashStateType_HONOR)
+            + Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD) + Count(csCashItemInfoManager.CashStateType.CashStateType_STAT_S);
         Assert.True(after > before);
         Assert.Equal("1", csPlayerSecure.GetInstance().GetString("WorldMap_Event_Get_Index"));
         Assert.False(map.mEventBoxButton.activeSelf);

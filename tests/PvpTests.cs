@@ -10,11 +10,6 @@ public class PvpTests : PlayerTest
 
     static csPopupController Popups { get { return csPopupController.GetPopupController(); } }
 
-    static int Count(csCashItemInfoManager.CashStateType _type)
-    {
-        return csCashItemInfoManager.GetInstance().GetItemCountCashInt(_type);
-    }
-
     /// <summary>The text of the newest system message.</summary>
     static string SystemMessage()
     {
@@ -207,8 +202,8 @@ public class PvpTests : PlayerTest
         csPopupPvpRewardController result = Live<csPopupPvpRewardController>();
         Assert.True(EngineLoop.RunUntil(() => result.mCurrentWantedText.text != string.Empty, 5f));
         Assert.StartsWith("Auto_", result.mAnim.lastTrigger);
-        int gold = Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD);
-        int wanted = Count(csCashItemInfoManager.CashStateType.CashStateType_PVPWANTED);
+        long gold = Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD);
+        long wanted = Count(csCashItemInfoManager.CashStateType.CashStateType_PVPWANTED);
         result.AutoOn();
         Assert.True(EngineLoop.RunUntil(() => csPVPPlayerInfoManager.GetInstance().mRoomId == "\"R2\"", 10f));
         Assert.Equal(gold - wanted, Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD));
@@ -236,7 +231,7 @@ public class PvpTests : PlayerTest
         lobby = Live<csPopupPvpController>();
         lobby.mDayRewardButton.color = new Color(1f, 1f, 1f, 0f);
         Assert.True(EngineLoop.RunUntil(() => lobby.mDayRewardButton.color.a == 1f, 5f));
-        int gems = Count(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE);
+        long gems = Count(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE);
         lobby.ButtonActionGetReward("day");
         Assert.Equal(gems + 20, Count(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE));
         Assert.Equal(1, Count(csCashItemInfoManager.CashStateType.CashStateType_PVPPOINT));
@@ -245,7 +240,7 @@ public class PvpTests : PlayerTest
         lobby.ButtonActionGetReward("day");
         Assert.Equal(LO.UILabelString("Text1668"), SystemMessage());
         Assert.Equal(gems + 20, Count(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE));
-        int honor = Count(csCashItemInfoManager.CashStateType.CashStateType_HONOR);
+        long honor = Count(csCashItemInfoManager.CashStateType.CashStateType_HONOR);
         lobby.ButtonActionGetReward("season");
         Assert.Equal(LO.UILabelString("Text1670"), SystemMessage());
         Assert.Equal(11, Count(csCashItemInfoManager.CashStateType.CashStateType_PVPPOINT));
