@@ -343,19 +343,7 @@ public static class SceneLayout
     public static void Install()
     {
         SceneManager.sceneLoaded += (scene, mode) => LayOut(scene.name);
-        Resources.placeholderCreated += (path, prefab) =>
-        {
-            Type[] types;
-            if (Prefabs.TryGetValue(path.Substring(path.LastIndexOf('/') + 1), out types))
-            {
-                Build(prefab, types);
-            }
-            Action<GameObject> setting;
-            if (Settings.TryGetValue(path.Substring(path.LastIndexOf('/') + 1), out setting))
-            {
-                setting(prefab);
-            }
-        };
+        Resources.placeholderCreated += (path, prefab) => Carry(prefab, path.Substring(path.LastIndexOf('/') + 1), Prefabs);
     }
 
     public static void LayOut(string _sceneName)
@@ -472,17 +460,26 @@ public static class SceneLayout
         return null;
     }
 
-    static object Carry(object _blank, string _key)
+    /// <summary>
+    /// Gives the object made for _key (a prefab's name, or a wired "Class.field") its parts from
+    /// _parts (FieldComponents unless given) and then its saved Settings.
+    /// </summary>
+    static object Carry(object _blank, string _key, Dictionary<string, Type[]> _parts = null)
     {
-        Type[] types;
-        if (_blank != null && FieldComponents.TryGetValue(_key, out types))
+        if (_blank == null)
         {
-            Build(_blank is GameObject ? (GameObject)_blank : ((Component)_blank).gameObject, types);
+            return null;
+        }
+        GameObject obj = _blank is GameObject ? (GameObject)_blank : ((Component)_blank).gameObject;
+        Type[] types;
+        if ((_parts ?? FieldComponents).TryGetValue(_key, out types))
+        {
+            Build(obj, types);
         }
         Action<GameObject> setting;
-        if (_blank != null && Settings.TryGetValue(_key, out setting))
+        if (Settings.TryGetValue(_key, out setting))
         {
-            setting(_blank is GameObject ? (GameObject)_blank : ((Component)_blank).gameObject);
+            setting(obj);
         }
         return _blank;
     }
