@@ -60,7 +60,7 @@ public static class SceneLayout
         { "PopupReceive_Dia", new[] { typeof(csPopupDailyGemController) } }, { "PopupSetting", new[] { typeof(csPopupSetting) } },
         { "PopupShop", new[] { typeof(csPopupShopController) } }, { "PopupStoryConversation", new[] { typeof(csPopupStoryConversation) } },
         { "PopupEvent", new[] { typeof(csPopupEventController) } }, { "PopupEventShop", new[] { typeof(csPopupEventShopController) } },
-        { "PopupSalaryBox", new[] { typeof(csPopupSalaryBoxController) } },
+        { "PopupSalaryBox", new[] { typeof(csPopupSalaryBoxController) } }, { "PopupDungeonInventory", new[] { typeof(csPopupDungeonInventory) } },
         { "MinerBase", new[] { typeof(csMineCharacterController) } },
         { "PopupTina", new[] { typeof(csPopupTinaPackController) } }, { "PopupWanted", new[] { typeof(csPopupWantedController) } },
         { "PopupWantedReward", new[] { typeof(csPopupWantedRewardController) } }, { "csPopupBeginerrControlller", new[] { typeof(csPopupBeginerrControlller) } },
@@ -303,6 +303,14 @@ public static class SceneLayout
         }
     }
 
+    /// <summary>The dungeon bag: its item info and bulk sale parts point to this window, not to a hero window's bag.</summary>
+    static void DungeonBag(GameObject _prefab)
+    {
+        csPopupDungeonInventory bag = _prefab.GetComponent<csPopupDungeonInventory>();
+        bag.mInfoPopup.mInventory.gameObject.SetActive(false);
+        bag.mInfoPopup.mInventory = bag.mItemTypeSale.mInventory = null;
+    }
+
     /// <summary>Values a prefab (by name) or a scene object (by "Class.field") was saved with: tags and inspector settings the code reads.</summary>
     public static readonly Dictionary<string, Action<GameObject>> Settings = new Dictionary<string, Action<GameObject>>
     {
@@ -312,6 +320,7 @@ public static class SceneLayout
         { "MonsterBase", Monster }, { "BoxMonsterBase", Monster },
         { "SalaryBoxBase", g => g.GetComponent<csHPBase>().mCurrentCharType = csHPBase.CharacterType.CharacterType_SalaryBox },
         { "PopupWanted", WantedMap }, { "csPopupPvpController", PvpLobby },
+        { "PopupDungeonInventory", DungeonBag },
         { "csTutorialMine.mTutoEventObject_1", g => OnClick(g, () => csMineController.GetMineController().mPopupMiner.ButtonActionSelectSlot(0)) },
         { "csTutorialVillage.mMainEventObject_1", g => OnClick(g, () => csVillageGameController.GetVillageContrller().mUIBottomController.ButtonActionHeroPickPopup()) },
         { "csTutorialVillage.mMainEventObject_2", g => OnClick(g, () => csVillageGameController.GetVillageContrller().mUIBottomController.ButtonActionMainInfo()) },

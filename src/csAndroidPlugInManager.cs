@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Android plugin calls. A desktop has no advertising ID and no other app to open, so both calls
-/// are only logged.
+/// Android plugin calls. The device answers Get_ADID with its advertising ID (one per device, kept
+/// in PlayerPrefs); it has no other app to open, so MoveOtherProcess is only logged.
 /// </summary>
 public class csAndroidPlugInManager : MonoBehaviour
 {
@@ -24,11 +24,26 @@ public class csAndroidPlugInManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// No ID comes back, so "User_ADID" stays empty.
+	/// Asks the device for its advertising ID; the answer comes back through Result_ADID.
 	/// </summary>
 	public void Get_ADID()
 	{
-		Debug.Log("Get_ADID : no advertising ID on this device");
+		string adid = PlayerPrefs.GetString("Device_ADID");
+		if (adid == string.Empty)
+		{
+			adid = System.Guid.NewGuid().ToString();
+			PlayerPrefs.SetString("Device_ADID", adid);
+		}
+		Result_ADID(adid);
+	}
+
+	/// <summary>
+	/// The device's answer: kept as "User_ADID" and sent to the server.
+	/// </summary>
+	public void Result_ADID(string _adid)
+	{
+		csPlayerSecure.GetInstance().SetString("User_ADID", _adid);
+		csSolrofenHttpManager.GetInstance().SavePlayerADID((_result, _success) => { }, _adid);
 	}
 
 	public void MoveOtherProcess(string _url)

@@ -11,12 +11,18 @@ public class csBeginerrManager : MonoBehaviour {
 
     public static void AddBeginerrCount(string _key, int _count)
     {
-        
+        SetBeginerrCount(_key, GetBeginerrCount(_key) + _count);
     }
 
+    /// <summary>
+    /// Keeps the count where GetBeginerrCount reads it. The callers count only what completes a
+    /// mission, so a mission not yet done becomes claimable ("Y") with its first count.
+    /// </summary>
     public static void SetBeginerrCount(string _key, int _count)
     {
-        
+        csCashItemInfoManager.GetInstance().SetItemCount(_key, _count);
+        if (_count > 0 && CheckBeginerrState(_key) == "N")
+            csPlayerSecure.GetInstance().SetString(_key + "_State", "Y");
     }
 
     public static int GetBeginerrCount(string _key)

@@ -500,6 +500,8 @@ public class csDataReadWriteManager : csEventListener
 			csHeroInfoManager.AddHeroCount("Hero_56", true, 1);
 			csHeroInfoManager.AddValueHeroInfo("Hero_56", "StatPoint", 6);
 			int time = csTimerCheckedUtill.GetInstance().GetTime();
+			// The beginner missions' 24 hours count from here.
+			csPlayerSecure.GetInstance().SetString("Beginner_Server_Time", time.ToString());
 			Dictionary<string, Dictionary<string, string>> equipTable = csTableManager.GetInstance().GetTableDataDic(csTableManager.TABLEKEY.TABLEKEY_Equip);
 			Dictionary<string, string> equipRow = equipTable["Item_Type_01"];
 			Dictionary<string, string> itemInfo = new Dictionary<string, string>();

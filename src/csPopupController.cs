@@ -234,6 +234,26 @@ public class csPopupController : MonoBehaviour
 		OpenPopup<csPopupAttendController>("PopupAttend").ShowAttendPopup(this);
 	}
 
+	public void ShowEventPopup()
+	{
+		OpenPopup<csPopupEventController>("PopupEvent").ShowEventPopup(this);
+	}
+
+	public void ShowEventShop()
+	{
+		OpenPopup<csPopupEventShopController>("PopupEventShop").ShowEventShop(this);
+	}
+
+	public void ShowPopupSalaryBox()
+	{
+		OpenPopup<csPopupSalaryBoxController>("PopupSalaryBox").ShowPopupSalaryBox(this);
+	}
+
+	public void ShowDungeonInventory()
+	{
+		OpenPopup<csPopupDungeonInventory>("PopupDungeonInventory").ShowDungeonInventory(this);
+	}
+
 	public void ShowDayQuest()
 	{
 		OpenPopup<csPopupDayQuestController>("csPopupDayQuestController").ShowPopup(this);

@@ -715,17 +715,20 @@ public class csPopupHeroInfoController : csPopupBase
     // 통합값만큼 무조건 감소, 단 귀속 아이템을 먼저 감소하고 일반템 감소
     public override void Listener(string _tag, Dictionary<string, string> _info = null)
     {
-        // Each stat's used points are returned to the pool, then all four stats are zeroed and
-        // saved as one dictionary. The refunds are computed from mHeroInfo before the write.
+        // The points spent on stats are returned to the pool: ButtonActionStatUp charges 1 point
+        // per stat and keeps the raised amount in the hero's saved str/int/dex/con, so each saved
+        // value is given back 1:1. Then all four stats are zeroed and saved as one dictionary.
         if (_tag == "StatReset")
         {
             csCashItemInfoManager.GetInstance().SubItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM, 60, true);
-            int baseSetPoint = csHeroInfoManager.StatUsedPoint(int.Parse(mHeroInfo["str"]), int.Parse(mXmlInfo["str"]));
-            baseSetPoint += csHeroInfoManager.StatUsedPoint(int.Parse(mHeroInfo["int"]), int.Parse(mXmlInfo["int"]));
-            baseSetPoint += csHeroInfoManager.StatUsedPoint(int.Parse(mHeroInfo["dex"]), int.Parse(mXmlInfo["dex"]));
-            baseSetPoint += csHeroInfoManager.StatUsedPoint(int.Parse(mHeroInfo["con"]), int.Parse(mXmlInfo["con"]));
-
             Dictionary<string, string> setHeroInfo = csHeroInfoManager.GetHeroInfo(mHeroKey);
+            int baseSetPoint = 0;
+            foreach (string statType in new string[] { "str", "int", "dex", "con" })
+            {
+                if (setHeroInfo.ContainsKey(statType))
+                    baseSetPoint += int.Parse(setHeroInfo[statType]);
+            }
+
             int point = int.Parse(setHeroInfo["StatPoint"]);
             setHeroInfo["StatPoint"] = (point + baseSetPoint).ToString();
 

@@ -14,33 +14,40 @@ public class csQuestManager : MonoBehaviour {
 	}
 	
 	// 1일 1회 퀘스트의 누적 카운트를 체크한다
+	// dayquest_01 counts the day's quests whose reward has been taken.
 	public static void CheckQuestClearCount()
 	{
-
+		SetQuestCount( "dayquest_01", GetTotalSuccessCount() );
 	}
 	
 	// 퀘스트 갯수 증감 시킴
 	public static void AddQuestCount( string _key, int _count )
 	{
-
+		SetQuestCount( _key, GetQuestCount( _key ) + _count );
 	}
 	
 	// 퀘스트 갯수 고정
+	// The count is kept under the quest key (the daily reset zeroes it there). With _check, a quest
+	// not yet cleared becomes claimable ("Y") once its count reaches the goal.
 	public static void SetQuestCount( string _key, int _count, bool _check = true )
 	{
-
+		csCashItemInfoManager.GetInstance().SetItemCount( _key, _count );
+		
+		if( _check && CheckQuestState( _key ) == "N" && _count >= GetGaugeCount( _key ) )
+			csPlayerSecure.GetInstance().SetString( _key + "_State", "Y" );
 	}
 	
 	// 퀘스트 갯수 확인
 	public static int GetQuestCount( string _key )
 	{
-		return 0;
+		return csCashItemInfoManager.GetInstance().GetItemCountInt( _key );
 	}
 	
 	// 해당 퀘스트 게이지 확인
+	// The goal is the dayquest table's success_value.
 	public static int GetGaugeCount( string _key )
 	{
-		int _findGauge = 0;
+		int _findGauge = int.Parse( csTableManager.GetInstance().GetTableDataValue( csTableManager.TABLEKEY.TABLEKEY_Quest, _key, "success_value" ) );
 		
 		return _findGauge;
 	}

@@ -129,7 +129,10 @@ public class csTutorialMainGame : MonoBehaviour
     
     public void StartTutorialMainGame()
     {
-        
+        ShowDuplicateObject(mMainEventObject_1, true, true, delegate()
+            {
+            });
+        mWaitTutoState = MainGameTuto.MainGameTuto_Introuduce_Default;
     }
     
     /// <summary>

@@ -343,6 +343,7 @@ public class csVillageGameController : csGameController
         RefreshVillageNoticeIcon();
         FirstPopupSetting();
         LeftIconPackSetting();
+        StartBeginerrTime();
 
         mEventShopIcon.SetActive(false);
 

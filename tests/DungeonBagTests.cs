@@ -12,16 +12,8 @@ public class DungeonBagTests : NewPlayerTest
     {
         csStageController stage = Lay<csStageController>();
         stage.mAutoGetGoldMaxCount = 3;
-        // No code opens this window, so no host layout knows it: as its prefab would, its item
-        // info and bulk sale parts point to this window, not to the hero window's bag.
-        csPopupDungeonInventory bag = Lay<csPopupDungeonInventory>("PopupDungeonInventory", b =>
-        {
-            b.mInfoPopup.mInventory.gameObject.SetActive(false);
-            b.mInfoPopup.mInventory = null;
-            b.mItemTypeSale.mInventory = null;
-        });
-        bag.ShowDungeonInventory(csPopupController.GetPopupController());
-        return bag;
+        csPopupController.GetPopupController().ShowDungeonInventory();
+        return Popup<csPopupDungeonInventory>();
     }
 
     [Fact]

@@ -6,9 +6,8 @@ public class EventTests : VillagePlayerTest
 {
     csPopupEventController OpenEventHub()
     {
-        csPopupEventController hub = OpenPrefab<csPopupEventController>("PopupEvent");
-        hub.ShowEventPopup(Popups);
-        return hub;
+        Popups.ShowEventPopup();
+        return Popup<csPopupEventController>();
     }
 
     [Fact]
@@ -59,9 +58,7 @@ public class EventTests : VillagePlayerTest
         csPopupDayQuestController quest = Popup<csPopupDayQuestController>();
         quest.ButtonActionGet(0);
         Assert.Equal(LO.UILabelString("Text995"), SystemMessage());
-        // Nothing in the first commit makes a quest claimable (csQuestManager counts nothing), so
-        // the state is the one a cleared quest would hold.
-        Secure.SetString("dayquest_01_State", "Y");
+        csQuestManager.SetQuestCount("dayquest_01", csQuestManager.GetGaugeCount("dayquest_01"));
         quest.RefreshList();
         quest.ButtonActionGet(0);
         Assert.Equal(10, Count(T.CashStateType_SUPERSTONE));
@@ -78,8 +75,7 @@ public class EventTests : VillagePlayerTest
         csPopupBeginerrControlller beginner = Popup<csPopupBeginerrControlller>();
         beginner.ButtonActionGet(0);
         Assert.Equal(LO.UILabelString("Text995"), SystemMessage());
-        // As for the daily quests, nothing counts the missions, so the state is a cleared one.
-        Secure.SetString("nebquest_01_State", "Y");
+        csBeginerrManager.SetBeginerrCount("nebquest_01", 1);
         beginner.RefrehsList();
         Assert.True(beginner.mGetButtonList[0].activeSelf);
         beginner.ButtonActionGet(0);
@@ -193,8 +189,8 @@ public class EventTests : VillagePlayerTest
     public void TheSalaryBoxPaysTheMilestonesTheIncomeHasReached()
     {
         EnterVillage();
-        csPopupSalaryBoxController salary = OpenPrefab<csPopupSalaryBoxController>("PopupSalaryBox");
-        salary.ShowPopupSalaryBox(Popups);
+        Popups.ShowPopupSalaryBox();
+        csPopupSalaryBoxController salary = Popup<csPopupSalaryBoxController>();
         salary.ButtonActionGetReward();
         Assert.Equal(500, Count(T.CashStateType_GOLD));
         Assert.Equal("1", Secure.GetString("Salary_Get_Index"));

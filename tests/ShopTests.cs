@@ -199,8 +199,8 @@ public class ShopTests : VillagePlayerTest
     public void TheEventShopSellsEachSlotOnceForHonorOrGold()
     {
         EnterVillage();
-        csPopupEventShopController shop = OpenPrefab<csPopupEventShopController>("PopupEventShop");
-        shop.ShowEventShop(Popups);
+        Popups.ShowEventShop();
+        csPopupEventShopController shop = Popup<csPopupEventShopController>();
         Assert.Equal("500", shop.mPriceText[2].text);
         shop.ButtonActionItemBuy("2");
         Assert.Equal(LO.UILabelString("Text976"), SystemMessage());
@@ -229,8 +229,8 @@ public class ShopTests : VillagePlayerTest
             }
         }
         Cash.AddItemCountCash(T.CashStateType_HONOR, 500);
-        csPopupEventShopController shop = OpenPrefab<csPopupEventShopController>("PopupEventShop");
-        shop.ShowEventShop(Popups);
+        Popups.ShowEventShop();
+        csPopupEventShopController shop = Popup<csPopupEventShopController>();
         shop.ButtonActionItemBuy("2");
         Assert.Equal(3, Count(T.CashStateType_BOXKEY));
         Assert.Equal(0, Count(T.CashStateType_HONOR));

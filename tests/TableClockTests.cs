@@ -137,6 +137,8 @@ public class TableClockTests : LoginFlowTest
         Secure.SetString("Gem_Use_Get_State_0", "Y");
         clock.GemUseTimeSetting();
         Secure.SetString("Beginner_Server_Time", (now - 86400).ToString());
+        // The clock keeps the start the first launch stored; it reads the moved one again.
+        typeof(csTimerCheckedUtill).GetField("mBeginerrTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(clock, 0);
         Secure.SetString("Wanted_Special_Dugeon_Time", (now - 1795).ToString());
         Secure.SetString("Wanted_Clear_Index", "3_");
         Secure.SetString("Gone", "Y");

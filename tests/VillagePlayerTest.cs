@@ -21,15 +21,6 @@ public abstract class VillagePlayerTest : GameTest
         EnterVillage();
     }
 
-    /// <summary>A popup that nothing in the code opens, built from its prefab as the popup controller builds the others.</summary>
-    protected static T OpenPrefab<T>(string _prefab) where T : csPopupBase
-    {
-        GameObject popup = csGameObjectManager.GetInstance().GetGameObjectFromPrefabString(_prefab, "/popup");
-        popup.transform.parent = Popups.transform;
-        popup.SetActive(true);
-        return popup.GetComponent<T>();
-    }
-
     protected void EnterVillage(string _scene = "SceneVillage")
     {
         NewPlayer();
