@@ -58,6 +58,10 @@ public static class Program
                 {
                     resumeAt = now + double.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
                 }
+                else if (words[0] == "type" && words.Length > 1)
+                {
+                    Type(words[1]);
+                }
                 else if (words[0].Length > 0)
                 {
                     Tap(words[0], words.Length > 1 ? words[1] : null);
@@ -74,6 +78,21 @@ public static class Program
             server.Stop();
         }
         return 0;
+    }
+
+    /// <summary>"type FieldName text": the player's keyboard fills the shown text field of that name.</summary>
+    public static bool Type(string _line)
+    {
+        string[] field = _line.Split(new[] { ' ' }, 2);
+        UnityEngine.UI.Text shown = (UnityEngine.UI.Text)EngineLoop.ActiveBehaviours().FindLast(m => m is UnityEngine.UI.Text && m.name == field[0] && m.gameObject.activeInHierarchy);
+        if (shown == null)
+        {
+            Console.WriteLine("No text field " + field[0] + " shown");
+            return false;
+        }
+        Console.WriteLine("> type " + field[0]);
+        shown.text = field.Length > 1 ? field[1] : string.Empty;
+        return true;
     }
 
     /// <summary>Calls the named public handler: the open popup's first, then any active object's.</summary>

@@ -380,7 +380,7 @@ public class csDataReadWriteManager : csEventListener
 					if (_status2 == csSolrofenHttpManager.ResponseStatus.ResponseStatus_Success)
 					{
 						Debug.Log("SetAll Success");
-						GameObject gameObject = GameObject.Find("LoginController");
+						GameObject gameObject = GameObject.Find("GameController");
 						if (gameObject != null)
 						{
 							csLoginGameController component = gameObject.GetComponent<csLoginGameController>();

@@ -277,7 +277,8 @@ public class csSolrofenHttpManager : MonoBehaviour {
                 }
                 else {
                     Debug.Log("Fail" + _www.text + "\n" + csStringUtill.DecodeEncodedNonAsciiCharacters(_jsonObject.GetField("message").ToString()));
-                    _responseDelegate(_jsonObject, ResponseStatus.ResponseStatus_Fail);
+                    string _code = _statusObject.str;
+                    _responseDelegate(_jsonObject, _code == "-4" || _code == "98" || _code == "99" ? (ResponseStatus)int.Parse(_code) : ResponseStatus.ResponseStatus_Fail);
                 }
             }
             else {

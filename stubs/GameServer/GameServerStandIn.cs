@@ -155,7 +155,6 @@ namespace GameServer
             ManualResetEventSlim done = new ManualResetEventSlim();
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; done.Set(); };
             AppDomain.CurrentDomain.ProcessExit += (s, e) => done.Set();
-            new Thread(() => { Console.In.ReadToEnd(); done.Set(); }) { IsBackground = true }.Start();
 
             server.Start(port);
             Console.WriteLine("GameServer stand-in listening on " + server.BaseUrl + "/");

@@ -59,7 +59,7 @@ namespace GameServer
             Func<User, JsonObject> h = UserHandler(path, f, now);
             if (h == null) return null;
             User u;
-            if (!byToken.TryGetValue(token, out u)) return Fail("-1", "unknown access token");
+            if (!byToken.TryGetValue(token, out u)) return Fail("99", "unknown access token");
             return h(u);
         }
 
@@ -67,7 +67,7 @@ namespace GameServer
         {
             switch (path)
             {
-                case "/public/userdata/getAll": return u => Ok(new JsonObject { ["VERSION"] = Str(u.Version), ["DATA"] = u.Data.DeepClone() });
+                case "/public/userdata/getAll": return u => u.Data.Count == 0 ? Fail("-4", "no saved data") : Ok(new JsonObject { ["VERSION"] = Str(u.Version), ["DATA"] = u.Data.DeepClone() });
                 case "/public/userdata/setAll": return u => SetData(u, Arg(f, "userdata"), true);
                 case "/public/userdata/setElements": return u => SetData(u, Arg(f, "elements"), false);
                 case "/public/userdata/getElements": return u => GetElements(u, Arg(f, "elementKeys"));
@@ -119,14 +119,14 @@ namespace GameServer
             return LoginReply(u);
         }
 
-        // Links the platform account to the caller; an account already known logs in as its owner.
+        // Links the platform account to the caller; an account that already has another user's game is refused.
         JsonObject Connect(Dictionary<string, string> f, string token)
         {
             string type = Arg(f, "authType"), id = Arg(f, "authId");
             if (type.Length == 0 || id.Length == 0) return Fail("-3", "authType and authId are required");
-            User u;
-            if (byAuth.TryGetValue(type + "\n" + id, out u)) return LoginReply(u);
+            User u, owner;
             if (!byToken.TryGetValue(token, out u)) return Fail("-2", "unknown access token");
+            if (byAuth.TryGetValue(type + "\n" + id, out owner)) return owner == u ? LoginReply(u) : Fail("-3", "account already has a game");
             Link(u, type, id);
             return LoginReply(u);
         }
@@ -147,13 +147,14 @@ namespace GameServer
         // ---- user data ----
 
         // setAll's field arrives URL-encoded twice (WWW.EscapeURL, then the form): decode once more.
+        // Only a full upload over a copy already held raises the version: other devices' local copies must then be replaced.
         JsonObject SetData(User u, string text, bool all)
         {
             JsonObject data = ParseJson(all ? WebUtility.UrlDecode(text) : text) as JsonObject;
             if (data == null) return Fail("-3", (all ? "userdata" : "elements") + " must be a JSON object");
+            if (all && u.Data.Count > 0) u.Version++;
             if (all) u.Data = data;
             else foreach (KeyValuePair<string, JsonNode> kv in data.ToList()) { data.Remove(kv.Key); u.Data[kv.Key] = kv.Value; }
-            u.Version++;
             return Ok(new JsonObject { ["VERSION"] = Str(u.Version) });
         }
 
