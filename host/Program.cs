@@ -10,7 +10,8 @@ using UnityEngine.SceneManagement;
 /// The start: plays the Unity player's part. It starts the game server stand-in (unless
 /// GAME_SERVER_URL names one), lays out the first scene, runs the frame loop and reads typed lines:
 /// "HandlerName [argument]" calls that public handler on the open popup or the scene's objects, as
-/// a tap on its button would; "wait N" lets N seconds pass before the next line; "quit" ends.
+/// a tap on its button would; "press ObjectName" clicks the Button of the shown object of that name;
+/// "wait N" lets N seconds pass before the next line; "quit" ends.
 /// </summary>
 public static class Program
 {
@@ -37,6 +38,7 @@ public static class Program
         }) { IsBackground = true }.Start();
 
         SceneLayout.Install();
+        SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("Scene " + scene.name);
         SceneManager.LoadScene(SceneLayout.FirstScene);
 
         Stopwatch clock = Stopwatch.StartNew();
@@ -79,6 +81,10 @@ public static class Program
     /// <summary>Calls the named public handler: the open popup's first, then any active object's.</summary>
     public static bool Tap(string _handler, string _argument)
     {
+        if (_handler == "press")
+        {
+            return Press(_argument);
+        }
         csPopupController popups = csPopupController.GetPopupController();
         GameObject popup = popups != null ? popups.mCurrentPopup : null;
         foreach (MonoBehaviour component in EngineLoop.ActiveBehaviours(popup))
@@ -96,5 +102,24 @@ public static class Program
         }
         Console.WriteLine("No handler " + _handler + " in the scene");
         return false;
+    }
+
+    /// <summary>
+    /// Clicks the Button of the shown object named _name (the newest, drawn over the others, where
+    /// several share it), as the player's tap on it would: its onClick listeners run, unless the
+    /// object's image lets taps through (raycastTarget off).
+    /// </summary>
+    public static bool Press(string _name)
+    {
+        UnityEngine.UI.Button button = (UnityEngine.UI.Button)EngineLoop.ActiveBehaviours().FindLast(m => m is UnityEngine.UI.Button && m.name == _name
+            && (m.GetComponent<UnityEngine.UI.Graphic>() == null || m.GetComponent<UnityEngine.UI.Graphic>().raycastTarget));
+        if (button == null)
+        {
+            Console.WriteLine("No button " + _name + " shown");
+            return false;
+        }
+        Console.WriteLine("> press " + _name);
+        button.onClick.Invoke();
+        return true;
     }
 }

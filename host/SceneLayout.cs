@@ -241,6 +241,15 @@ public static class SceneLayout
         { "csPopupHeroPickController.mTutoBtnObject1", TutoButton }, { "csPopupHeroPickController.mResultObj", TutoButton },
         { "csPopupNotice.mTutoEventObject_1", TutoButton }, { "csPopupMapController.mTutoEventObject2", TutoButton },
         { "csPopupMapController.mTutoEventObject6", TutoButton },
+
+        // The first village visit's middle: the party list, the hero info and the world-map shortcuts.
+        { "csPopupHeroSettingController.mTutoCellObject", TutoButton }, { "csPopupHeroSettingController.mCloseBtnObject", TutoButton },
+        { "csTutorialVillage.mMainEventObject_3", TutoButton }, { "csPopupHeroSettingController.mTutoEventObject1", TutoButton },
+        { "csPopupHeroInfoController.mTutoEventObject2", TutoButton }, { "csPopupHeroInfoController.mTutoEventObject3_1", TutoButton },
+        { "csPopupHeroInfoController.mTutoEventObject3", new[] { typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button), typeof(UnityEngine.EventSystems.EventTrigger), typeof(csPopupInventoryList) } },
+        { "csPopupHeroInfoController.mTutoEventObject4", TutoButton }, { "csPopupHeroInfoController.mTutoEventObject6", new[] { typeof(UnityEngine.UI.Image) } },
+        { "csPopupHeroInfoController.mTutoEventObject7", TutoButton },
+        { "csTutorialVillage.mTutoBtnBattle", TutoButton }, { "csTutorialVillage.mTutoBtnDungeon", TutoButton },
     };
 
     /// <summary>The call a button was given in the editor (its persistent onClick listener).</summary>
@@ -303,6 +312,41 @@ public static class SceneLayout
         }
     }
 
+    /// <summary>A skill row of the hero info, with the children the tutorial finds by name: "PlusButton"/"Off" (the skill's "+") and "ContentImage".</summary>
+    static void SkillRow(GameObject _row)
+    {
+        GameObject plus = new GameObject("PlusButton"), off = new GameObject("Off"), content = new GameObject("ContentImage");
+        plus.transform.SetParent(_row.transform);
+        off.transform.SetParent(plus.transform);
+        content.transform.SetParent(_row.transform);
+        Build(off, TutoButton);
+        Build(content, new[] { typeof(UnityEngine.UI.Image) });
+        OnClick(off, () => Open<csPopupHeroInfoController>().mSKillPopup.ButtonActionSkillUp(0));
+    }
+
+    /// <summary>An Animator on _obj whose clips end in animation events: _events in pairs of trigger and method.</summary>
+    static Animator Events(GameObject _obj, params string[] _events)
+    {
+        Animator animator = _obj.GetComponent<Animator>() ?? _obj.AddComponent<Animator>();
+        for (int i = 0; i < _events.Length; i += 2)
+        {
+            animator.events[_events[i]] = _events[i + 1];
+        }
+        return animator;
+    }
+
+    /// <summary>An animator whose clips (_triggers) end in a receiver's event, which passes _tag to the popup the animator belongs to.</summary>
+    static void Received(GameObject _obj, string _tag, params string[] _triggers)
+    {
+        csAnimationReceiver receiver = _obj.AddComponent<csAnimationReceiver>();
+        receiver.mListener = _obj.transform.parent.GetComponent<csEventListener>();
+        receiver.mTag = _tag;
+        foreach (string trigger in _triggers)
+        {
+            Events(_obj, trigger, "EventListener");
+        }
+    }
+
     /// <summary>Values a prefab (by name) or a scene object (by "Class.field") was saved with: tags and inspector settings the code reads.</summary>
     public static readonly Dictionary<string, Action<GameObject>> Settings = new Dictionary<string, Action<GameObject>>
     {
@@ -314,12 +358,41 @@ public static class SceneLayout
         { "PopupWanted", WantedMap }, { "csPopupPvpController", PvpLobby },
         { "csTutorialMine.mTutoEventObject_1", g => OnClick(g, () => csMineController.GetMineController().mPopupMiner.ButtonActionSelectSlot(0)) },
         { "csTutorialVillage.mMainEventObject_1", g => OnClick(g, () => csVillageGameController.GetVillageContrller().mUIBottomController.ButtonActionHeroPickPopup()) },
-        { "csTutorialVillage.mMainEventObject_2", g => OnClick(g, () => csVillageGameController.GetVillageContrller().mUIBottomController.ButtonActionMainInfo()) },
         { "csPopupHeroPickController.mTutoBtnObject1", g => OnClick(g, g.transform.parent.gameObject.GetComponent<csPopupHeroPickController>().ButtonActionHeroPickNormal) },
         { "csPopupNotice.mTutoEventObject_1", g => OnClick(g, g.transform.parent.gameObject.GetComponent<csPopupNotice>().ButtonActionOk) },
         { "csPopupMinerInfo.mTutoEventObject_1", g => OnClick(g, () => Open<csPopupMinerInfo>().ButtonActionLvUp()) },
         { "csPopupMinerList.mTutoEventObject_2", g => OnClick(g, () => Open<csPopupMinerList>().ButtonActionSelectMiner(0)) },
         { "csPopupMinerList.mTutoEventObject_3", g => OnClick(g, () => Open<csPopupMinerList>().ButtonActionClose()) },
+
+        // The first village visit's middle: an empty party slot opens the party list, whose first cell joins
+        // the party; the hero info's tabs, its first inventory slot, the item's equip button, a skill row's
+        // "+" (its asking to raise the skill is the notice the tutorial points at next) and the close button.
+        { "csTutorialVillage.mMainEventObject_2", g => OnClick(g, () => csPopupController.GetPopupController().ShowHeroListPopup(false, string.Empty)) },
+        { "csPopupHeroSettingController.mTutoCellObject", g => OnClick(g, () => Open<csPopupHeroSettingController>().SetPartyHero(Open<csPopupHeroSettingController>().mPartyKeyList[0])) },
+        { "csPopupHeroSettingController.mCloseBtnObject", g => OnClick(g, () => Open<csPopupHeroSettingController>().ButtonActionClose(false)) },
+        { "csTutorialVillage.mMainEventObject_3", g => OnClick(g, () => csVillageGameController.GetVillageContrller().mUIBottomController.ButtonActionMainInfo()) },
+        { "csPopupHeroSettingController.mTutoEventObject1", g => OnClick(g, () => Open<csPopupHeroSettingController>().ButtonActionMainInfo()) },
+        { "csPopupHeroInfoController.mTutoEventObject2", g => OnClick(g, () => Open<csPopupHeroInfoController>().ButtonActionTapOn(1)) },
+        { "csPopupHeroInfoController.mTutoEventObject3", g => OnClick(g, g.GetComponent<csPopupInventoryList>().ButtonActionInfo) },
+        { "csPopupHeroInfoController.mTutoEventObject3_1", g => OnClick(g, () => Open<csPopupHeroInfoController>().mInventoryInfoPopup.ButtonActionEquip()) },
+        { "csPopupHeroInfoController.mTutoEventObject4", g => OnClick(g, () => Open<csPopupHeroInfoController>().ButtonActionTapOn(2)) },
+        { "csPopupHeroInfoController.mTutoEventObject6", SkillRow },
+        { "csPopupHeroInfoController.mTutoEventObject7", g => OnClick(g, () => Open<csPopupHeroInfoController>().ButtonActionClose(false)) },
+        { "csTutorialVillage.mTutoBtnBattle", g => OnClick(g, () => csTutorialVillage.GetInstance().ButtonActionBattle()) },
+        { "csTutorialVillage.mTutoBtnDungeon", g => OnClick(g, () => csTutorialVillage.GetInstance().ButtonActionDungeon()) },
+
+        // Animation events: the clip a trigger starts ends by calling a method nothing in the code calls, on
+        // a script beside the Animator (the popup's own, or a receiver passing its tag to the popup).
+        { "PopupDungeonReward", g => g.GetComponent<csPopupPlayGetRewardController>().mRewardAnim = Events(g, "Return", "GoToVillage") },
+        { "csPopupPvpRewardController", g => g.GetComponent<csPopupPvpRewardController>().mAnim = Events(g, "Auto_W", "AutoOn", "Auto_L", "AutoOn", "Auto_D", "AutoOn") },
+        { "csPopupHeroInfoController.mSuperController", g => g.GetComponent<csPopupHeroSuperUpgradeController>().mAnim = Events(g, "On", "TemperEffOn") },
+        { "csPopupHeroPickController.mLetterAnim", g => Received(g, "LetterOpen", "Show") },
+        { "csPopupEquipShopController.mBoxAnim", g => Received(g, "BoxOpen", "Open") },
+        { "csPopupMapController.mMapAnim", g => Received(g, "ClearEnd", "Open_1", "Open_2", "Open_3", "Open_4", "Open_5") },
+        { "csPopupWantedController.mCharAnim", g => Received(g, "RightEnd", "Right") },
+
+        // A sub-window that shows itself (gameObject.SetActive) starts hidden, out of a tap's reach.
+        { "csPopupInventoryInfo.mChangePopup", g => g.SetActive(false) },
         { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_0", g => g.SetActive(false) },
         { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_1", g => g.SetActive(false) },
         { "DamageBase", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DamageLabel },

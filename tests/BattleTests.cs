@@ -44,7 +44,6 @@ public class BattleTests : PlayerTest
         csPopupPlayGetRewardController reward = Live<csPopupPlayGetRewardController>();
         reward.ButtonActionGoToVillage();
         Assert.Equal("Return", reward.mRewardAnim.lastTrigger);
-        reward.GoToVillage();
         Assert.True(Reached("SceneVillage"));
         Assert.Equal(gold + earned, Gold());
         Assert.Empty(EngineLoop.Exceptions);

@@ -21,7 +21,6 @@ public class DungeonTests : PlayerTest
         wanted.ButtonActionMove();
         Assert.Equal("5", csPlayerSecure.GetInstance().GetString("Wanted_Move_Count"));
         Assert.Equal("57", csPlayerSecure.GetInstance().GetString("Wanted_Char_Pos_Index"));
-        wanted.Listener("RightEnd");
         Assert.True(EngineLoop.RunUntil(() => wanted.mCharObj.transform.position == wanted.mTotalList[57].mPos.position, 10f));
         EngineLoop.Step();
         Assert.Equal("Left", wanted.mCharAnim.lastTrigger);

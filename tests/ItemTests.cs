@@ -341,7 +341,7 @@ public class ItemTests : NewPlayerTest
         Dictionary<string, string> got = csEquipItemManager.GetEquipItemList()[1];
         Assert.Equal("Accesary", csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Equip, got["KEY"], "category"));
         shop.ButtonActionBoxOpen();
-        shop.Listener("BoxOpen");
+        EngineLoop.Step();
         Assert.True(shop.mReslutObj.activeSelf);
         shop.ButtonActionResultClose();
         shop.ButtonActionBuyBox(1);

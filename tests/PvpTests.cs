@@ -204,7 +204,6 @@ public class PvpTests : PlayerTest
         Assert.StartsWith("Auto_", result.mAnim.lastTrigger);
         long gold = Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD);
         long wanted = Count(csCashItemInfoManager.CashStateType.CashStateType_PVPWANTED);
-        result.AutoOn();
         Assert.True(EngineLoop.RunUntil(() => csPVPPlayerInfoManager.GetInstance().mRoomId == "\"R2\"", 10f));
         Assert.Equal(gold - wanted, Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD));
         Assert.True(EngineLoop.RunUntil(() => result == null && Live<csPopupPvpStartController>() != null, 5f));
