@@ -23,6 +23,9 @@ public static class SceneLayout
         { "SceneLogin", new Dictionary<string, Type[]> { { "GameController", new[] { typeof(csLoginGameController) } } } },
         { "SceneMain", new Dictionary<string, Type[]> {
             { "GameController", new[] { typeof(csMainGameController), typeof(csTutorialMainGame) } },
+            // The hero select beside the slot cells, sharing the scene's popup controller; the label shows the version and user id.
+            { "IntroController", new[] { typeof(csIntroController) } }, { "PopupController", new[] { typeof(csPopupController) } },
+            { "UserId", new[] { typeof(UnityEngine.UI.Text), typeof(csUserIdCollector) } },
             { "InappItemController", InappObject } } },
         { "ScenePrologue", new Dictionary<string, Type[]> { { "GameController", new[] { typeof(csPrologueController) } } } },
         { "SceneStory", new Dictionary<string, Type[]> { { "GameController", new[] { typeof(csStoryGameController) } } } },
@@ -143,7 +146,7 @@ public static class SceneLayout
         { "csPopupHeroPickController.mEffectList", 10 }, { "csPopupHeroSettingController.mTapImage", 10 }, { "csPopupHeroSettingController.mPartyListObj", 10 },
         { "csPopupHeroSettingController.mGradeList", 10 }, { "csPopupHeroSettingController.mPartyHeroImage", 10 }, { "csPopupHeroSettingController.mPartyHeroExpGauge", 10 },
         { "csPopupHeroSettingController.mPartyHeroLevel", 10 }, { "csPopupHeroSettingController.mTeamOut", 10 }, { "csPopupHeroSettingController.mTeamIn", 10 },
-        { "csPopupHeroSettingList.mItemList", 10 }, { "csPopupInventoryInfo.mOption_Name", 10 }, { "csPopupInventoryInfo.mOption_Value", 10 },
+        { "csPopupHeroSettingList.mItemList", 5 }, { "csPopupInventoryInfo.mOption_Name", 10 }, { "csPopupInventoryInfo.mOption_Value", 10 },
         { "csPopupItemCollectionList.mOnObj", 10 }, { "csPopupItemCollectionList.mOffObj", 10 }, { "csPopupItemCollectionList.mGrade", 10 },
         { "csPopupItemCollectionList.mItemLv", 10 }, { "csPopupItemCollectionList.mItemImage", 10 }, { "csPopupItemCollectionList.mButtonImage", 10 },
         { "csPopupItemCollectionList.mButtonText", 10 }, { "csPopupItemCollectionList.mButtonNewIcon", 10 }, { "csPopupItemCollectionSet.mOption_Name", 10 },
@@ -178,7 +181,7 @@ public static class SceneLayout
         { "csPopupSalaryBoxController.mGetIncomeImage", 10 }, { "csPopupSalaryBoxController.mGetSuccesObj", 10 }, { "csPopupSalaryBoxController.mGetIncomeText_2", 10 },
         { "csPopupSalaryBoxController.mGetIncomeImage_2", 10 }, { "csPopupSalaryBoxController.mGetGauge", 15 }, { "csPopupSalaryBoxController.mGaugePointObj", 10 },
         { "csPopupSalaryBoxController.mCursorPos", 16 }, { "csPopupShopController.mTapOnObj", 10 }, { "csPopupShopEquipInfo.mOption_Name", 10 },
-        { "csPopupShopEquipInfo.mOption_Value", 10 }, { "csPopupShopItem.mItemObjList", 10 }, { "csPopupShopPackage.mPackageInfoObj", 10 },
+        { "csPopupShopEquipInfo.mOption_Value", 10 }, { "csPopupShopItem.mItemObjList", 10 }, { "csPopupShopPackage.mPackageInfoObj", 11 },
         { "csPopupTinaPackController.mGetRewardObj", 10 }, { "csPopupTinaPackController.mGetButton", 10 }, { "csPopupWantedController.mTotalList", 62 },
         { "csPopupWantedInfo.mPartyOnObj", 10 },
         { "csPopupWantedInfo.mPartyHeroImage", 10 }, { "csPopupWantedInfo.mPartyGrade", 10 }, { "csPopupWantedInfo.mPartyHeroExpGauge", 10 },
@@ -198,6 +201,7 @@ public static class SceneLayout
         { "csUIGameInfoControl.mPartyContainer", 3 },
         { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_0", 5 }, { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_1", 5 },
         { "csPopupMapController.mOnObjList", 6 }, { "csPopupMapController.mFlagObjList", 6 }, { "csPopupMapInfo.mTeamButtonOn", 10 },
+        { "csPopupHeroSettingController.mScrollView", 10 }, { "csPopupDestinyController.mScrollView", 10 },
     };
 
     /// <summary>
@@ -215,6 +219,8 @@ public static class SceneLayout
         { "csPopupHeroInfoController.mStatPlusButtonOn", new[] { typeof(UnityEngine.UI.Image) } },
         { "csPopupItemMakeSetting.mScrollView", new[] { typeof(csPopupItemMakeSettingList) } },
         { "csPopupItemCollection.mScrollView", new[] { typeof(csPopupItemCollectionList) } }, { "csPopupItemCollectionSet.mScrollView", new[] { typeof(csPopupItemCollectionSetList) } },
+        { "csPopupHeroInfoController.mHeroLvUpPopup", new[] { typeof(Animator) } },
+        { "csPopupHeroSettingController.mScrollView", new[] { typeof(csPopupHeroSettingList) } }, { "csPopupDestinyController.mScrollView", new[] { typeof(csPopupDestinyList) } },
     };
 
     /// <summary>A button a tutorial highlights (it copies the button and listens to the copy's clicks).</summary>
@@ -303,6 +309,32 @@ public static class SceneLayout
         }
     }
 
+    /// <summary>
+    /// The shop's package rows in csInappItemController.InappItemReward's order: each row's product and
+    /// the save key its purchase is recorded under (a "_Count" key allows three buys). The super stone
+    /// pack's reward records none, so its row has none.
+    /// </summary>
+    static readonly string[,] ShopPacks =
+    {
+        { "salarykeeper_inapp_premium_card", "PremiumCard_Buy_State" }, { "salarykeeper_inapp_lifetime", "LifeTime_Buy_State" },
+        { "salarykeeper_inapp_excellent_box", "ExcellentBox_Buy_Count" }, { "salarykeeper_inapp_premium_box", "PremiumBox_Buy_Count" },
+        { "salarykeeper_inapp_ria_package", "RiaPackage_Buy_Count" }, { "salarykeeper_inapp_reiners_package", "ReinersPackage_Buy_Count" },
+        { "salarykeeper_inapp_roxitor_package", "RoxitorPackage_Buy_Count" }, { "salarykeeper_inapp_maria_package", "MariaPackage_Buy_Count" },
+        { "salarykeeper_inapp_superstonepack", string.Empty }, { "salarykeeper_inapp_tina_package", "TinaPackage_Buy_State" },
+        { "salarykeeper_inapp_lucifer_package", "LuciferPackage_Buy_State" },
+    };
+
+    /// <summary>A package row (the next one of csPopupShopPackage.mPackageInfoObj) gets its product; its window starts closed.</summary>
+    static void ShopPack(GameObject _row)
+    {
+        int index = _row.transform.parent.GetComponent<csPopupShopPackage>().mPackageInfoObj.Count;
+        foreach (string field in new[] { "mInappKey", "mBuyStateKey" })
+        {
+            typeof(csPopupShopPackInfo).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_row.GetComponent<csPopupShopPackInfo>(), ShopPacks[index, field == "mInappKey" ? 0 : 1]);
+        }
+        _row.SetActive(false);
+    }
+
     /// <summary>Values a prefab (by name) or a scene object (by "Class.field") was saved with: tags and inspector settings the code reads.</summary>
     public static readonly Dictionary<string, Action<GameObject>> Settings = new Dictionary<string, Action<GameObject>>
     {
@@ -327,6 +359,10 @@ public static class SceneLayout
         { "BoxHpGuage", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_BoxHPProgress },
         { "CharaChargingGauge", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_PlayerChargeProgress },
         { "PartyHpGauge", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_PartyHPProgress },
+        // A list's entry is made before it joins the list, so the count so far is its index.
+        { "csMainGameController.mCharInfoContainer", g => g.GetComponent<csMainCharInfoCell>().mSlotIndex = g.transform.parent.GetComponent<csMainGameController>().mCharInfoContainer.Count },
+        { "csPopupShopPackage.mPackageInfoObj", ShopPack }, { "csIntroController.mSelectCharObj", g => g.SetActive(false) },
+        { "csPopupDestinyController.mScrollView", g => g.GetComponent<OneP.InfinityScrollView.InfinityScrollView>().totalNumberItem = 24 },
     };
 
     /// <summary>"Class.field" of public fields the code sets itself at run time: a scene leaves them empty.</summary>

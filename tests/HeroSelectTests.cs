@@ -70,7 +70,6 @@ public class HeroSelectTests : NewPlayerTest
         LoadScene("SceneMain");
         csMainGameController main = (csMainGameController)csMainGameController.GetGameController();
         Assert.True(main.mCharInfoContainer[0].mCharImage.gameObject.activeSelf);
-        main.mCharInfoContainer[2].mSlotIndex = 2;
         main.mCharInfoContainer[2].ButtonActionSelectChar();
         Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "SceneVillage", 5f));
         Assert.Equal("Hero_58", csHeroInfoManager.GetSelectedMainHeroKey());

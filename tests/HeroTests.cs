@@ -97,6 +97,8 @@ public class HeroTests : NewPlayerTest
         info.ButtonActionLvUp();
         Assert.Equal(LO.UILabelString("Text1006"), Toast());
         Assert.Equal("1", csHeroInfoManager.GetHeroInfoValue("Hero_01", "ReinforceLEV"));
+        EngineLoop.Run(2.1f);
+        Assert.True(info.mEffTeper.activeSelf);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -223,13 +225,7 @@ public class HeroTests : NewPlayerTest
     [Fact]
     public void DestinyLevelsRiseWithTheSummedHeroLevelsAndSetTheirBonus()
     {
-        csHeroInfoManager.AddHeroCount("Hero_02");
-        csHeroInfoManager.AddHeroCount("Hero_55");
-        csHeroInfoManager.AddHeroCount("Hero_60");
-        SetHero("Hero_55", "LEV", "28");
-        Village();
-        csPopupController.GetPopupController().ShowDestiny();
-        Popup<csPopupDestinyController>().ButtonActionAllLvUp();
+        Destiny("28").ButtonActionAllLvUp();
         Assert.Equal(2, csDestinyManager.GetDestinyLev("destiny_01"));
         Assert.Equal("4", Store.GetString("destiny_sword_str_up"));
         Assert.Equal(LO.UILabelString("Text1436").Replace("[VALUE]", "2"), Toast());

@@ -19,10 +19,8 @@ public class MiscTests : PlayerTest
         OpenSettings().ButtonActionCopy();
         Assert.Equal("1", UniClipboard.GetText());
         Assert.Equal("Copied.", Live<csPopupSystem>().mText.text);
-        GameObject label = new GameObject("UserId");
-        label.AddComponent<Text>();
-        label.AddComponent<csUserIdCollector>();
-        Assert.Equal("Ver." + Application.version + "    1", label.GetComponent<Text>().text);
+        LoadScene("SceneMain");
+        Assert.Equal("Ver." + Application.version + "    1", GameObject.Find("UserId").GetComponent<Text>().text);
         Assert.Empty(EngineLoop.Exceptions);
     }
 

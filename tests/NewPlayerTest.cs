@@ -54,6 +54,19 @@ public abstract class NewPlayerTest : GameTest
         return component;
     }
 
+    /// <summary>Owns destiny_01's three heroes, Hero_55 at _level, and opens the destiny popup in the village.</summary>
+    protected static csPopupDestinyController Destiny(string _level)
+    {
+        csHeroInfoManager.AddHeroCount("Hero_02");
+        csHeroInfoManager.AddHeroCount("Hero_55");
+        csHeroInfoManager.AddHeroCount("Hero_60");
+        SetHero("Hero_55", "LEV", _level);
+        Village();
+        csPopupController.GetPopupController().ShowDestiny();
+        EngineLoop.Step();
+        return Popup<csPopupDestinyController>();
+    }
+
     /// <summary>The open popup of the scene's popup controller.</summary>
     protected static T Popup<T>() where T : Component
     {

@@ -130,31 +130,27 @@ public class ShopTests : VillagePlayerTest
         Assert.Empty(EngineLoop.Exceptions);
     }
 
-    csPopupShopPackInfo PackInfo(csPopupShopController _shop, int _index, string _product, string _buyStateKey)
+    static csPopupShopPackInfo PackInfo(csPopupShopController _shop, int _index)
     {
-        csPopupShopPackInfo info = _shop.mPackagePopup.mPackageInfoObj[_index].GetComponent<csPopupShopPackInfo>();
-        _shop.mPackagePopup.mPackageInfoObj[_index].SetActive(false);
-        SetSerialized(info, "mInappKey", _product);
-        SetSerialized(info, "mBuyStateKey", _buyStateKey);
         _shop.mPackagePopup.ButtonActionShowInfo(_index);
-        return info;
+        return _shop.mPackagePopup.mPackageInfoObj[_index].GetComponent<csPopupShopPackInfo>();
     }
 
     [Fact]
     public void ThePremiumCardRunsFourteenDaysAndShowsSoldOut()
     {
         csPopupShopController shop = OpenShop(0);
-        csPopupShopPackInfo info = PackInfo(shop, 0, "salarykeeper_inapp_premium_card", "PremiumCard_Buy_State");
+        csPopupShopPackInfo info = PackInfo(shop, 0);
         info.ButtonActionBuy();
         Assert.Equal(string.Empty, Secure.GetString("PremiumCard_Buy_State"));
-        info = PackInfo(shop, 0, "salarykeeper_inapp_premium_card", "PremiumCard_Buy_State");
+        info = PackInfo(shop, 0);
         Paid(info.ButtonActionBuy);
         Assert.Equal("Y", Secure.GetString("PremiumCard_Buy_State"));
         Assert.Equal(300, Count(T.CashStateType_GEM));
         Assert.Equal(1, Count(T.CashStateType_GEM_L));
         Assert.Equal(System.DateTime.Now.AddDays(14).ToString("yyyy-M-d"), Secure.GetString("PremiumCard_End_Date"));
         Assert.InRange(int.Parse(Secure.GetString("PremiumCard_ServerTime")) - csTimerCheckedUtill.GetInstance().GetTime(), 14 * 86400 - 5, 14 * 86400);
-        info = PackInfo(shop, 0, "salarykeeper_inapp_premium_card", "PremiumCard_Buy_State");
+        info = PackInfo(shop, 0);
         Assert.Equal(LO.UILabelString("Text1027"), info.mPrice.text);
         Assert.Empty(EngineLoop.Exceptions);
     }
@@ -183,13 +179,13 @@ public class ShopTests : VillagePlayerTest
     public void APackageGrantsItsBundleAndCountsThePurchase()
     {
         csPopupShopController shop = OpenShop(0);
-        Paid(PackInfo(shop, 1, "salarykeeper_inapp_superstonepack", "SuperStonePack_Buy_Count").ButtonActionBuy);
+        Paid(PackInfo(shop, 8).ButtonActionBuy);
         Assert.Equal(100, Count(T.CashStateType_SUPERSTONE));
         Assert.Equal(10, Count(T.CashStateType_SPELL_20));
         Assert.Equal(2 + 1, csEquipItemManager.GetEquipItemList().Count);
-        Paid(PackInfo(shop, 2, "salarykeeper_inapp_excellent_box", "ExcellentBox_Buy_Count").ButtonActionBuy);
+        Paid(PackInfo(shop, 2).ButtonActionBuy);
         Assert.Equal("1", Secure.GetString("ExcellentBox_Buy_Count"));
-        Paid(PackInfo(shop, 3, "salarykeeper_inapp_tina_package", "TinaPackage_Buy_State").ButtonActionBuy);
+        Paid(PackInfo(shop, 9).ButtonActionBuy);
         Assert.Equal("Y", Secure.GetString("TinaPackage_Buy_State"));
         Assert.NotNull(Popup<csPopupTinaPackController>());
         Assert.Empty(EngineLoop.Exceptions);

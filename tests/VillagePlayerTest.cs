@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -75,11 +74,5 @@ public abstract class VillagePlayerTest : GameTest
     {
         csPopupSystem system = Popup<csPopupSystem>();
         return system == null ? null : system.mText.text;
-    }
-
-    /// <summary>A field the prefab sets in the inspector.</summary>
-    protected static void SetSerialized(object _target, string _field, object _value)
-    {
-        _target.GetType().GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(_target, _value);
     }
 }
