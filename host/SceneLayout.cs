@@ -380,6 +380,7 @@ public static class SceneLayout
     {
         SceneManager.sceneLoaded += (scene, mode) => LayOut(scene.name);
         Resources.placeholderCreated += (path, prefab) => Carry(prefab, path.Substring(path.LastIndexOf('/') + 1), Prefabs);
+        Resources.spriteNames = SpriteSheet.Names;
     }
 
     public static void LayOut(string _sceneName)

@@ -41,11 +41,10 @@ public abstract class VillagePlayerTest : GameTest
         csDataReadWriteManager.GetInstance().CheckFirstItemSetting();
         // The day the login's server-time check records.
         Secure.SetString("ServerDate", System.DateTime.Now.ToString("yyyy-MM-dd"));
-        // The currency icons of the loaded sprite sheets, which the shop reads back by name.
-        foreach (string name in new[] { "Ui_Icon_Coin1", "Ui_Icon_Honor", "Ui_Icon_Diaruby", "Ui_Icon_PvpPoint" })
-        {
-            csSpriteRESManager.mSpriteContainer[name] = new Sprite { name = name };
-        }
+        // The sprite sheets, which the login scene loads before the village.
+        bool loaded = false;
+        csSpriteRESManager.GetInstance().LoadDefaultResource((count, total) => loaded = count == total);
+        EngineLoop.RunUntil(() => loaded, 5f);
     }
 
     /// <summary>Buys the product with the store paying, as a completed purchase.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Resources: text files under rootPath load as TextAssets; any other asset is a blank placeholder named after the path.
+// Stand-in for Unity's Resources: text files under rootPath load as TextAssets; any other asset is a blank placeholder named after the path, and a sprite sheet holds a blank sprite of each name the host lists.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +11,10 @@ namespace UnityEngine
 
         // Raised when a prefab placeholder is made, so the host can add the components the real prefab carries.
         public static event Action<string, GameObject> placeholderCreated;
+
+        // The names of the sprites a sheet holds, set by the host (the art is not here): LoadAll of a sheet answers a blank sprite of each name.
+        public static Func<IEnumerable<string>> spriteNames;
+        private static Sprite[] sheet;
 
         private static readonly string[] textExtensions = { ".xml", ".txt", ".json", ".bytes" };
         private static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
@@ -40,6 +44,16 @@ namespace UnityEngine
                         found.Add((T)Load(path.TrimEnd('/') + "/" + Path.GetFileNameWithoutExtension(f), typeof(TextAsset)));
                 found.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
                 return found.ToArray();
+            }
+            if (typeof(T) == typeof(Sprite) && spriteNames != null)
+            {
+                if (sheet == null)
+                {
+                    var blanks = new List<Sprite>();
+                    foreach (string name in spriteNames()) blanks.Add(new Sprite { name = name });
+                    sheet = blanks.ToArray();
+                }
+                return (T[])(Object[])sheet;
             }
             T one = Load<T>(path);
             return one == null ? new T[0] : new[] { one };
