@@ -14,7 +14,7 @@ public static class SceneLayout
 {
     public const string FirstScene = "SceneStart";
 
-    static readonly Type[] InappObject = { typeof(csInappItemController) };
+    static readonly Type[] InappObject = { typeof(csInappItemController) }, PopupObject = { typeof(csPopupController) };
 
     public static readonly Dictionary<string, Dictionary<string, Type[]>> Scenes = new Dictionary<string, Dictionary<string, Type[]>>
     {
@@ -24,23 +24,23 @@ public static class SceneLayout
         { "SceneMain", new Dictionary<string, Type[]> {
             { "GameController", new[] { typeof(csMainGameController), typeof(csTutorialMainGame) } },
             // The hero select beside the slot cells, sharing the scene's popup controller; the label shows the version and user id.
-            { "IntroController", new[] { typeof(csIntroController) } }, { "PopupController", new[] { typeof(csPopupController) } },
+            { "IntroController", new[] { typeof(csIntroController) } }, { "PopupController", PopupObject },
             { "UserId", new[] { typeof(UnityEngine.UI.Text), typeof(csUserIdCollector) } },
             { "InappItemController", InappObject } } },
         { "ScenePrologue", new Dictionary<string, Type[]> { { "GameController", new[] { typeof(csPrologueController) } } } },
         { "SceneStory", new Dictionary<string, Type[]> { { "GameController", new[] { typeof(csStoryGameController) } } } },
         { "SceneVillage", new Dictionary<string, Type[]> {
             { "GameController", new[] { typeof(csVillageGameController), typeof(csTutorialVillage), typeof(csNewIconController), typeof(csMailController) } },
-            { "VillageMinerController", new[] { typeof(csVillageMinerController) } },
+            { "VillageMinerController", new[] { typeof(csVillageMinerController) } }, { "PopupController", PopupObject },
             { "InappItemController", InappObject } } },
         { "SceneMine", new Dictionary<string, Type[]> {
-            { "GameController", new[] { typeof(csMineController), typeof(csTutorialMine), typeof(csNewIconController) } },
+            { "GameController", new[] { typeof(csMineController), typeof(csTutorialMine), typeof(csNewIconController) } }, { "PopupController", PopupObject },
             { "InappItemController", InappObject } } },
         { "ScenePlayGame", new Dictionary<string, Type[]> {
             { "GameController", new[] { typeof(csStageController), typeof(csPlayerController), typeof(csMonsterFactoryController),
                 typeof(csSalaryBoxController), typeof(csMapBGController), typeof(csTutorialPlayGame),
                 typeof(csPlayGameController) } },
-            { "PoolingController", new[] { typeof(csPoolingController) } },
+            { "PoolingController", new[] { typeof(csPoolingController) } }, { "PopupController", PopupObject },
             { "InappItemController", InappObject } } },
     };
 
@@ -461,7 +461,12 @@ public static class SceneLayout
     public static void Install()
     {
         SceneManager.sceneLoaded += (scene, mode) => LayOut(scene.name);
-        Resources.placeholderCreated += (path, prefab) => Carry(prefab, path.Substring(path.LastIndexOf('/') + 1), Prefabs);
+        Resources.placeholderCreated += (path, prefab) =>
+        {
+            mBuildingPrefab = true;
+            Carry(prefab, path.Substring(path.LastIndexOf('/') + 1), Prefabs);
+            mBuildingPrefab = false;
+        };
         Resources.spriteNames = SpriteSheet.Names;
     }
 
@@ -511,6 +516,9 @@ public static class SceneLayout
         }
     }
 
+    /// <summary>A prefab can't hold the scene's popup controller: its popups get it from SetPopup when opened.</summary>
+    static bool mBuildingPrefab;
+
     /// <summary>Gives each field a scene would wire, and that is still empty, a blank object.</summary>
     public static void Wire(Component _component, int _depth)
     {
@@ -518,7 +526,8 @@ public static class SceneLayout
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (field.GetCustomAttribute<NonSerializedAttribute>() != null || !field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || CodeSet.Contains(type.Name + "." + field.Name))
+                if (field.GetCustomAttribute<NonSerializedAttribute>() != null || !field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || CodeSet.Contains(type.Name + "." + field.Name)
+                    || mBuildingPrefab && type == typeof(csPopupBase) && field.Name == "mPopupController")
                 {
                     continue;
                 }

@@ -57,7 +57,7 @@ public class HostInputTests : PlayerTest
         Assert.Empty(EngineLoop.Exceptions);
     }
 
-    /// <summary>The hero info's item-change window starts hidden, so a stray confirm does not reach it.</summary>
+    /// <summary>The hero info's item-change window starts hidden, so a stray confirm does not reach it; nor does the window hold a popup controller of its own.</summary>
     [Fact]
     public void ATapDoesNotReachAHiddenWindow()
     {
@@ -66,6 +66,9 @@ public class HostInputTests : PlayerTest
         EngineLoop.Run(0.5f);
         Assert.False(EngineLoop.ActiveBehaviours().Exists(m => m is csPopupHeroItemChange));
         Program.Tap("ButtonActionOk", null);
+        // A popup controller's handler typed over an open window reaches the scene's controller.
+        Assert.True(Program.Tap("ShowEventPopup", null));
+        Assert.NotNull(csPopupController.GetPopupController().mCurrentPopup.GetComponent<csPopupEventController>());
         Assert.Empty(EngineLoop.Exceptions);
     }
 
