@@ -240,7 +240,7 @@ public static class SceneLayout
         { "csMonsterBase.mSpriteTwinkler", new[] { typeof(SpriteRenderer) } },
         { "csPopupMinerInfo.mTutoEventObject_1", TutoButton }, { "csTutorialMine.mTutoEventObject_1", TutoButton }, { "csTutorialMine.mTutoEventObject_2", TutoButton },
         { "csPopupMinerList.mTutoEventObject_2", TutoButton }, { "csPopupMinerList.mTutoEventObject_3", TutoButton },
-        { "csPopupLabController.mTutorialEvent_1", new[] { typeof(csPopupLabList) } }, { "csPopupLabList.mBtnObject", TutoButton },
+        { "csPopupLabList.mBtnObject", TutoButton },
         { "csPopupLabController.mTutorialEvent_2", TutoButton }, { "csPopupBossController.mTutoEventObject3", TutoButton },
         { "csPopupWantedController.mTutoEventObject3", TutoButton },
         { "csTutorialVillage.mMainEventObject_1", TutoButton }, { "csTutorialVillage.mMainEventObject_2", TutoButton },
@@ -390,6 +390,8 @@ public static class SceneLayout
     /// <summary>Values a prefab (by name) or a scene object (by "Class.field") was saved with: tags and inspector settings the code reads.</summary>
     public static readonly Dictionary<string, Action<GameObject>> Settings = new Dictionary<string, Action<GameObject>>
     {
+        // The lab's tutorial row is its list's first row (lab_item_01, which the tutorial raises).
+        { "csPopupLabController", g => { csPopupLabController lab = g.GetComponent<csPopupLabController>(); UnityEngine.Object.Destroy(lab.mTutorialEvent_1); lab.mTutorialEvent_1 = lab.mListCom[0].gameObject; } },
         { "csTutorialPlayGame.mMovePosition_1", g => g.transform.localPosition = new Vector3(3f, 0f, 0f) },
         { "csTutorialPlayGame.mMovePosition_2", g => { g.transform.localPosition = new Vector3(-3f, 0f, 0f); g.GetComponent<csTutorialInGameArrow>().mTutoState = csTutorialPlayGame.PlayGameTuto.PlayGameTuto_MoveLeftDone; } },
         { "NewCharacterBase", g => { g.tag = "UserHero"; g.GetComponent<csPlayerMove>().Body = g.GetComponent<csNewCharacterController>().Body; } },

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -69,6 +70,18 @@ public class HostInputTests : PlayerTest
         // A popup controller's handler typed over an open window reaches the scene's controller.
         Assert.True(Program.Tap("ShowEventPopup", null));
         Assert.NotNull(csPopupController.GetPopupController().mCurrentPopup.GetComponent<csPopupEventController>());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>The lab's tutorial row is its list's first row, so a level-up tap reaches no row without an item.</summary>
+    [Fact]
+    public void TheLabShowsOnlyItsListsRows()
+    {
+        VillagePlayer();
+        Assert.True(Program.Tap("ShowLabPopup", null));
+        EngineLoop.Run(0.5f);
+        csPopupLabController lab = csPopupController.GetPopupController().mCurrentPopup.GetComponent<csPopupLabController>();
+        Assert.All(EngineLoop.ActiveBehaviours().OfType<csPopupLabList>(), row => Assert.Contains(row, lab.mListCom));
         Assert.Empty(EngineLoop.Exceptions);
     }
 
