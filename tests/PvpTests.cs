@@ -228,8 +228,8 @@ public class PvpTests : PlayerTest
         EngineLoop.Step();
         Live<csPopupDungeonSelect>().ButtonActionSelectDungeon("Pvp");
         lobby = Live<csPopupPvpController>();
-        lobby.mDayRewardButton.color = new Color(1f, 1f, 1f, 0f);
-        Assert.True(EngineLoop.RunUntil(() => lobby.mDayRewardButton.color.a == 1f, 5f));
+        lobby.mDayRewardButton.color = lobby.mSeasonRewardButton.color = new Color(1f, 1f, 1f, 0f);
+        Assert.True(EngineLoop.RunUntil(() => lobby.mDayRewardButton.color.a == 1f && lobby.mSeasonRewardButton.color.a == 1f, 5f));
         long gems = Count(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE);
         lobby.ButtonActionGetReward("day");
         Assert.Equal(gems + 20, Count(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE));

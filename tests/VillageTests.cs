@@ -148,13 +148,12 @@ public class VillageTests : NewPlayerTest
         Store.SetString("GetPremiumCard", "Y");
         Store.SetString("ServerDate", "2026-03-01");
         Store.SetString("PremiumCard_End_Date", "2026-03-04 12:00:00");
+        Store.SetString("Beginner_Server_Time", (csTimerCheckedUtill.GetInstance().GetTime() - 86398).ToString());
         csVillageGameController village = EnterVillage();
         Assert.True(village.mPremiumCardIcon.activeSelf);
         Assert.Equal("D-3", village.mPremiumCardDayText.text);
         Assert.False(village.mLifeTimeIcon.activeSelf);
 
-        Store.SetString("Beginner_Server_Time", (csTimerCheckedUtill.GetInstance().GetTime() - 86398).ToString());
-        village.StartBeginerrTime();
         Assert.True(village.mBeginerrButton.activeSelf);
         EngineLoop.Run(2.5f);
         Assert.False(village.mBeginerrButton.activeSelf);
