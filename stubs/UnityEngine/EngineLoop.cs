@@ -1,5 +1,6 @@
 // The stand-in engine's frame loop (not a Unity API): tests and the host program drive the game with Step/Run/RunUntil.
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -112,7 +113,7 @@ namespace UnityEngine
         {
             List<MonoBehaviour> live = behaviours.FindAll(m => m.live && !m.destroyed);
             if ((object)first != null)
-                live.Sort((a, b) => IsUnder(b.transform, first.transform).CompareTo(IsUnder(a.transform, first.transform)));
+                live = live.OrderByDescending(m => IsUnder(m.transform, first.transform)).ToList();
             return live;
         }
 
