@@ -82,7 +82,7 @@ public static class Program
     public static bool Type(string _line)
     {
         string[] field = _line.Split(new[] { ' ' }, 2);
-        UnityEngine.UI.Text shown = (UnityEngine.UI.Text)EngineLoop.ActiveBehaviours().FindLast(m => m is UnityEngine.UI.Text && m.name == field[0] && m.gameObject.activeInHierarchy);
+        UnityEngine.UI.Text shown = (UnityEngine.UI.Text)EngineLoop.ActiveBehaviours().FindLast(m => m is UnityEngine.UI.Text && m.name == field[0]);
         if (shown == null)
         {
             Console.WriteLine("No text field " + field[0] + " shown");

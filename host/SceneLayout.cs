@@ -529,7 +529,7 @@ public static class SceneLayout
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 if (field.GetCustomAttribute<NonSerializedAttribute>() != null || !field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || CodeSet.Contains(type.Name + "." + field.Name)
-                    || mBuildingPrefab && type == typeof(csPopupBase) && field.Name == "mPopupController")
+                    || mBuildingPrefab && field.FieldType == typeof(csPopupController))
                 {
                     continue;
                 }

@@ -11,11 +11,7 @@ public class SaveDataTests : LoginFlowTest
         GuestLogin();
         ServerData();
         csDataReadWriteManager.SetCurrentUserDataVersion("1000");
-        Secure.SetString("LocalOnly", "kept");
-        csDataReadWriteManager.GetInstance().SaveData();
-        Relaunch();
-        Login(login => login.ButtonActionStart());
-        Assert.Equal("kept", Secure.GetString("LocalOnly"));
+        Assert.Equal("kept", RestartWithLocalOnly("LocalOnly", "kept"));
         Assert.Equal("1000", csDataReadWriteManager.GetCurrentUserDataVersion());
         Assert.Empty(EngineLoop.Exceptions);
     }

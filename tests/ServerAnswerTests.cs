@@ -56,16 +56,6 @@ public class ServerAnswerTests : LoginFlowTest
         Assert.Empty(EngineLoop.Exceptions);
     }
 
-    /// <summary>Writes a value to the local file only, starts again and answers what the save then holds.</summary>
-    string RestartWithLocalOnly(string _key, string _value)
-    {
-        Secure.SetString(_key, _value);
-        csDataReadWriteManager.GetInstance().SaveData();
-        Relaunch();
-        Login(login => login.ButtonActionStart());
-        return Secure.GetString(_key);
-    }
-
     [Fact]
     public void ARestartAfterTheClientsOwnWritesKeepsItsLocalFile()
     {

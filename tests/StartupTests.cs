@@ -41,6 +41,16 @@ public abstract class LoginFlowTest : GameTest
         EngineLoop.Reset();
     }
 
+    /// <summary>Writes a value to the local file only, starts again and answers what the save then holds.</summary>
+    protected string RestartWithLocalOnly(string _key, string _value)
+    {
+        Secure.SetString(_key, _value);
+        csDataReadWriteManager.GetInstance().SaveData();
+        Relaunch();
+        Login(login => login.ButtonActionStart());
+        return Secure.GetString(_key);
+    }
+
     /// <summary>Sends the pending changes, then reads the player's data as the server holds it.</summary>
     protected JSONObject ServerData()
     {
