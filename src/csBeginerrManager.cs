@@ -5,6 +5,11 @@ public class csBeginerrManager : MonoBehaviour {
     public static bool GetNewIcon()
     {
         bool changed = false;
+        foreach (string key in csTableManager.GetInstance().GetTableDataDic(csTableManager.TABLEKEY.TABLEKEY_Beginerr).Keys)
+        {
+            if (CheckBeginerrState(key) == "Y")
+                changed = true;
+        }
 
         return changed;
     }

@@ -3,12 +3,16 @@ using System.Collections.Generic;
 
 /* 적 몇마리 처치, 어떤 스킬 몇번사용, 보스 몇회 처치하라는 퀘스트 매니저 */
 public class csQuestManager : MonoBehaviour {
-	/// <summary>
-	/// Currently always false.
-	/// </summary>
+	// 보상 받을 수 있는 퀘스트가 있으면 true
 	public static bool GetNewIcon()
 	{
 		bool _isNew = false;
+		
+		foreach(string _key in csTableManager.GetInstance().GetTableDataDic( csTableManager.TABLEKEY.TABLEKEY_Quest ).Keys)
+		{
+			if(CheckQuestState( _key ) == "Y")
+				_isNew = true;
+		}
 		
 		return _isNew;
 	}
