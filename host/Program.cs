@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
 using System.Threading;
@@ -10,7 +11,8 @@ using UnityEngine.SceneManagement;
 /// The start: plays the Unity player's part. It starts the game server stand-in (unless
 /// GAME_SERVER_URL names one), lays out the first scene, runs the frame loop and reads typed lines:
 /// "HandlerName [argument]" calls that public handler on the open popup or the scene's objects, as
-/// a tap on its button would; "press ObjectName" clicks the Button of the shown object of that name;
+/// a tap on its button would; "press ObjectName [N]" clicks the Button of the shown object of that name
+/// (the Nth where several share it);
 /// "wait N" lets N seconds pass before the next line; "quit" ends.
 /// </summary>
 public static class Program
@@ -125,20 +127,31 @@ public static class Program
 
     /// <summary>
     /// Clicks the Button of the shown object named _name (the newest, drawn over the others, where
-    /// several share it), as the player's tap on it would: its onClick listeners run, unless the
-    /// object's image lets taps through (raycastTarget off).
+    /// several share it; "Name N" picks the Nth of them in the list's order, from 1), as the
+    /// player's tap on it would: its onClick listeners run, unless the object's image lets taps
+    /// through (raycastTarget off).
     /// </summary>
     public static bool Press(string _name)
     {
-        UnityEngine.UI.Button button = (UnityEngine.UI.Button)EngineLoop.ActiveBehaviours().FindLast(m => m is UnityEngine.UI.Button && m.name == _name
-            && (m.GetComponent<UnityEngine.UI.Graphic>() == null || m.GetComponent<UnityEngine.UI.Graphic>().raycastTarget));
-        if (button == null)
+        string[] words = _name.Split(' ');
+        int which;
+        if (words.Length != 2 || !int.TryParse(words[1], out which))
         {
-            Console.WriteLine("No button " + _name + " shown");
+            which = 0;
+        }
+        else
+        {
+            _name = words[0];
+        }
+        List<MonoBehaviour> shown = EngineLoop.ActiveBehaviours().FindAll(m => m is UnityEngine.UI.Button && m.name == _name
+            && (m.GetComponent<UnityEngine.UI.Graphic>() == null || m.GetComponent<UnityEngine.UI.Graphic>().raycastTarget));
+        if (shown.Count == 0 || which < 0 || which > shown.Count)
+        {
+            Console.WriteLine("No button " + _name + (which > 0 ? " " + which : string.Empty) + " shown");
             return false;
         }
-        Console.WriteLine("> press " + _name);
-        button.onClick.Invoke();
+        Console.WriteLine("> press " + _name + (which > 0 ? " " + which : string.Empty));
+        ((UnityEngine.UI.Button)shown[which > 0 ? which - 1 : shown.Count - 1]).onClick.Invoke();
         return true;
     }
 }

@@ -125,7 +125,7 @@ public static class SceneLayout
         { "csPopupDayQuestController.mCountTextList", 10 }, { "csPopupDayQuestController.mGaugeList", 10 }, { "csPopupDayQuestController.mButtonImage", 10 },
         { "csPopupDayQuestController.mButtonText", 10 }, { "csPopupDestinyList.mOffObj", 10 }, { "csPopupDestinyList.mOnObj", 10 },
         { "csPopupDestinyList.mGrade", 10 }, { "csPopupDestinyList.mHeroImage", 10 }, { "csPopupDestinyList.mExpGauge", 10 },
-        { "csPopupDestinyList.mHeroLev", 10 }, { "csPopupDicListController.mNewIcon", 3 }, { "csPopupDungeonInventory.mItemList", 10 },
+        { "csPopupDestinyList.mHeroLev", 10 }, { "csPopupDicListController.mNewIcon", 3 }, { "csPopupDungeonInventory.mItemList", 16 },
         { "csPopupEquipShopController.mOption_Name", 10 }, { "csPopupEquipShopController.mOption_Value", 10 }, { "csPopupHeroDicInfo.mSkillTypeList", 10 },
         { "csPopupHeroDicInfo.mAllSkillImage", 10 }, { "csPopupHeroDicInfo.mAllSkillLevel", 10 }, { "csPopupHeroDicInfo.mSkill_2_Image", 10 },
         { "csPopupHeroDicInfo.mSkill_2_Level", 10 }, { "csPopupHeroDicInfo.mSkill_3_Image", 10 }, { "csPopupHeroDicInfo.mSkill_3_Level", 10 },
@@ -256,6 +256,13 @@ public static class SceneLayout
         { "csPopupHeroInfoController.mTutoEventObject4", TutoButton }, { "csPopupHeroInfoController.mTutoEventObject6", new[] { typeof(UnityEngine.UI.Image) } },
         { "csPopupHeroInfoController.mTutoEventObject7", TutoButton },
         { "csTutorialVillage.mTutoBtnBattle", TutoButton }, { "csTutorialVillage.mTutoBtnDungeon", TutoButton },
+        { "csTutorialVillage.mTutoBtnWannted", TutoButton }, { "csTutorialVillage.mTutoBtnMine", TutoButton },
+        { "csTutorialMainGame.mMainEventObject_1", TutoButton }, { "csTutorialMainGame.mMainEventObject_2", TutoButton },
+        { "csTutorialMainGame.mMainEventObject_3", TutoButton },
+
+        // List rows the player presses one by one, and the dead heroes' portraits of the wanted reward.
+        { "csPopupHeroInventory.mItemList", TutoButton }, { "csPopupLuciferPackController.mGetButton", TutoButton },
+        { "csPopupWantedRewardController.mDeadCharObj", new[] { typeof(UnityEngine.UI.Image) } },
     };
 
     /// <summary>The call a button was given in the editor (its persistent onClick listener).</summary>
@@ -318,12 +325,31 @@ public static class SceneLayout
         }
     }
 
-    /// <summary>The dungeon bag: its item info and bulk sale parts point to this window, not to a hero window's bag.</summary>
+    /// <summary>
+    /// The dungeon bag: its item info and bulk sale parts point to this window, not to a hero window's
+    /// bag; the bulk sale sits in the bag itself, beside the item info.
+    /// </summary>
     static void DungeonBag(GameObject _prefab)
     {
         csPopupDungeonInventory bag = _prefab.GetComponent<csPopupDungeonInventory>();
         bag.mInfoPopup.mInventory.gameObject.SetActive(false);
         bag.mInfoPopup.mInventory = bag.mItemTypeSale.mInventory = null;
+        bag.mItemTypeSale.transform.SetParent(bag.transform);
+    }
+
+    /// <summary>A village tutorial's button: shown by its step, it calls the handler the step waits for.</summary>
+    static void TutoStep(GameObject _button, UnityEngine.Events.UnityAction _call)
+    {
+        _button.SetActive(false);
+        OnClick(_button, _call);
+    }
+
+    /// <summary>A Lucifer tier's claim button (the next one of the list): hidden until the pack shows it.</summary>
+    static void LuciferTier(GameObject _button)
+    {
+        int tier = _button.transform.parent.GetComponent<csPopupLuciferPackController>().mGetButton.Count;
+        _button.SetActive(false);
+        OnClick(_button, () => Open<csPopupLuciferPackController>().ButtonActionGetItem(tier));
     }
 
     /// <summary>A skill row of the hero info, with the children the tutorial finds by name: "PlusButton"/"Off" (the skill's "+") and "ContentImage".</summary>
@@ -421,8 +447,20 @@ public static class SceneLayout
         { "csPopupHeroInfoController.mTutoEventObject4", g => OnClick(g, () => Open<csPopupHeroInfoController>().ButtonActionTapOn(2)) },
         { "csPopupHeroInfoController.mTutoEventObject6", SkillRow },
         { "csPopupHeroInfoController.mTutoEventObject7", g => OnClick(g, () => Open<csPopupHeroInfoController>().ButtonActionClose(false)) },
-        { "csTutorialVillage.mTutoBtnBattle", g => OnClick(g, () => csTutorialVillage.GetInstance().ButtonActionBattle()) },
-        { "csTutorialVillage.mTutoBtnDungeon", g => OnClick(g, () => csTutorialVillage.GetInstance().ButtonActionDungeon()) },
+        // The village tutorials' buttons show only while their step waits; the main screen's highlights.
+        { "csTutorialVillage.mTutoBtnBattle", g => TutoStep(g, () => csTutorialVillage.GetInstance().ButtonActionBattle()) },
+        { "csTutorialVillage.mTutoBtnDungeon", g => TutoStep(g, () => csTutorialVillage.GetInstance().ButtonActionDungeon()) },
+        { "csTutorialVillage.mTutoBtnWannted", g => TutoStep(g, () => csTutorialVillage.GetInstance().ButtonActionBattle_Wanted()) },
+        { "csTutorialVillage.mTutoBtnMine", g => TutoStep(g, () => csTutorialVillage.GetInstance().ButtonActionMine()) },
+        { "csTutorialMainGame.mMainEventObject_1", g => OnClick(g, g.transform.parent.GetComponent<csTutorialMainGame>().ButtonActionDefault) },
+        { "csTutorialMainGame.mMainEventObject_2", g => OnClick(g, g.transform.parent.GetComponent<csTutorialMainGame>().ButtonActionDefault) },
+        { "csTutorialMainGame.mMainEventObject_3", g => OnClick(g, g.transform.parent.GetComponent<csTutorialMainGame>().ButtonActionDefault) },
+
+        // Each row's button calls its own row's handler; a Lucifer tier's button shows once its time is reached.
+        { "csMainCharInfoCell.mSelectBtn", g => OnClick(g, g.transform.parent.GetComponent<csMainCharInfoCell>().ButtonActionSelectChar) },
+        { "csPopupHeroInventory.mItemList", g => OnClick(g, g.GetComponent<csPopupInventoryList>().ButtonActionInfo) },
+        { "csPopupLabList.mBtnObject", g => OnClick(g, g.transform.parent.GetComponent<csPopupLabList>().ButtonActionLevelUp) },
+        { "csPopupLuciferPackController.mGetButton", LuciferTier },
 
         // Animation events: the clip a trigger starts ends by calling a method nothing in the code calls, on
         // a script beside the Animator (the popup's own, or a receiver passing its tag to the popup).
@@ -434,8 +472,10 @@ public static class SceneLayout
         { "csPopupMapController.mMapAnim", g => Received(g, "ClearEnd", "Open_1", "Open_2", "Open_3", "Open_4", "Open_5") },
         { "csPopupWantedController.mCharAnim", g => Received(g, "RightEnd", "Right") },
 
-        // A sub-window that shows itself (gameObject.SetActive) starts hidden, out of a tap's reach.
-        { "csPopupInventoryInfo.mChangePopup", g => g.SetActive(false) },
+        // A sub-window that shows itself (gameObject.SetActive) starts hidden, out of a tap's reach; so
+        // does what the code only turns on or fills.
+        { "csPopupGemUseController.mGaugePoint", g => g.SetActive(false) },
+        { "csPopupGemUseController.mGauge", g => g.GetComponent<UnityEngine.UI.Image>().fillAmount = 0f },
         { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_0", g => g.SetActive(false) },
         { "csUIGameInfoControl_PVP.mCharInfoTeam_Container_1", g => g.SetActive(false) },
         { "DamageBase", g => g.GetComponent<csPoolingObjectBase>().mPoolingTag = csPoolingController.PoolingTag.PoolingTag_DamageLabel },
@@ -447,6 +487,16 @@ public static class SceneLayout
         { "csMainGameController.mCharInfoContainer", g => g.GetComponent<csMainCharInfoCell>().mSlotIndex = g.transform.parent.GetComponent<csMainGameController>().mCharInfoContainer.Count },
         { "csPopupShopPackage.mPackageInfoObj", ShopPack }, { "csIntroController.mSelectCharObj", g => g.SetActive(false) },
         { "csPopupDestinyController.mScrollView", g => g.GetComponent<OneP.InfinityScrollView.InfinityScrollView>().totalNumberItem = 24 },
+    };
+
+    /// <summary>Sub-windows whose own Show method turns them on (gameObject.SetActive(true)): placed inside another window or scene, they start hidden.</summary>
+    static readonly Type[] ShowsItself =
+    {
+        typeof(csPopupInventoryInfo), typeof(csPopupItemTypeSale), typeof(csPopupImmediatelyGetGold), typeof(csPopupShopEquipInfo),
+        typeof(csPopupItemUpgrade), typeof(csPopupItemUpgradeSpell), typeof(csPopupItemCollectionSet), typeof(csPopupItemMakeSetting),
+        typeof(csPopupMapInfo), typeof(csPopupMapBoxInfo), typeof(csPopupWantedInfo), typeof(csPopupSkillInfo), typeof(csPopupPvpUserHeroInfo),
+        typeof(csPopupRewardInfo), typeof(csPopupHeroItemChange), typeof(csPopupHeroSuperUpgradeController), typeof(csPopupItemMakeController),
+        typeof(csPopupHeroInventory),
     };
 
     /// <summary>"Class.field" of public fields the code sets itself at run time: a scene leaves them empty.</summary>
@@ -670,6 +720,10 @@ public static class SceneLayout
         }
         Component component = obj.AddComponent(_type);
         Wire(component, _depth + 1);
+        if (Array.IndexOf(ShowsItself, _type) >= 0)
+        {
+            obj.SetActive(false);
+        }
         for (int i = 0; _items != null && i < Math.Max(_rows, 1); i++)
         {
             GameObject row = new GameObject(_name + "Row" + i);

@@ -45,6 +45,27 @@ public class DungeonBagTests : NewPlayerTest
     }
 
     [Fact]
+    public void TheBagShowsSixteenItemsAPageAndItsTypeSaleSellsTheNormalOnes()
+    {
+        for (int i = 0; i < 16; i++)
+        {
+            csEquipItemManager.SelectItemAdd("Item_Type_07", "NORMAL");
+        }
+        long gold = Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD);
+        csPopupDungeonInventory bag = DungeonBag();
+        Assert.True(bag.mItemList[15].mItemImage.gameObject.activeSelf);
+        Assert.False(bag.mItemTypeSale.gameObject.activeInHierarchy);
+        Assert.True(Program.Tap("ButtonActionTypeSale", null));
+        Assert.True(bag.mItemTypeSale.gameObject.activeInHierarchy);
+        Assert.True(Program.Tap("ButtonActionSaleItem", null));
+        var equip = csTableManager.GetInstance().GetTableDataDic(csTableManager.TABLEKEY.TABLEKEY_Equip);
+        Assert.DoesNotContain(csEquipItemManager.GetEquipItemList(true), item => equip[item["KEY"]]["grade"] == "NORMAL");
+        Assert.True(Count(csCashItemInfoManager.CashStateType.CashStateType_GOLD) > gold);
+        Assert.False(bag.mItemTypeSale.gameObject.activeInHierarchy);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
     public void DungeonGoldIsCollectedAtEightyPercentAndAutoCollectToggles()
     {
         Cash.SetItemCount("Dungeon_Get_Gold", 1000);

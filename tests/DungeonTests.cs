@@ -27,14 +27,16 @@ public class DungeonTests : PlayerTest
         Assert.Empty(EngineLoop.Exceptions);
     }
 
-    /// <summary>A strong hero enters the first wanted hunt from its info popup, kills every monster before the
-    /// two-minute limit and collects the hunt's reward.</summary>
+    /// <summary>A strong hero enters the first wanted hunt from its info popup with a weak party hero, who
+    /// falls; the hero kills every monster before the two-minute limit and collects the hunt's reward.</summary>
     [Fact]
-    public void AWantedHuntIsClearedAndPaysItsReward()
+    public void AWantedHuntIsClearedAndPaysItsRewardThoughAPartyHeroFell()
     {
         VillagePlayer(5);
         csHeroInfoManager.AddValueHeroInfo("Hero_56", "str", 600);
         csHeroInfoManager.AddValueHeroInfo("Hero_56", "con", 600);
+        csHeroInfoManager.AddHeroCount("Hero_01");
+        csHeroInfoManager.SetKeyPartyHeroSlot(csHeroInfoManager.GetCurrentSelectTeam(), 0, "Hero_01");
         csPopupController.GetPopupController().ShowDungeonSelectPopup();
         Live<csPopupDungeonSelect>().ButtonActionSelectDungeon("Wanted");
         csPopupWantedController wanted = Live<csPopupWantedController>();
@@ -42,6 +44,7 @@ public class DungeonTests : PlayerTest
         wanted.mInpoPopup.ButtonActionEnter();
         Assert.True(Reached("ScenePlayGame"));
         Assert.True(EngineLoop.RunUntil(() => Live<csPopupWantedRewardController>() != null, 130f, 0.05f));
+        Assert.Equal("DIE", csPlayerController.GetInstance().PlayerLIVE_DIE_Info()["Hero_01"]);
         csPopupWantedRewardController reward = Live<csPopupWantedRewardController>();
         Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("wanted_01_Clear_State"));
         Assert.Equal("1_", csPlayerSecure.GetInstance().GetString("Wanted_Clear_Index"));

@@ -96,6 +96,8 @@ public class EventTests : VillagePlayerTest
         csPopupGemUseController gemUse = Popup<csPopupGemUseController>();
         Assert.True(gemUse.mGetButton[0].activeSelf);
         Assert.False(gemUse.mGetButton[1].activeSelf);
+        Assert.False(gemUse.mGaugePoint[1].activeSelf);
+        Assert.Equal(0f, gemUse.mGauge[1].fillAmount);
         gemUse.ButtonActionGetItem(1);
         Assert.Equal(0, Count(T.CashStateType_HONOR));
         gemUse.ButtonActionGetItem(0);
@@ -174,12 +176,15 @@ public class EventTests : VillagePlayerTest
         Paid(() => csSolrofenInAppManager.GetInstance().PurchaseItem("salarykeeper_inapp_lucifer_package"));
         csPopupLuciferPackController lucifer = Popup<csPopupLuciferPackController>();
         Assert.Equal("0", Secure.GetString("Lucifer_Play_Time"));
-        EngineLoop.Run(305f, 1f);
+        EngineLoop.Run(20f, 1f);
+        lucifer.gameObject.SetActive(false);
+        lucifer.gameObject.SetActive(true);
+        Assert.False(Program.Tap("press", "mGetButton0"));
+        EngineLoop.Run(285f, 1f);
         Assert.Equal("300", Secure.GetString("Lucifer_Play_Time"));
         lucifer.gameObject.SetActive(false);
         lucifer.gameObject.SetActive(true);
-        Assert.True(lucifer.mGetButton[0].activeSelf);
-        lucifer.ButtonActionGetItem(0);
+        Assert.True(Program.Tap("press", "mGetButton0"));
         Assert.Equal(60, Count(T.CashStateType_GEM));
         Assert.Equal("1", Secure.GetString("LuciferPackGetIndex"));
         Assert.Empty(EngineLoop.Exceptions);

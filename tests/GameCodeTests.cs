@@ -75,7 +75,7 @@ public class GameCodeTests : PlayerTest
     }
 
     [Fact]
-    public void TheMainScreenTutorialStartsOnItsFirstHighlight()
+    public void TheMainScreenTutorialsHighlightsArePressedThroughToTheStory()
     {
         NewPlayer();
         LoadScene("SceneMain");
@@ -83,6 +83,16 @@ public class GameCodeTests : PlayerTest
         Assert.True(tuto.mTutoBackgroud.gameObject.activeSelf);
         Assert.StartsWith(tuto.mMainEventObject_1.name, tuto.mCurrentObject.name);
         Assert.Equal(csTutorialMainGame.MainGameTuto.MainGameTuto_Introuduce_Default, tuto.mWaitTutoState);
+        foreach (string highlight in new[] { "mMainEventObject_1(Clone)", "mMainEventObject_2(Clone)", "mMainEventObject_3" })
+        {
+            Assert.True(Program.Tap("press", highlight));
+            for (int i = 0; i < 5 && Live<csPopupHelperMessage>() != null; i++)
+            {
+                Assert.True(Program.Tap("MessageButtonAction", null));
+                EngineLoop.Run(0.3f);
+            }
+        }
+        Assert.True(Reached("SceneStory"));
         Assert.Empty(EngineLoop.Exceptions);
     }
 

@@ -70,7 +70,7 @@ public class HeroSelectTests : NewPlayerTest
         LoadScene("SceneMain");
         csMainGameController main = (csMainGameController)csMainGameController.GetGameController();
         Assert.True(main.mCharInfoContainer[0].mCharImage.gameObject.activeSelf);
-        main.mCharInfoContainer[2].ButtonActionSelectChar();
+        Assert.True(Program.Tap("press", "mSelectBtn 2"));
         Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "SceneVillage", 5f));
         Assert.Equal("Hero_58", csHeroInfoManager.GetSelectedMainHeroKey());
         Assert.Empty(EngineLoop.Exceptions);

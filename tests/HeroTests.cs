@@ -69,17 +69,24 @@ public class HeroTests : NewPlayerTest
     }
 
     [Fact]
-    public void ExpBookFromTheBagLevelsTheHeroUp()
+    public void ExpAndStatBooksPressedInTheBagLevelTheHeroUpAndAddStatPoints()
     {
         Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_EXP_S, 2);
         Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM_S, 1);
+        Cash.SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_STAT, 3);
         csPopupHeroInfoController info = HeroInfo("Hero_56");
+        Assert.False(info.mInventoryInfoPopup.gameObject.activeSelf);
         info.ButtonActionTapOn(1);
-        csPopupInventoryList slot = info.mInventoryPopup.mItemList.Find(s => s.mItemImage.gameObject.activeSelf && s.mLvText.text == "x2");
-        slot.ButtonActionInfo();
+        List<csPopupInventoryList> slots = info.mInventoryPopup.mItemList;
+        Assert.True(Program.Tap("press", slots.Find(s => s.mItemImage.gameObject.activeSelf && s.mLvText.text == "x2").name));
         Popup<csPopupNotice>().ButtonActionOk();
         Assert.Equal("2", csHeroInfoManager.GetHeroInfoValue("Hero_56", "LEV"));
         Assert.Equal(1, Count(csCashItemInfoManager.CashStateType.CashStateType_EXP_S));
+        string points = csHeroInfoManager.GetHeroInfoValue("Hero_56", "StatPoint");
+        Assert.True(Program.Tap("press", slots.Find(s => s.mItemImage.gameObject.activeSelf && s.mLvText.text == "x3").name));
+        Popup<csPopupNotice>().ButtonActionOk();
+        Assert.Equal(int.Parse(points) + 10, int.Parse(csHeroInfoManager.GetHeroInfoValue("Hero_56", "StatPoint")));
+        Assert.Equal(2, Count(csCashItemInfoManager.CashStateType.CashStateType_STAT));
         Assert.Empty(EngineLoop.Exceptions);
     }
 

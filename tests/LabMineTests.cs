@@ -22,7 +22,7 @@ public class LabMineTests : VillagePlayerTest
         lab.ButtonActionTap(1);
         int cap = int.Parse(csLabManager.GetLabItemValue("lab_item_10"));
         Cash.AddItemCountCash(T.CashStateType_HONOR, 100000);
-        lab.mListCom[2].ButtonActionLevelUp();
+        Assert.True(Program.Tap("press", "mBtnObject 3"));
         Assert.Equal(1, csLabManager.GetLabItemLev("lab_item_10"));
         Assert.True(int.Parse(csLabManager.GetLabItemValue("lab_item_10")) > cap);
         Assert.Empty(EngineLoop.Exceptions);

@@ -76,8 +76,7 @@ public class TutorialTests : PlayerTest
         Tap(miner.mTutoEventObject_1);
         ReadHelper();
         csTutorialVillage village = Live<csTutorialVillage>();
-        Assert.True(village.mTutoBtnMine.activeSelf);
-        village.ButtonActionMine();
+        Assert.True(Program.Tap("press", "mTutoBtnMine"));
         Assert.True(Reached("SceneMine"));
         csTutorialMine mine = Live<csTutorialMine>();
         ReadHelper();
@@ -211,10 +210,10 @@ public class TutorialTests : PlayerTest
         PlayerBefore(State.EnableTutoralState_Lev3, 3);
         LoadScene("SceneVillage");
         csTutorialVillage village = Live<csTutorialVillage>();
+        Assert.False(village.mTutoBtnWannted.activeSelf);
         ReadHelper();
-        village.ButtonActionBattle();
-        Assert.True(village.mTutoBtnWannted.activeSelf);
-        village.ButtonActionBattle_Wanted();
+        Assert.True(Program.Tap("press", "mTutoBtnBattle"));
+        Assert.True(Program.Tap("press", "mTutoBtnWannted"));
         ReadHelper();
         Assert.NotNull(Live<csPopupWantedController>());
         village.ButtonTutoAction();
@@ -230,6 +229,7 @@ public class TutorialTests : PlayerTest
         Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("EnableTutoralState_Lev3"));
         Assert.Null(Live<csPopupWantedController>());
         Assert.True(EngineLoop.RunUntil(() => Live<csTutorialVillage>() != village, 3f));
+        Assert.False(Program.Tap("press", "mTutoBtnBattle"));
         Assert.Empty(EngineLoop.Exceptions);
     }
 
