@@ -134,23 +134,20 @@ public static class Program
     public static bool Press(string _name)
     {
         string[] words = _name.Split(' ');
-        int which;
-        if (words.Length != 2 || !int.TryParse(words[1], out which))
-        {
-            which = 0;
-        }
-        else
+        int which = 0;
+        if (words.Length == 2 && int.TryParse(words[1], out which))
         {
             _name = words[0];
         }
         List<MonoBehaviour> shown = EngineLoop.ActiveBehaviours().FindAll(m => m is UnityEngine.UI.Button && m.name == _name
             && (m.GetComponent<UnityEngine.UI.Graphic>() == null || m.GetComponent<UnityEngine.UI.Graphic>().raycastTarget));
+        string label = _name + (which > 0 ? " " + which : string.Empty);
         if (shown.Count == 0 || which < 0 || which > shown.Count)
         {
-            Console.WriteLine("No button " + _name + (which > 0 ? " " + which : string.Empty) + " shown");
+            Console.WriteLine("No button " + label + " shown");
             return false;
         }
-        Console.WriteLine("> press " + _name + (which > 0 ? " " + which : string.Empty));
+        Console.WriteLine("> press " + label);
         ((UnityEngine.UI.Button)shown[which > 0 ? which - 1 : shown.Count - 1]).onClick.Invoke();
         return true;
     }
