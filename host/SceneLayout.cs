@@ -88,7 +88,7 @@ public static class SceneLayout
         { "Skill_Haide_Attack", new[] { typeof(csHaideAttackDefault) } }, { "Skill_ChargeMagic", new[] { typeof(csChargeMagic) } },
         { "Skill_ChargeWaterMagic", new[] { typeof(csChargeMagic) } }, { "Skill_SueAtk", new[] { typeof(csAttackEffectBase) } },
         { "Skill_Hellen_Root", new[] { typeof(csAttackEffectBase) } }, { "Skill_EntBase", new[] { typeof(csAttackEffectBase) } },
-        { "Skill_SeedBase", new[] { typeof(csAttackEffectBase) } }, { "Skill_ArrowShawer", new[] { typeof(csSkillArrowShawer) } },
+        { "Skill_SeedBase", new[] { typeof(csFireBallDefault) } }, { "Skill_ArrowShawer", new[] { typeof(csSkillArrowShawer) } },
         { "Skill_Blizzard", new[] { typeof(csSkillBlizzard) } }, { "CharaSkill", new[] { typeof(csBattleSkillInfo) } },
         { "InGameRewardItem", new[] { typeof(csUIGetItemToBag) } }, { "ManaBirdBase", new[] { typeof(BoxCollider), typeof(csPigeonBase) } },
     };

@@ -216,4 +216,23 @@ public class BattleTests : PlayerTest
         Assert.Equal(75, csCashItemInfoManager.GetInstance().GetItemCountInt("Dungeon_Get_Gold"));
         Assert.Empty(EngineLoop.Exceptions);
     }
+    /// <summary>Stage 2 of the first map drops Seed monsters (Monster03) from 70 s on; a Seed's shot flies and
+    /// stops on a hero, with no exception.</summary>
+    [Fact]
+    public void ASeedMonstersShotFliesAndHitsAHero()
+    {
+        VillagePlayer();
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "con", 600);
+        csPlayerSecure.GetInstance().SetString("MAX_STAGE_LEVEL_1", "2");
+        csVillageGameController.GetVillageContrller().ButtonActionBattle();
+        EngineLoop.Run(0.5f);
+        Live<csPopupMapController>().ButtonActionSelectMap(0);
+        EngineLoop.Run(0.5f);
+        Live<csPopupMapInfo>().ButtonActionNextStage();
+        Live<csPopupMapInfo>().ButtonActionEnterDungeon();
+        Assert.True(Reached("ScenePlayGame"));
+        Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveBehaviours().Exists(m => m is csThrowBase seed && seed.name.StartsWith("Skill_SeedBase") && !seed.mIsEnableMove
+            && seed.GetInsightTarget().Exists(t => t.GetComponent<csHeroBase>() != null)), 150f, 0.05f));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
