@@ -224,13 +224,8 @@ public class BattleTests : PlayerTest
         VillagePlayer();
         csHeroInfoManager.AddValueHeroInfo("Hero_56", "con", 600);
         csPlayerSecure.GetInstance().SetString("MAX_STAGE_LEVEL_1", "2");
-        csVillageGameController.GetVillageContrller().ButtonActionBattle();
-        EngineLoop.Run(0.5f);
-        Live<csPopupMapController>().ButtonActionSelectMap(0);
-        EngineLoop.Run(0.5f);
-        Live<csPopupMapInfo>().ButtonActionNextStage();
-        Live<csPopupMapInfo>().ButtonActionEnterDungeon();
-        Assert.True(Reached("ScenePlayGame"));
+        EnterFirstStage();
+        Assert.Equal("2", csStageController.GetSelectMap()["STAGE"]);
         Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveBehaviours().Exists(m => m is csThrowBase seed && seed.name.StartsWith("Skill_SeedBase") && !seed.mIsEnableMove
             && seed.GetInsightTarget().Exists(t => t.GetComponent<csHeroBase>() != null)), 150f, 0.05f));
         Assert.Empty(EngineLoop.Exceptions);
