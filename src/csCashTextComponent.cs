@@ -24,7 +24,7 @@ public class csCashTextComponent : MonoBehaviour
         }
         else if (mCashType == csCashItemInfoManager.CashStateType.CashStateType_HONOR)
         {
-            BigInteger cash = csCashItemInfoManager.GetInstance().GetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEM, false);
+            BigInteger cash = csCashItemInfoManager.GetInstance().GetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_HONOR, false);
             RefreshText(csCashItemInfoManager.CashStateType.CashStateType_HONOR, cash);
         }
         else
