@@ -134,7 +134,7 @@ public class csCharacterMove : MonoBehaviour
 
         bool isG = (_characterController.collisionFlags & CollisionFlags.Below) != 0;
 
-        if (isG)
+        if (isG && amountToMove.y <= 0)
         {
             // A small steady downward push keeps the controller touching the ground so Below stays
             // set.
