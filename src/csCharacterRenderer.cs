@@ -149,6 +149,9 @@ public class csCharacterRenderer : MonoBehaviour {
     {
         //모든 코루틴을 종료
         StopAllCoroutines();
+        mIsCoroutineAttacking = false;
+        mIsCoroutineWalking = false;
+        mWalkCoroutine = null;
 
         mCurrentAnimState = AnimState.AnimState_Idle;
 
@@ -218,7 +221,7 @@ public class csCharacterRenderer : MonoBehaviour {
 
         AnimIdle();
 
-        // Cleared only after AnimIdle, so walk frames stay frozen until the attack sprite sequence
+        // Cleared again after AnimIdle, so walk frames stay frozen until the attack sprite sequence
         // has fully played.
         mIsCoroutineAttacking = false;
 
