@@ -125,10 +125,10 @@ public class csHPBase : MonoBehaviour {
 		if (IsDIE())
 			return;
 
-        // _value is a percentage. The amount goes through double and the fraction is cut off as
-        // text: max 999 at 10% gives 99.9, so 99.
-        double _recoveryValue = double.Parse(mMaxHp.ToString()) * _value / 100f;
-	    string _returnValue = _recoveryValue.ToString();
+        // _value is a percentage. The amount goes through double and the fraction is cut off:
+        // max 999 at 10% gives 99.9, so 99.
+        double _recoveryValue = double.Parse(mMaxHp.ToString(), System.Globalization.CultureInfo.InvariantCulture) * _value / 100f;
+	    string _returnValue = System.Math.Truncate(_recoveryValue).ToString("F0", System.Globalization.CultureInfo.InvariantCulture);
         if (_returnValue.Contains("."))
             _returnValue = _returnValue.Split(new char[] { '.' })[0];
         BigInteger _recoveryValue2 = new BigInteger(_returnValue, 10);
