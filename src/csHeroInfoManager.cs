@@ -797,7 +797,7 @@ public class csHeroInfoManager
 		
 		int _count = 3;
 		
-		if(_team == 20)
+		if(_currentSelectPartyTeam == 20)
 		{
 			_count = 6;
 		}
