@@ -31,7 +31,6 @@ public class csHeroInfoModel : MonoBehaviour
         Dictionary<string, string> _returnValue = new Dictionary<string, string>();
 
         _returnValue = csHeroInfoManager.GetHeroInfo_Table(_heroKey);
-        string _test = _returnValue[string.Empty];
-        return null;
+        return _returnValue;
     }
 }
