@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Advertisements;
 
@@ -72,10 +73,10 @@ public class csInappItemController : MonoBehaviour
 			csTimerCheckedUtill.GetInstance().mPremiumEndTime = _currentServerTime;
 
 			csPlayerSecure.GetInstance().SetString("PremiumCard_Date", csPlayerSecure.GetInstance().GetString("ServerDate"));
-			// The end date is the stored ServerDate plus 14 days. Its short date string is split
+			// The end date is the stored ServerDate plus 14 days. Its M/d/yyyy string is split
 			// on '/' and reordered as part 2, part 0, part 1, so "a/b/c" becomes "c-a-b".
 			DateTime _serverDate = DateTime.Parse(csPlayerSecure.GetInstance().GetString("ServerDate"));
-			string _serverCafeDayEnd = _serverDate.AddDays(14).ToShortDateString();
+			string _serverCafeDayEnd = _serverDate.AddDays(14).ToString("M/d/yyyy", CultureInfo.InvariantCulture);
 			string[] _serverdateSpilit = _serverCafeDayEnd.Split('/');
 			_serverCafeDayEnd = _serverdateSpilit[2] + "-" + _serverdateSpilit[0] + "-" + _serverdateSpilit[1];
 
