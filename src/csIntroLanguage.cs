@@ -26,9 +26,12 @@ public class csIntroLanguage : MonoBehaviour {
         // The language is always set to "kr" here, overwriting any stored choice.
         csPlayerSecure.GetInstance().SetString("CURRENT_PLAYER_LANGUAGE","kr");
 
-        // Reads three characters after the first '-' in the OS string as the API level; a string
-        // without that layout makes int.Parse throw.
-        int apiLevel = int.Parse(SystemInfo.operatingSystem.Substring(SystemInfo.operatingSystem.IndexOf("-")+1 ,3));
+        // Reads up to three characters after the first '-' in the OS string as the API level; a
+        // string without that layout leaves it at 0.
+        string os = SystemInfo.operatingSystem;
+        int dash = os.IndexOf("-");
+        int apiLevel = 0;
+        if( dash >= 0 ) int.TryParse(os.Substring(dash+1, Mathf.Min(3, os.Length-dash-1)), out apiLevel);
         Debug.Log("ApiLevel === "+ apiLevel.ToString());
         if( apiLevel >= 23 ){
             csNativePluginManager.GetInstance().CheckPermission(csNativePluginManager.AndroidPermission.AndroidPermission_GetAccount);

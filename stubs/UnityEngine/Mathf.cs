@@ -10,5 +10,6 @@ namespace UnityEngine
         public static float Cos(float f) => MathF.Cos(f);
         public static float Pow(float f, float p) => MathF.Pow(f, p);
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
+        public static int Min(int a, int b) => Math.Min(a, b);
     }
 }
