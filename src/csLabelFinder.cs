@@ -117,7 +117,7 @@ public class csLabelFinder : MonoBehaviour
             
 
 
-            // Unlike FindTransform, direct children with csUILabelChangeText are not relabeled
+            // Like FindTransform, direct children with csUILabelChangeText are relabeled
             // here.
             FindTransform(parent, _local);
            
@@ -134,6 +134,12 @@ public class csLabelFinder : MonoBehaviour
                         Debug.Log( textMesh.gameObject.name + "---->>" +textMesh.text );
                         itemCount++;
                     }
+                }
+
+                csUILabelChangeText find = parent.GetComponent<csUILabelChangeText>();
+                if (find)
+                {
+                    textMesh.text = LO.GlobalString(find.mStringKey, _local);
                 }
 
 
