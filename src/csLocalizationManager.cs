@@ -13,9 +13,13 @@ public class csLocalizationManager : MonoBehaviour
     public static csLocalizationManager _instance = null;
 
     /// <summary>
-    /// Loads and instantiates the "Texts/KO" resource when constructed.
+    /// Loads and instantiates the "Texts/KO" resource when awakened.
     /// </summary>
     private csLocalizationManager()
+    {
+    }
+
+    private void Awake()
     {
         string locFilePath = "Texts/KO";
         Instantiate(Resources.Load(locFilePath));
@@ -25,8 +29,9 @@ public class csLocalizationManager : MonoBehaviour
     {
         if (_instance == null)
         {
-            // Created with new, not attached to a GameObject.
-            _instance = new csLocalizationManager();
+            // Attached as a component to a new GameObject.
+            GameObject go = new GameObject("csLocalizationManager");
+            _instance = go.AddComponent<csLocalizationManager>();
         }
 
         return _instance;
