@@ -938,6 +938,24 @@ public class csMailPopupController : csPopupBase
 					}
 				}
 			}
+			else
+			{
+				this.mLodingObj.SetActive(false);
+				this.mIsPlay = false;
+				this.mReLoadState = true;
+				this.mRefreshState = false;
+				if (this.mAllGetState)
+				{
+					this.mServerMailIndex++;
+					this.NextServerMailGet();
+				}
+				else
+				{
+					this.ShowGetPopup();
+					this.mReLoadTime = 10f;
+					this.RefreshList();
+				}
+			}
 		}
 	}
 	public IEnumerator DeleteSend()
@@ -1006,6 +1024,24 @@ public class csMailPopupController : csPopupBase
 					this.mReLoadTime = 10f;
 					this.RefreshList();
 				}
+			}
+		}
+		else
+		{
+			this.mLodingObj.SetActive(false);
+			this.mIsPlay = false;
+			this.mReLoadState = true;
+			this.mRefreshState = false;
+			if (this.mAllGetState)
+			{
+				this.mServerMailIndex++;
+				this.NextServerMailGet();
+			}
+			else
+			{
+				this.ShowGetPopup();
+				this.mReLoadTime = 10f;
+				this.RefreshList();
 			}
 		}
 	}
