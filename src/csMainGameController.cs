@@ -796,7 +796,10 @@ public class csMainGameController : csGameController
 			csPlayerSecure.GetInstance ().SetJsonObject ("EquipItem_NEW_PidList",equipItemPidList);
 			
 			//InItem_New_AutoIncrement_PID
-			csPlayerSecure.GetInstance ().SetString ("Item_New_AutoIncrement_PID",updatedEquipItemPidList[updatedEquipItemPidList.Count-1].ToString ());
+			if(updatedEquipItemPidList.Count>0)
+			{
+				csPlayerSecure.GetInstance ().SetString ("Item_New_AutoIncrement_PID",updatedEquipItemPidList[updatedEquipItemPidList.Count-1].ToString ());
+			}
 			
 			//완료
 			csPlayerSecure.GetInstance().SetString ("Update_06_18_Equip_Pid","Y");
