@@ -254,11 +254,11 @@ public class csMineController : csGameController
 	
 	public void MoveEnd(GameObject _obj)
 	{
-		// This looks up a flag equal to whether _obj is non-null, not _obj's own slot, so a
-		// non-null _obj frees the first point still held.
-		int index = mTargetState.IndexOf((_obj != null));
+		// Frees the slot of the target point _obj; an unknown or null _obj frees nothing.
+		int index = mTargetPoint.IndexOf(_obj);
 		
-		mTargetState[index] = false;
+		if(index >= 0 && index < mTargetState.Count)
+			mTargetState[index] = false;
 	}
 	
 	public void ButtonActionHome()
