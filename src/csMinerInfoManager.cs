@@ -166,6 +166,13 @@ public class csMinerInfoManager : MonoBehaviour {
 		}
 
 		// 뽑힌 리스트에서 랜덤 헤로돌이
+		if(_curUseList.Count == 0)
+		{
+			csMinerInfoManager.RandomMinerKeyList( _curUseList, _curGradeKey );
+			
+			return csMinerInfoManager.mMinerGetState;
+		}
+		
 		int _pickHero = Random.Range( 0, _curUseList.Count );
 
 		string _curPickHeroKey = _curUseList[ _pickHero ];
