@@ -2156,7 +2156,7 @@ public class csNewCharacterController : csHeroBase
 		this.TryToAttack (true);
 
 		// 투척 스킬 데이터.
-		Dictionary<string, string> echoDataContainor = CreateInfoThrowSkillType ("Skill_11");
+		Dictionary<string, string> echoDataContainor = CreateInfoThrowSkillType ("Skill_13");
 
 		// 투척 스킬.
 		csSkillEffectManager.ShowSkill_13 (this.gameObject, "Skill_drill_Ice", (csThrowBase.Direction)((this.Body.transform.localScale.x > 0) ? (int)csThrowBase.Direction.Direction_Right : (int)csThrowBase.Direction.Direction_Left), echoDataContainor);
@@ -2207,7 +2207,7 @@ public class csNewCharacterController : csHeroBase
 		csPlayerController echoController = csPlayerController.GetInstance ();
 
 		// 플레이어 늑대 의사 드루이드.
-		List<GameObject> containor = echoController.GetAllPlayerCharacter (true);
+		List<GameObject> containor = new List<GameObject> ();
 
 		Dictionary<string, string> mapData = csStageController.GetSelectMap ();
 
