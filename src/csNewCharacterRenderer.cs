@@ -36,6 +36,8 @@ public class csNewCharacterRenderer : MonoBehaviour
 
 		csSpriteRESManager.GetInstance().InitLoadCharSprite(_charKey);
 
+		mCustomHeroInfoContainer.Clear();
+
 		if ( mCharKey == "Hero_56" || mCharKey == "Hero_59" || mCharKey == "Hero_61" ) 
 		{
 			InitCustomHeroInfo(mCharKey);
@@ -59,6 +61,9 @@ public class csNewCharacterRenderer : MonoBehaviour
 
 		// This stops any earlier loop so that only one walk coroutine updates the sprite.
 		StopAllCoroutines();
+
+		mIsCoroutineAttacking = false;
+		mCurrentAnimState = AnimState.AnimState_Idle;
 
 		StartCoroutine(CoAnimWalk());
 	}
