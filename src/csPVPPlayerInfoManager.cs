@@ -130,7 +130,7 @@ public class csPVPPlayerInfoManager : MonoBehaviour {
 			_useList.Add( _mainKey );
 		}
 		
-		for(int i=0;i<5;i++)
+		for(int i=0;i<5 && _allList.Count > 0;i++)
 		{
 			int _rand = Random.Range( 0, _allList.Count );
 			
