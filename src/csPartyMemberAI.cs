@@ -325,10 +325,11 @@ public class csPartyMemberAI : csHeroBase
                     } else if(thrownType == "Skill_SueAtk") {
                         // The area skills pick the nearest monster inside the facing box of
                         // mAttackRange, which can differ from mTargetObject. With nothing in the
-                        // box they return early, skipping the re-attack scheduling below.
+                        // box they poll again in 0.1s instead of the re-attack scheduling below.
                         List<GameObject> targetMonsters = GetEnableAttackInsight("Monster", mAttackRange);
                         if(targetMonsters.Count == 0) {
                             Debug.Log("이펙트 공격 할 몬스터가 없다.");
+                            Invoke("DetectTarget", 0.1f );
                             return;
                         }
                         if(targetMonsters.Count > 1) {
@@ -359,6 +360,7 @@ public class csPartyMemberAI : csHeroBase
                         List<GameObject> targetMonsters = GetEnableAttackInsight("Monster", mAttackRange);
                         if(targetMonsters.Count == 0) {
                             Debug.Log("이펙트 공격 할 몬스터가 없다.");
+                            Invoke("DetectTarget", 0.1f );
                             return;
                         }
                         if(targetMonsters.Count > 1) {
