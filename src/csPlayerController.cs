@@ -98,7 +98,7 @@ public class csPlayerController : MonoBehaviour {
             {
                 // A hero saved with 0 HP from an earlier stage is not spawned. It is still
                 // recorded in its slot as DIE so it can be revived.
-                if (mPlayedMemberInfo.ContainsKey(_heroKey + "_HP") && int.Parse(mPlayedMemberInfo[_heroKey + "_HP"]) == 0)
+                if (mPlayedMemberInfo.ContainsKey(_heroKey + "_HP") && double.Parse(mPlayedMemberInfo[_heroKey + "_HP"]) == 0)
                 {
                     mJoinCharInfo["SLOT_" + (i + 1).ToString()] = _heroKey;
                     mJoinCharInfo["SLOT_" + (i + 1).ToString() + "_STATE"] = "DIE";
