@@ -745,7 +745,7 @@ public class csPlayerMove : MonoBehaviour
                 }
             }
 
-            if( AIMoveType.AIMoveType_NextMap == mCurrentMoveType )
+            else if( AIMoveType.AIMoveType_NextMap == mCurrentMoveType )
             {
                 mCurrentMoveType = AIMoveType.AIMoveType_Idle;
 
