@@ -20,6 +20,8 @@ public class csPopupBeginerrControlller : csPopupBase
     {
         SetPopup(_popup);
         RefrehsList();
+        CancelInvoke("BeginerTimer");
+        TimeSetting();
     }
 
     private void TimeSetting()
