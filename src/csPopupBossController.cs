@@ -694,8 +694,7 @@ public class csPopupBossController : csPopupBase
 		}
 		else if( _tag == "NoPartyBattle" )
 		{
-			// Same entry steps as the confirmed path in ButtonActionDungeonEnter, except no daily
-			// quest count is added.
+			// Same entry steps as the confirmed path in ButtonActionDungeonEnter.
 			Dictionary<string, string> mTempHeroInfo = new Dictionary<string, string>();
 			
 			//전투원 state 가 ready 일 경우 -> noraml로
@@ -718,6 +717,9 @@ public class csPopupBossController : csPopupBase
 			
 			//시작하는 맵 key
 			csPlayerSecure.GetInstance().SetString("Start_Boss_Map", "boss_dun_" + mCurrentStage.ToString().PadLeft(2, '0'));
+			
+			//퀘스트 카운트
+			csQuestManager.AddQuestCount("dayquest_04", 1);
 			
 			//맵 정보
 			csStageController.SetSelectMap("BOSS", "boss_dun_" + mCurrentStage.ToString().PadLeft(2, '0'), "NORMAL");
