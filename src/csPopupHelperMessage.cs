@@ -43,16 +43,15 @@ public class csPopupHelperMessage : csPopupBase {
     }
 
     /// <summary>
-    /// Reveals the front message one character per call, meant to run every 0.01 s. Returns true
-    /// only when the queue is empty; a fully shown message returns false, so the caller keeps
+    /// Reveals the current message one character per call, meant to run every 0.01 s. Returns true
+    /// only when no message is current; a fully shown message returns false, so the caller keeps
     /// polling.
     /// </summary>
     public bool TryToShowString()
     {
         Text _label = mMessageLabel;
-        if (mMessageContainer.Count > 0)
+        if (!string.IsNullOrEmpty(mCurrentString))
         {
-            mCurrentString = mMessageContainer[0];
             // Progress is read back from the label itself, so clearing the label restarts the
             // reveal from the first character.
             tempString = _label.text;           
@@ -152,6 +151,7 @@ public class csPopupHelperMessage : csPopupBase {
 		if (mMessageContainer.Count > 0)
 		{
 			string text = mMessageContainer[0];
+            mCurrentString = text;
             
 			mMessageContainer.RemoveAt(0);
 
@@ -163,6 +163,7 @@ public class csPopupHelperMessage : csPopupBase {
         }
 		else
 		{
+            mCurrentString = string.Empty;
             mMessageLabel.gameObject.SetActive(false);
             PopupClose();
 		}
