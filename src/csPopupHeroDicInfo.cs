@@ -50,6 +50,7 @@ public class csPopupHeroDicInfo : MonoBehaviour {
     public GameObject mSkillEmptyText;
 
     private int mSkillCount;
+    private int mSkillOffset;
 
     private string mHeroKey = string.Empty;
     private List<string> mSkillKey = new List<string>();
@@ -90,9 +91,8 @@ public class csPopupHeroDicInfo : MonoBehaviour {
         mHeroInt.text = info["int"];
         mHeroCon.text = info["con"];
 
-        // Active skills are added to mSkillKey first, but only passive skills are counted. In the
-        // non-main-hero layouts, index i therefore refers to the i-th active key when any actives
-        // exist.
+        // Active skills are added to mSkillKey first, but only passive skills are counted. The
+        // non-main-hero layouts therefore read from mSkillOffset, past the active keys.
         int pSkillC = 0;
         // The table marks an absent skill with the literal string "NULL", not an empty value.
         if (info["askill1"] != "NULL")
@@ -134,6 +134,7 @@ public class csPopupHeroDicInfo : MonoBehaviour {
         }
 
         mSkillCount = pSkillC;
+        mSkillOffset = mSkillKey.Count - pSkillC;
 
         // Main heroes always use the 8-slot layout, and pSkillC = 0 picks mSkillTypeList[0] as
         // that layout.
@@ -141,6 +142,7 @@ public class csPopupHeroDicInfo : MonoBehaviour {
         {
             pSkillC = 0;
             mSkillCount = 8;
+            mSkillOffset = 0;
         }
 
         if (mSkillCount > 0)
@@ -196,7 +198,7 @@ public class csPopupHeroDicInfo : MonoBehaviour {
         for (int i = 0; i < mSkillCount; ++i)
         {
             mSkill_5_Image[i].sprite = csSpriteRESManager.GetInstance().
-                GetSprite(csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Skill, mSkillKey[i], "icon"));
+                GetSprite(csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Skill, mSkillKey[mSkillOffset + i], "icon"));
             mSkill_5_Level[i].text = "<size=18>LV</size>.1";
         }
     }
@@ -206,7 +208,7 @@ public class csPopupHeroDicInfo : MonoBehaviour {
         for (int i = 0; i < mSkillCount; ++i)
         {
             mSkill_4_Image[i].sprite = csSpriteRESManager.GetInstance().
-                GetSprite(csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Skill, mSkillKey[i], "icon"));
+                GetSprite(csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Skill, mSkillKey[mSkillOffset + i], "icon"));
             mSkill_4_Level[i].text = "<size=18>LV</size>.1";
         }
     }
@@ -216,7 +218,7 @@ public class csPopupHeroDicInfo : MonoBehaviour {
         for (int i = 0; i < mSkillCount; ++i)
         {
             mSkill_3_Image[i].sprite = csSpriteRESManager.GetInstance().
-                GetSprite(csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Skill, mSkillKey[i], "icon"));
+                GetSprite(csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Skill, mSkillKey[mSkillOffset + i], "icon"));
             mSkill_3_Level[i].text = "<size=18>LV</size>.1";
         }
     }
@@ -226,7 +228,7 @@ public class csPopupHeroDicInfo : MonoBehaviour {
         for (int i = 0; i < mSkillCount; ++i)
         {
             mSkill_2_Image[i].sprite = csSpriteRESManager.GetInstance().
-                GetSprite(csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Skill, mSkillKey[i], "icon"));
+                GetSprite(csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Skill, mSkillKey[mSkillOffset + i], "icon"));
             mSkill_2_Level[i].text = "<size=18>LV</size>.1";
         }
     }
@@ -234,7 +236,7 @@ public class csPopupHeroDicInfo : MonoBehaviour {
     void Refresh1()
     {
         mSkill_1_Image.sprite = csSpriteRESManager.GetInstance().
-                GetSprite(csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Skill, mSkillKey[0], "icon"));
+                GetSprite(csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Skill, mSkillKey[mSkillOffset], "icon"));
         mSkill_1_Level.text = "<size=18>LV</size>.1";
     }
 
@@ -244,9 +246,9 @@ public class csPopupHeroDicInfo : MonoBehaviour {
     public void ButtonActionSkillInfo(int _index)
     {
         csBGMManager.PlayEffect("Sound_Button00");
-        if (mSkillKey.Count > _index)
+        if (mSkillKey.Count > mSkillOffset + _index)
         {
-            mSkillInfo.ShowHeroSkillInfo(mSkillKey[_index]);
+            mSkillInfo.ShowHeroSkillInfo(mSkillKey[mSkillOffset + _index]);
         }
     }
 }
