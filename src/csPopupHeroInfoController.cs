@@ -185,7 +185,7 @@ public class csPopupHeroInfoController : csPopupBase
             }
 
             // This is -1 if the key is not in the list. The arrow buttons then start from -1, so
-            // the right arrow goes to 0 and the left arrow moves to -2 and throws.
+            // the right arrow goes to 0 and the left arrow wraps to the last entry.
             mSelectHeroIndex = mHeroKeyList.IndexOf(mHeroKey);
         }
 
@@ -324,7 +324,7 @@ public class csPopupHeroInfoController : csPopupBase
         mHeroImage.sprite = csSpriteRESManager.GetInstance().GetSprite(mXmlInfo["icon"]);
         mGradeImage.sprite = csSpriteRESManager.GetInstance().GetSprite(csStringUtill.GradeConverterIcon(mXmlInfo["grade"]));
 
-        // The super effect is only switched on here. It is never switched off in this method, and
+        // The super effect is switched on or off here to match the hero, and
         // InfoEffState also reads mSuperState.
         int superReinforceLev = int.Parse(mHeroInfo["SuperReinforceLEV"]);
         if (superReinforceLev >= 1)
@@ -335,6 +335,7 @@ public class csPopupHeroInfoController : csPopupBase
         else
         {
             mSuperState = false;
+            mSuperEff.SetActive(false);
         }
     }
 
@@ -1235,7 +1236,7 @@ public class csPopupHeroInfoController : csPopupBase
     public void ButtonActionLeftHero()
     {
         csBGMManager.PlayEffect("Sound_Button00");
-        if (mSelectHeroIndex == 0)
+        if (mSelectHeroIndex <= 0)
         {
             mSelectHeroIndex = mHeroKeyList.Count - 1;
         }
