@@ -106,15 +106,15 @@ public class csPopupHeroInfoSkill : csEventListener {
 
 		// Key order is active skills, then passive skills; the Refresh layouts depend on this
 		// order for cover and unlock rules.
-		if(mXmlInfo["askill1"] != "NULL")
+		if(mHeroInfoController.mIsMain && mXmlInfo["askill1"] != "NULL")
 		{
 			mSkillKey.Add("askill1_Info");
 		}
-		if(mXmlInfo["askill2"] != "NULL")
+		if(mHeroInfoController.mIsMain && mXmlInfo["askill2"] != "NULL")
 		{
 			mSkillKey.Add("askill2_Info");
 		}
-		if(mXmlInfo["askill3"] != "NULL")
+		if(mHeroInfoController.mIsMain && mXmlInfo["askill3"] != "NULL")
 		{
 			mSkillKey.Add("askill3_Info");
 		}
@@ -145,8 +145,8 @@ public class csPopupHeroInfoSkill : csEventListener {
 			mSkillKey.Add("pskill5_Info");
 		}
 
-		// Only passive skills are counted here, so the active skills added to mSkillKey do not
-		// change the layout count.
+		// Only passive skills are counted here: the layouts below the main hero's hold passive
+		// skills alone, so a non-main hero's active skills are not added above.
 		mSkillCount				= _pskillCount;
 
 		// The main hero always uses the 8-slot layout and shows the type panel for index 0.
