@@ -139,6 +139,8 @@ public class csPopupHeroSettingController : csPopupBase {
 		// Rows the scroll view is set up with; at five heroes per row this shows up to 65 heroes,
 		// and the row component ignores rows at or past this count.
 		mListOpenIndex = 13;
+		// Set before any list reload, so the cells are built in the current mode.
+		mIsMain = _main;
 		// Must run before the scroll view reload, since it rebuilds mPartyBattleKey that the cells
 		// read for their in-battle state.
 		ButtonActionTeamSet(mSelectTeamIndex);
@@ -146,10 +148,6 @@ public class csPopupHeroSettingController : csPopupBase {
 		mScrollView.Setup(mListOpenIndex);
 		
 		mScrollView.PumbaAllReload();
-		
-		// Set after the list reload, so cells built above still see the previous mode until the
-		// next reload.
-		mIsMain = _main;
 
 		if (_main == true) {
 			mMainInfo.SetActive(true);
