@@ -264,14 +264,14 @@ public class csPopupItemCollectionSet : csEventListener {
 
 
             //기본 능력치는 고정 값 계산으로 계산하도록 처리
-            if (tempMainName != "equip_stat_att_base")
+            if (tempList.Count == 0 && tempMainName != "equip_stat_att_base")
             {
                 addValue = float.Parse(equipData["main_value_inc"]);
 
                 //강화레벨 적용
                 tempList.Add((float.Parse(equipInfo["main_value"]) + (addValue * itemLev)));
             }
-            else
+            else if (tempList.Count == 0)
             {
                 addValue = float.Parse(equipData["main_value_inc"].Split(':')[0]);
 
