@@ -94,10 +94,7 @@ public class csPopupItemMakeController : csEventListener
             mSetItemPid = string.Empty;
         }
 
-        if (mLegendItemPid.Count == 0)
-        {
-            LegendItemPidSetting();
-        }
+        LegendItemPidSetting();
 
         // Cancels any running countdown so RefreshPopup does not start a second Invoke chain.
         if (IsInvoking("RefreshMakingTImer"))
