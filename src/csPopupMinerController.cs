@@ -74,7 +74,7 @@ public class csPopupMinerController : csEventListener
 		// throws.
 		int		_maxGold = int.Parse( _valueString );
 
-		mMineGoldText.text = _gold.ToString() + " <color=E4D9C2FF>/ " + _maxGold.ToString() + "G</color>";
+		mMineGoldText.text = _gold.ToString() + " <color=#E4D9C2FF>/ " + _maxGold.ToString() + "G</color>";
 
 		// Three wagon states: full at or above the cap, partly filled from 1 gold, empty otherwise
 		// with the collect button hidden.
