@@ -131,6 +131,7 @@ public class csPopupMinerList : csPopupBase
                     csStringUtill.GradeConverterIcon(csTableManager.GetInstance().GetTableDataValue(csTableManager.TABLEKEY.TABLEKEY_Miner,mMinerKeyList[i],"grade")));
 
                 mMinerUse[i].sprite = mMinerImage[i].sprite;
+                mMinerUse[i].gameObject.SetActive(false);
 
                 int tSlotIndex = csMinerInfoManager.GetMinerSlotIndex(mMinerKeyList[i]);
                 // A non-negative slot index means the miner is placed; its level label is stored
