@@ -43,7 +43,7 @@ public class csPopupPlayGetRewardController : csPopupBase
             tGold += (int)(tGold * tDestinyGold);
         }
 
-        mGetGold.text = csStageController.mGetGold.ToString() + "<color=C0AD8DFF> / " + tGold + "</color>";
+        mGetGold.text = csStageController.mGetGold.ToString() + "<color=#C0AD8DFF> / " + tGold + "</color>";
 
         var tStage = csStageController.GetSelectMap();
         var tType = tStage["TYPE"];
