@@ -175,13 +175,14 @@ public class csPopupPvpController : csPopupBase
 		else if (_tag == "ChangeEnemy")
 		{
 			int itemCountCashInt = csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE);
-			// The swap costs 10 free gems. The gems are taken before the request is sent, so a
-			// failed request still spends them.
+			// The swap costs 10 free gems. The gems are taken before the request is sent and given
+			// back if it fails.
 			if (itemCountCashInt >= 10)
 			{
 				csCashItemInfoManager.GetInstance().SubItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE, (BigInteger)10, false);
 				// Battle stays blocked (see ButtonActionBattleReady) until the new opponent has
 				// been parsed and shown.
+				bool battleState = this.mBattleState;
 				this.mBattleState = false;
 				this.RefreshCash();
 				csSolrofenHttpManager.GetInstance().PvpEnemyInfo(delegate(JSONObject _result, csSolrofenHttpManager.ResponseStatus _state)
@@ -264,6 +265,12 @@ public class csPopupPvpController : csPopupBase
 						csPVPPlayerInfoManager.GetInstance().SetHeroInfoContainer(this.mEnemyHeroInfo, "ENERMY");
 						this.mBattleState = true;
 						this.RefreshPvP();
+					}
+					else
+					{
+						csCashItemInfoManager.GetInstance().AddItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE, (BigInteger)10);
+						this.RefreshCash();
+						this.mBattleState = battleState;
 					}
 				}, string.Empty);
 			}
@@ -833,6 +840,7 @@ public class csPopupPvpController : csPopupBase
 					// An unranked player gets Hero_56 in slot 0 of party 20, with 8000 points and
 					// 100% percentile, so RefreshPvP has every key it reads.
 					csHeroInfoManager.SetKeyPartyHeroSlot(20, 0, "Hero_56");
+					this.mUserInfo.Clear();
 					this.mUserInfo.Add("MAIN_HERO", "Hero_56");
 					this.mUserInfo.Add("NICK", csPlayerSecure.GetInstance().GetString("CURRENT_USER_NICKNAME_INGAME"));
 					this.mUserInfo.Add("WANTED", "8000");
