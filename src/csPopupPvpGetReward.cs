@@ -38,8 +38,8 @@ public class csPopupPvpGetReward : MonoBehaviour
             k[0] = "GemFree";
             gemFree = 20;
             item = 1;
-            c.Add("50");
-            c.Add("3");
+            c.Add("20");
+            c.Add("1");
         }
         else if (userGrade == 2)
         {
