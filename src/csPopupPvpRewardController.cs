@@ -311,6 +311,11 @@ public class csPopupPvpRewardController : csPopupBase
                                         EnemyInfo.Add(hero[i].ToDictionary());
                                     }
                                 }
+                                else
+                                {
+                                    GoToVillage();
+                                    return;
+                                }
                             }
                             else
                             {
