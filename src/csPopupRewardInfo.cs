@@ -211,6 +211,7 @@ public class csPopupRewardInfo : csEventListener
         // interval to 0.05s.
         mTime = 1.0f;
         mUpdateTIme = 0.0f;
+        mExpEffState = false;
         mUpdateState = true;
 
     }
@@ -223,6 +224,7 @@ public class csPopupRewardInfo : csEventListener
     /// </summary>
     void AddItemSetting(Image _itemImage, Text _grade, float _gem)
     {
+        _itemImage.gameObject.SetActive(true);
         float gemFreePer = Random.Range( 0.0f, 100.0f);
         if(gemFreePer < _gem)
         {
@@ -498,7 +500,7 @@ public class csPopupRewardInfo : csEventListener
             }
 
             //현재 맥스 스테이지 키
-            string beforeStage = csPlayerSecure.GetInstance().GetString(_map.ToString() + "_MAX_STAGE_LEVEL");
+            string beforeStage = csPlayerSecure.GetInstance().GetString("MAX_STAGE_LEVEL_" + _map.ToString());
             if(beforeStage == string.Empty)
             {
                 beforeStage = "1";
