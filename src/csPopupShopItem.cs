@@ -35,6 +35,7 @@ public class csPopupShopItem : csEventListener
     public void ShowShopItem(string _type)
     {
         mType = _type;
+        CancelInvoke("EquipTimeSetting");
         // The tab name picks the method by string: "PvpShop", "Cash", "Ad" or "Equip" plus
         // "Refresh". Any other value matches no method, so nothing refreshes. The call goes
         // through Unity's invoke scheduler rather than running inside this call.
