@@ -758,7 +758,11 @@ public class csPopupShopItemList : csEventListener
 				}
 				else
 				{
+					num--;
+					csPlayerSecure.GetInstance().SetString("Ad_Item_Count_" + mItemIndex, num.ToString());
 					csPopupController.GetPopupController().ShowSystemPopup("Text1023");
+					RefreshListItem(mType, mItemIndex);
+					return;
 				}
 			}
 			else if (@string == "Stat")
