@@ -73,16 +73,15 @@ public class csPopupStoryConversation : csPopupBase
 	}
 
 	/// <summary>
-	/// Reveals one more character of the front message per call. It returns false while messages
-	/// remain, and true once the queue is empty.
+	/// Reveals one more character of the current message per call. It returns false while a message
+	/// is shown, and true once none remains.
 	/// </summary>
 	public bool TryToShowString()
 	{
 
 		Text		msgLabel = ( Text )this.mMessageLabel ;
-		if( this.mMessageContainer.Count > 0 )
+		if( this.mCurrentString.Length > 0 )
 		{
-			this.mCurrentString = this.mMessageContainer[ 0 ].mMessage ;
 			this.tempString = msgLabel.text ;
 
 			if( this.tempString.Length < this.mCurrentString.Length )
@@ -187,6 +186,7 @@ public class csPopupStoryConversation : csPopupBase
 
 
 			string showMessage = showData.mMessage ;
+			this.mCurrentString = showMessage ;
 
 			// Removes the message before it is displayed, so each tap moves on to the next entry.
 			this.mMessageContainer.RemoveAt( 0 ) ;
@@ -200,6 +200,7 @@ public class csPopupStoryConversation : csPopupBase
 		else
 		{
 			this.mMessageLabel.gameObject.SetActive( false ) ;
+			this.mCurrentString = string.Empty ;
 			// Once the queue is empty, the next tap closes the popup.
 			this.PopupClose();
 		}
