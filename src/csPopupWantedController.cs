@@ -624,8 +624,8 @@ public class csPopupWantedController : csPopupBase
             }
 
             // The stored start is moved forward by whole periods, so the next open still sees the
-            // partial period. Example: now 2500 and 300 remaining gives a new start of 2200.
-            mMoveServerTime = currentTime - mRemainingTime;
+            // partial period. Example: now 2500 and 300 s carried over gives a new start of 2200.
+            mMoveServerTime = currentTime - compareTime;
 
             // The new start is saved only when at least one move was refilled. Otherwise the saved
             // value is already the start of the running period.
