@@ -105,6 +105,8 @@ public class csPopupWantedRewardController : csPopupBase
 		if (_clear == "Y" || mWantedKey.Contains("monster"))
 		{
 			mIncomObj.SetActive(false);
+			mBoxOpenAnim = false;
+			mIncomeBox.SetActive(false);
 
 			if (mWantedKey.Contains("monster"))
 			{
