@@ -33,6 +33,7 @@ public class csSkill_Throw_02_Custom : csThrowBase {
 
         // Must come after the custom values so the base setup runs with them in place.
         this.InitAndShot(_OwnerObject, _beginPos, _range, _direction, _info);
+        mSpeed = _defaultSpd;
     }
 
 
