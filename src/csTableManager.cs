@@ -181,6 +181,12 @@ public class csTableManager : MonoBehaviour
 		
 		yield return www;
 		
+		if( !string.IsNullOrEmpty( www.error ) )
+		{
+			Debug.LogError("DIC " + _fileName + " : " + www.error);
+			yield break;
+		}
+		
 		mTableDataContainer[_tableKey] = CreateDictionaryData( www.text );
 		Debug.Log("DIC "+ _fileName);
 	}
@@ -191,6 +197,12 @@ public class csTableManager : MonoBehaviour
 		
 		yield return www;
 		
+		if( !string.IsNullOrEmpty( www.error ) )
+		{
+			Debug.LogError("DIC " + _fileName + " : " + www.error);
+			yield break;
+		}
+		
 		mListDicContainer[_tableKey] = CreateListDictionaryData( www.text );
 		Debug.Log("List DIC " + _fileName);
 	}
@@ -200,6 +212,12 @@ public class csTableManager : MonoBehaviour
 		WWW www = new WWW("http://tables.example/file_salary_keeper/" + _fileName);
 		
 		yield return www;
+		
+		if( !string.IsNullOrEmpty( www.error ) )
+		{
+			Debug.LogError("DIC " + _fileName + " : " + www.error);
+			yield break;
+		}
 		
 		CreateDictionaryDataHero( www.text );
 		Debug.Log("HERO : "+ _fileName);
