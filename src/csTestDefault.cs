@@ -96,7 +96,7 @@ public class csTestDefault : MonoBehaviour {
 			}
 			else 
 			{
-				if(randomResult >= myPers[i] && randomResult < myPers[i+1])
+				if(randomResult >= myPers[i-1] && randomResult < myPers[i])
 				{
 					resultIndex = i;
 					break;
