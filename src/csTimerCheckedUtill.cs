@@ -89,6 +89,9 @@ public class csTimerCheckedUtill : MonoBehaviour {
     {
         if (mUpdate)
         {
+            if (mPause)
+                GetTime();
+
             float lDiffTime = Time.realtimeSinceStartup - mUpdateTime;
 
             // At most one tick per frame, so a long frame still advances mServerTime by only one
