@@ -64,6 +64,7 @@ public class csUIInGamePartyInfo : csEventListener
 
         // Resets the death flag so a reused slot does not carry over the previous hero's state.
         mIsDie = false;
+        mDieBaseObject.SetActive(false);
 
         SetHeroHPGuage(1f);
 
