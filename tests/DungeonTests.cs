@@ -58,6 +58,27 @@ public class DungeonTests : PlayerTest
         Assert.Empty(EngineLoop.Exceptions);
     }
 
+    /// <summary>A hunt cleared before goes straight to its rewards: the first Next pays no income again.</summary>
+    [Fact]
+    public void ARepeatedWantedHuntPaysNoIncomeAgain()
+    {
+        VillagePlayer(5);
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "str", 600);
+        csHeroInfoManager.AddValueHeroInfo("Hero_56", "con", 600);
+        csPlayerSecure.GetInstance().SetString("wanted_01_Clear_State", "Y");
+        csPopupController.GetPopupController().ShowDungeonSelectPopup();
+        Live<csPopupDungeonSelect>().ButtonActionSelectDungeon("Wanted");
+        csPopupWantedController wanted = Live<csPopupWantedController>();
+        wanted.ButtonActionWantedInfoPopup(0);
+        wanted.mInpoPopup.ButtonActionEnter();
+        Assert.True(Reached("ScenePlayGame"));
+        Assert.True(EngineLoop.RunUntil(() => Live<csPopupWantedRewardController>() != null, 130f, 0.05f));
+        int income = csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_INCOME);
+        Live<csPopupWantedRewardController>().ButtonActionNext();
+        Assert.Equal(income, csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_INCOME));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
     /// <summary>The boss dungeon, played by hand: the main hero enters floor 1 alone, climbs floors until it
     /// falls, the highest floor is recorded, the result pays EXP, and the hero is left recovering.</summary>
     [Fact]
@@ -79,6 +100,21 @@ public class DungeonTests : PlayerTest
         Live<csPopupBossRewardController>().ButtonActionHome();
         Assert.True(Reached("SceneVillage"));
         Assert.Equal("N", csHeroInfoManager.GetHeroInfoValue("Hero_56", "BossBattleState"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>With a free hero left out of the party, the boss dungeon asks first; entering anyway counts
+    /// the daily boss quest as the full-party entry does.</summary>
+    [Fact]
+    public void EnteringTheBossDungeonWithoutAPartyAsksAndCountsTheDailyQuest()
+    {
+        VillagePlayer(10);
+        csHeroInfoManager.AddHeroCount("Hero_01");
+        csPopupController.GetPopupController().ShowBossPopup();
+        Live<csPopupBossController>().ButtonActionDungeonEnter();
+        Live<csPopupNotice>().ButtonActionOk();
+        Assert.True(Reached("ScenePlayGame"));
+        Assert.Equal(1, csQuestManager.GetQuestCount("dayquest_04"));
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -140,19 +176,20 @@ public class DungeonTests : PlayerTest
         Assert.Empty(EngineLoop.Exceptions);
     }
 
-    /// <summary>Wanted move points come back one per ten minutes of server time (1500 s give 2, capped at 10); a
-    /// route longer than the points left is refused.</summary>
+    /// <summary>Wanted move points come back one per ten minutes of server time (1600 s give 2, capped at 10, and
+    /// the 400 s left over keep counting toward the next); a route longer than the points left is refused.</summary>
     [Fact]
     public void WantedMovePointsRegenerateAndLimitTheRoute()
     {
         VillagePlayer(5);
         csPlayerSecure.GetInstance().SetString("Wanted_Move_Count", "1");
         int now = csTimerCheckedUtill.GetInstance().GetTime();
-        csPlayerSecure.GetInstance().SetString("Wanted_Move_ServerTime", (now - 1500).ToString());
+        csPlayerSecure.GetInstance().SetString("Wanted_Move_ServerTime", (now - 1600).ToString());
         csPopupController.GetPopupController().ShowDungeonSelectPopup();
         Live<csPopupDungeonSelect>().ButtonActionSelectDungeon("Wanted");
         csPopupWantedController wanted = Live<csPopupWantedController>();
         Assert.Equal("3", csPlayerSecure.GetInstance().GetString("Wanted_Move_Count"));
+        Assert.Equal((now - 400).ToString(), csPlayerSecure.GetInstance().GetString("Wanted_Move_ServerTime"));
         Assert.Equal("3/10", wanted.mMoveCountText.text);
         wanted.ButtonActionMonsterInfoPopup(7);
         Assert.False(wanted.mMoveNoticePopup.activeSelf);

@@ -73,6 +73,9 @@ public class EventTests : VillagePlayerTest
         EnterVillage();
         Popups.ShowBeginerr();
         csPopupBeginerrControlller beginner = Popup<csPopupBeginerrControlller>();
+        Assert.Equal("24:00:00", beginner.mTimeText.text);
+        EngineLoop.Run(1.1f);
+        Assert.Equal("23:59:59", beginner.mTimeText.text);
         beginner.ButtonActionGet(0);
         Assert.Equal(LO.UILabelString("Text995"), SystemMessage());
         csBeginerrManager.SetBeginerrCount("nebquest_01", 1);

@@ -51,6 +51,20 @@ public class LabMineTests : VillagePlayerTest
         Assert.Empty(EngineLoop.Exceptions);
     }
 
+    /// <summary>A miner done digging frees its own ore point, though another miner still digs at an earlier one.</summary>
+    [Fact]
+    public void AMinerDoneDiggingFreesItsOwnOrePoint()
+    {
+        EnterVillage("SceneMine");
+        csMineController mine = csMineController.GetMineController();
+        GameObject first = mine.GetMoveTarget();
+        GameObject second = mine.GetMoveTarget();
+        mine.MoveEnd(second);
+        Assert.Same(second, mine.GetMoveTarget());
+        Assert.NotSame(first, mine.GetMoveTarget());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
     [Fact]
     public void IdleMinersFillTheWagonUpToTheCapAndTheMineCollectsIt()
     {

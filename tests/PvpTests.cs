@@ -272,6 +272,22 @@ public class PvpTests : PlayerTest
         Assert.Empty(EngineLoop.Exceptions);
     }
 
+    /// <summary>When the server refuses the new match (here the session has expired), the opponent change gives its
+    /// ten gems back and battle stays open.</summary>
+    [Fact]
+    public void ARefusedOpponentChangeGivesTheGemsBack()
+    {
+        csPopupPvpController lobby = Lobby();
+        csCashItemInfoManager.GetInstance().SetItemCountCash(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE, 15);
+        PlayerPrefs.SetString("PlayerAccessToken", "expired");
+        lobby.ButtonActionChangeEnemy();
+        Live<csPopupNoticeCash>().ButtonActionOk();
+        Assert.True(EngineLoop.RunUntil(() => Count(csCashItemInfoManager.CashStateType.CashStateType_GEMFREE) == 15, 5f));
+        lobby.ButtonActionBattleReady(true);
+        Assert.True(lobby.mMyPartyInfoPopup.gameObject.activeSelf);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
     /// <summary>The party screen takes one leader and confirms only a full party; the battle starts only
     /// with a party of six sent and the entry fee in gold.</summary>
     [Fact]

@@ -109,6 +109,7 @@ public class SaveDataTests : LoginFlowTest
         Secure.SetString("Update_05_22_1", "N");
         Secure.SetString("Update_05_08", "N");
         Secure.SetString("TotalLv_Get_State_3", "Y");
+        Secure.SetString("Update_06_18_Equip_Pid", "N");
         SetHeroValue("Hero_56", "LEV", "5");
         SetHeroValue("Hero_56", "HeroEXP", "0");
         ServerData();
@@ -122,6 +123,7 @@ public class SaveDataTests : LoginFlowTest
         Assert.Equal(floor, csHeroInfoManager.GetHeroInfoValue("Hero_56", "HeroEXP"));
         Assert.Equal("Y", Secure.GetString("Update_05_22_1"));
         Assert.Equal("Y", Secure.GetString("Update_05_08_Get_State"));
+        Assert.Equal("Y", Secure.GetString("Update_06_18_Equip_Pid"));
         Assert.True(csHeroInfoManager.GetEnableHeroKeyList(false).Count > 0
             || csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_BOXKEY) >= 3);
         Assert.Empty(EngineLoop.Exceptions);
