@@ -753,7 +753,7 @@ public class csPopupDungeonInventory : csPopupBase
         }
             
 
-        mGoldText.text = csStageController.mGetGold + "<color=C0AD8DFF> / " + gold_max + "</color>";
+        mGoldText.text = csStageController.mGetGold + "<color=#C0AD8DFF> / " + gold_max + "</color>";
         // Index 5 of the per-run item counts is the value shown as the ruby total.
         mRubyText.text = csStageController.mGetItemCount[5].ToString();
     }
