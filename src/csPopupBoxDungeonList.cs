@@ -88,8 +88,8 @@ public class csPopupBoxDungeonList : InfinityBaseItem
 				mReward_3_Img.sprite = csSpriteRESManager.GetInstance().GetSprite( @"Icon_Item_Sheet2" );
 				mReward_3_Count.text = _keyData[@"special_reward_per"] + @"%";
 				
-				// While the special item can still be received, mEnterState blocks entry and Enter
-				// shows a notice.
+				// While the special item cannot be received (the bag is full), mEnterState blocks entry
+				// and Enter shows a notice.
 				if ( csEquipItemManager.IsEnableCashReceiverItem( csCashItemInfoManager.CashStateType.CashStateType_SPELL_20 ) == true )
 					mEnterState = false;
 			}
