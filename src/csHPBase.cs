@@ -129,8 +129,6 @@ public class csHPBase : MonoBehaviour {
         // max 999 at 10% gives 99.9, so 99.
         double _recoveryValue = double.Parse(mMaxHp.ToString(), System.Globalization.CultureInfo.InvariantCulture) * _value / 100f;
 	    string _returnValue = System.Math.Truncate(_recoveryValue).ToString("F0", System.Globalization.CultureInfo.InvariantCulture);
-        if (_returnValue.Contains("."))
-            _returnValue = _returnValue.Split(new char[] { '.' })[0];
         BigInteger _recoveryValue2 = new BigInteger(_returnValue, 10);
 	    RecoveryHP(_recoveryValue2);
 	}
