@@ -921,40 +921,12 @@ public class csMailPopupController : csPopupBase
 				else
 				{
 					Debug.Log("Status == " + status + "----로그 실패");
-					this.mLodingObj.SetActive(false);
-					this.mIsPlay = false;
-					this.mReLoadState = true;
-					this.mRefreshState = false;
-					if (this.mAllGetState)
-					{
-						this.mServerMailIndex++;
-						this.NextServerMailGet();
-					}
-					else
-					{
-						this.ShowGetPopup();
-						this.mReLoadTime = 10f;
-						this.RefreshList();
-					}
+					this.DeleteFailed();
 				}
 			}
 			else
 			{
-				this.mLodingObj.SetActive(false);
-				this.mIsPlay = false;
-				this.mReLoadState = true;
-				this.mRefreshState = false;
-				if (this.mAllGetState)
-				{
-					this.mServerMailIndex++;
-					this.NextServerMailGet();
-				}
-				else
-				{
-					this.ShowGetPopup();
-					this.mReLoadTime = 10f;
-					this.RefreshList();
-				}
+				this.DeleteFailed();
 			}
 		}
 	}
@@ -1009,40 +981,34 @@ public class csMailPopupController : csPopupBase
 			else
 			{
 				Debug.Log("Status == " + status + "----삭제 실패");
-				this.mLodingObj.SetActive(false);
-				this.mIsPlay = false;
-				this.mReLoadState = true;
-				this.mRefreshState = false;
-				if (this.mAllGetState)
-				{
-					this.mServerMailIndex++;
-					this.NextServerMailGet();
-				}
-				else
-				{
-					this.ShowGetPopup();
-					this.mReLoadTime = 10f;
-					this.RefreshList();
-				}
+				this.DeleteFailed();
 			}
 		}
 		else
 		{
-			this.mLodingObj.SetActive(false);
-			this.mIsPlay = false;
-			this.mReLoadState = true;
-			this.mRefreshState = false;
-			if (this.mAllGetState)
-			{
-				this.mServerMailIndex++;
-				this.NextServerMailGet();
-			}
-			else
-			{
-				this.ShowGetPopup();
-				this.mReLoadTime = 10f;
-				this.RefreshList();
-			}
+			this.DeleteFailed();
+		}
+	}
+	/// <summary>
+	/// A delete or its log that failed or got no reply: the loading overlay goes, and the read-all
+	/// goes on with the next mail, or the items claimed so far are shown.
+	/// </summary>
+	private void DeleteFailed()
+	{
+		this.mLodingObj.SetActive(false);
+		this.mIsPlay = false;
+		this.mReLoadState = true;
+		this.mRefreshState = false;
+		if (this.mAllGetState)
+		{
+			this.mServerMailIndex++;
+			this.NextServerMailGet();
+		}
+		else
+		{
+			this.ShowGetPopup();
+			this.mReLoadTime = 10f;
+			this.RefreshList();
 		}
 	}
 	public void ButtonActionAllRead()
