@@ -37,15 +37,8 @@ public class DungeonTests : PlayerTest
         csHeroInfoManager.AddValueHeroInfo("Hero_56", "con", 600);
         csHeroInfoManager.AddHeroCount("Hero_01");
         csHeroInfoManager.SetKeyPartyHeroSlot(csHeroInfoManager.GetCurrentSelectTeam(), 0, "Hero_01");
-        csPopupController.GetPopupController().ShowDungeonSelectPopup();
-        Live<csPopupDungeonSelect>().ButtonActionSelectDungeon("Wanted");
-        csPopupWantedController wanted = Live<csPopupWantedController>();
-        wanted.ButtonActionWantedInfoPopup(0);
-        wanted.mInpoPopup.ButtonActionEnter();
-        Assert.True(Reached("ScenePlayGame"));
-        Assert.True(EngineLoop.RunUntil(() => Live<csPopupWantedRewardController>() != null, 130f, 0.05f));
+        csPopupWantedRewardController reward = PlayFirstWantedHunt();
         Assert.Equal("DIE", csPlayerController.GetInstance().PlayerLIVE_DIE_Info()["Hero_01"]);
-        csPopupWantedRewardController reward = Live<csPopupWantedRewardController>();
         Assert.Equal("Y", csPlayerSecure.GetInstance().GetString("wanted_01_Clear_State"));
         Assert.Equal("1_", csPlayerSecure.GetInstance().GetString("Wanted_Clear_Index"));
         reward.ButtonActionNext();
@@ -66,6 +59,16 @@ public class DungeonTests : PlayerTest
         csHeroInfoManager.AddValueHeroInfo("Hero_56", "str", 600);
         csHeroInfoManager.AddValueHeroInfo("Hero_56", "con", 600);
         csPlayerSecure.GetInstance().SetString("wanted_01_Clear_State", "Y");
+        csPopupWantedRewardController reward = PlayFirstWantedHunt();
+        int income = csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_INCOME);
+        reward.ButtonActionNext();
+        Assert.Equal(income, csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_INCOME));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>Enters the first wanted hunt from its info popup and plays it until the reward popup opens.</summary>
+    csPopupWantedRewardController PlayFirstWantedHunt()
+    {
         csPopupController.GetPopupController().ShowDungeonSelectPopup();
         Live<csPopupDungeonSelect>().ButtonActionSelectDungeon("Wanted");
         csPopupWantedController wanted = Live<csPopupWantedController>();
@@ -73,10 +76,7 @@ public class DungeonTests : PlayerTest
         wanted.mInpoPopup.ButtonActionEnter();
         Assert.True(Reached("ScenePlayGame"));
         Assert.True(EngineLoop.RunUntil(() => Live<csPopupWantedRewardController>() != null, 130f, 0.05f));
-        int income = csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_INCOME);
-        Live<csPopupWantedRewardController>().ButtonActionNext();
-        Assert.Equal(income, csCashItemInfoManager.GetInstance().GetItemCountCashInt(csCashItemInfoManager.CashStateType.CashStateType_INCOME));
-        Assert.Empty(EngineLoop.Exceptions);
+        return Live<csPopupWantedRewardController>();
     }
 
     /// <summary>The boss dungeon, played by hand: the main hero enters floor 1 alone, climbs floors until it
