@@ -1136,7 +1136,7 @@ public class csStageController : MonoBehaviour
                 Dictionary<string, string> mSubMapInfo = csTableManager.GetInstance().GetTableDataDic(csTableManager.TABLEKEY.TABLEKEY_Map)[mapkey];
 
                 // Same loop-based level growth as regular monsters, applied to boss_lv.
-                mBossMonsterLevel = ((int.Parse(mSubMapInfo["boss_lv"]) * calc_level_value) + int.Parse(mBossMonsterLevel)).ToString();
+                mBossMonsterLevel = ((int.Parse(mSubMapInfo["boss_lv"]) * calc_level_value) + int.Parse(mMapInfo["boss_lv"])).ToString();
             }
 
             StartCoroutine(CO_CreateBossMonster(mBossKey, mBossMonsterLevel, i * 1.0f, isLeft));
