@@ -2637,18 +2637,19 @@ public class csNewCharacterController : csHeroBase
 				this.TryToAttack (false);
 
 				// 데미지 계산.
-				for(int j = 0; j < monsterList.Count; ++j)
+				// From the back, so an enemy that dies and leaves the list skips none.
+				for(int j = monsterList.Count - 1; j >= 0; --j)
 				{
 					Dictionary<string, string> dmgInfo = this.CreateDamageInfo ();
 
-					// Each strike deals value2% of total_int plus value1% of a rolled attack. For
-					// example, value2 200, int 100, value1 150 and a roll of 1000 give 200 + 1500
-					// = 1700.
+					// Each strike deals every enemy value2% of total_int plus value1% of a rolled
+					// attack. For example, value2 200, int 100, value1 150 and a roll of 1000 give
+					// 200 + 1500 = 1700.
 					double damage = 
 						((value2 * double.Parse (this.mHeroInfoContainer ["total_int"])) / 100) +
 						(double.Parse (dmgInfo ["DAMAGE"]) * value1 / 100);
 
-					csHPBase targetHP = targetMonster.GetComponent<csHPBase> ();
+					csHPBase targetHP = monsterList [j].GetComponent<csHPBase> ();
 				
 					targetHP.Hit (this.gameObject, csStringUtill.DoubleToBigInteger (damage), (dmgInfo ["STATE"] == ("CRI")) ? true : false, this.GetIgnoreDefDmg (), true);
 				}
