@@ -174,8 +174,7 @@ public class csDataReadWriteManager : csEventListener
 		// The pending batch is copied before clearing, so keys set while the server call is in
 		// flight start a new batch and are not lost from the one being sent.
 		JSONObject jsonObject = new JSONObject(this.mChangedDataJson.ToString(), -2, false, false);
-		// Once cleared, a failed upload is not retried from here; the values remain only in
-		// mInfoJson until a full save.
+		// Once cleared, a refused or unanswered upload puts its keys back into the batch.
 		this.mChangedDataJson.Clear();
 		this.SaveDataElement_Server(jsonObject, _eventHandler);
 	}
@@ -362,7 +361,10 @@ public class csDataReadWriteManager : csEventListener
 				if (gameObject != null)
 				{
 					csLoginGameController component = gameObject.GetComponent<csLoginGameController>();
-					component.VersionCheck();
+					if (component != null)
+					{
+						component.VersionCheck();
+					}
 				}
 				this.CheckFirstItemSetting();
 				// The loaded server data is written locally at once, without waiting for the
@@ -384,7 +386,10 @@ public class csDataReadWriteManager : csEventListener
 						if (gameObject != null)
 						{
 							csLoginGameController component = gameObject.GetComponent<csLoginGameController>();
-							component.VersionCheck();
+							if (component != null)
+							{
+								component.VersionCheck();
+							}
 						}
 						this.StartAutoSaveProcess();
 					}
@@ -462,6 +467,22 @@ public class csDataReadWriteManager : csEventListener
 					else if (csMainGameController.GetGameController())
 					{
 						csMainGameController.GetGameController().DataSaveError();
+					}
+				}
+				else
+				{
+					// A refused or unanswered upload puts its keys back, unless set again since, for
+					// the next flush to send, and a waiting quit goes on.
+					foreach (string fieldKey in _jsonObject.keys)
+					{
+						if (!this.mChangedDataJson.HasField(fieldKey))
+						{
+							this.mChangedDataJson.SetField(fieldKey, _jsonObject.GetField(fieldKey));
+						}
+					}
+					if (_eventHandler != null)
+					{
+						_eventHandler();
 					}
 				}
 			}, _jsonObject);
