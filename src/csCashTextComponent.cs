@@ -48,11 +48,15 @@ public class csCashTextComponent : MonoBehaviour
     }
 
     /// <summary>
-    /// The text follows the type passed in, so every broadcast redraws the label. Any type other
-    /// than gold, honor or gem leaves it unchanged. Gem reads like "12 / 60".
+    /// Only the label's own currency redraws it; a label of any type but honor or gem shows gold.
+    /// Any type other than gold, honor or gem leaves it unchanged. Gem reads like "12 / 60".
     /// </summary>
     public void RefreshText(csCashItemInfoManager.CashStateType _cashType, BigInteger _currentCash)
     {
+        if (_cashType != mCashType && (_cashType != csCashItemInfoManager.CashStateType.CashStateType_GOLD || mCashType == csCashItemInfoManager.CashStateType.CashStateType_GEM || mCashType == csCashItemInfoManager.CashStateType.CashStateType_HONOR))
+        {
+            return;
+        }
         if (_cashType == csCashItemInfoManager.CashStateType.CashStateType_GOLD)
         {
             mCashText.text = "<color='#FEBB2CFF'>" + _currentCash.ToString() + "</color>";

@@ -264,9 +264,9 @@ public class csNewIconController : MonoBehaviour
 			csPlayerSecure.GetInstance().SetString("AchieveNewIconState", "N");
 		}
 		
-		// Always lights the event badge, even when _state is false; RefreshVillageCashNoticeIcon
-		// recomputes it from the stored states.
-		EventNewIconState(true);
+		// The event badge follows; RefreshVillageCashNoticeIcon recomputes it from the stored
+		// states.
+		EventNewIconState(_state);
 	}
 
 	public void EventNewIconState(bool _state)
