@@ -138,6 +138,45 @@ public class BattleTests : PlayerTest
         Assert.Empty(EngineLoop.Exceptions);
     }
 
+    /// <summary>The thunder skill (Skill_21) strikes every enemy on the field, not only the one it flashes on.</summary>
+    [Fact]
+    public void AThunderStrikeHitsEveryEnemyOnTheField()
+    {
+        VillagePlayer();
+        EnterFirstStage();
+        List<GameObject> monsters = csMonsterFactoryController.GetMonsterFactoryController().GetMonsterList();
+        Assert.True(EngineLoop.RunUntil(() => monsters.Count >= 3, 60f, 0.05f));
+        List<GameObject> struck = new List<GameObject>(monsters);
+        List<BigInteger> before = struck.ConvertAll(m => m.GetComponent<csHPBase>().mCurrentHp);
+        csPlayerController.GetInstance().mMainMemeberController.Action_Skill_21();
+        for (int i = 0; i < struck.Count; i++)
+        {
+            Assert.True(struck[i].GetComponent<csHPBase>().mCurrentHp < before[i]);
+        }
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>Past stage 25 each boss of a two-boss column gets the loop bonus once: at stage 27 (row
+    /// map_001_2, boss_lv 4, plus map_001_25's 27) both bosses of the wave come at level 31.</summary>
+    [Fact]
+    public void BothBossesOfALoopedStageComeAtTheSameLevel()
+    {
+        VillagePlayer();
+        csPlayerSecure.GetInstance().SetString("MAX_STAGE_LEVEL_1", "27");
+        EnterFirstStage();
+        csStageController.GetInstance().CheckSpreadDefaultMode_Boss();
+        EngineLoop.Run(1.5f);
+        List<string> spawned = csMonsterFactoryController.GetMonsterFactoryController().GetMonsterList()
+            .FindAll(m => m.GetComponent<csMonsterBase>().GetMonsterType() == csMonsterBase.MonsterType.MonsterType_Boss)
+            .ConvertAll(m => m.GetComponent<csHPBase>().mMaxHp.ToString());
+        Dictionary<string, Dictionary<string, string>> table = csTableManager.GetInstance().GetTableDataDic(csTableManager.TABLEKEY.TABLEKEY_Monster);
+        List<string> expected = new List<string> { "MonsterBoss01", "MonsterBoss02" }.ConvertAll(key => (int.Parse(table[key]["hp"]) + int.Parse(table[key]["hp_inc"]) * 30).ToString());
+        expected.Sort();
+        spawned.Sort();
+        Assert.Equal(expected, spawned);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
     /// <summary>A party hero who falls in a normal stage is brought back from its party card for 2 gems, at
     /// full HP; without the gems the revive is refused.</summary>
     [Fact]

@@ -290,6 +290,24 @@ public class ItemTests : NewPlayerTest
         Assert.Empty(EngineLoop.Exceptions);
     }
 
+    /// <summary>An EX item with a special option rolls its three bonus stats from the top tier row, as a
+    /// legend item's four are, and carries the special option as the fourth.</summary>
+    [Fact]
+    public void AnExItemWithASpecialOptionRollsItsStatsFromTheTopTier()
+    {
+        Dictionary<string, List<Dictionary<string, string>>> tiers = csTableManager.GetInstance().GetTableInfo(csTableManager.TABLEKEY_ListType.TableKey_ListType_EquipStateType);
+        for (int n = 0; n < 30; n++)
+        {
+            Dictionary<string, string> item = csEquipItemManager.GetItemInfo(NewItem("Item_Type_108"));
+            for (int i = 1; i <= 3; i++)
+            {
+                string[] range = tiers[item["SubOP_Key" + i]][3]["value"].Split('~');
+                Assert.InRange(double.Parse(item["SubOP_Value" + i]), double.Parse(range[0]), double.Parse(range[1]));
+            }
+            Assert.Equal("equip_stat_double_att", item["SubOP_Key4"]);
+        }
+    }
+
     [Fact]
     public void CollectionSetsConsumeAnEnhancedItemAndRaiseTheirBonus()
     {

@@ -52,6 +52,25 @@ public class SaveDataTests : LoginFlowTest
         Assert.Empty(EngineLoop.Exceptions);
     }
 
+    /// <summary>An upload that gets no proper answer keeps its keys for the next flush, and a quit waiting on it
+    /// goes on.</summary>
+    [Fact]
+    public void AFailedUploadKeepsItsKeysForTheNextFlush()
+    {
+        StartServer();
+        GuestLogin();
+        csDataReadWriteManager.GetInstance().FlushData();
+        string server = csStaticGameSetting.Valvivel_API_Server;
+        csStaticGameSetting.Valvivel_API_Server = server + "/down";
+        Secure.SetString("Unsent", "Y");
+        bool quit = false;
+        csDataReadWriteManager.GetInstance().WaitForQuit(() => quit = true);
+        Assert.True(EngineLoop.RunUntil(() => quit, 5f));
+        csStaticGameSetting.Valvivel_API_Server = server;
+        Assert.Equal("Y", ServerData().GetField("DATA").GetField("Unsent").str);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
     [Fact]
     public void TheAutosaveWritesTheLocalFileThatTheNextStartReads()
     {
