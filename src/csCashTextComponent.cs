@@ -53,7 +53,8 @@ public class csCashTextComponent : MonoBehaviour
     /// </summary>
     public void RefreshText(csCashItemInfoManager.CashStateType _cashType, BigInteger _currentCash)
     {
-        if (_cashType != mCashType && (_cashType != csCashItemInfoManager.CashStateType.CashStateType_GOLD || mCashType == csCashItemInfoManager.CashStateType.CashStateType_GEM || mCashType == csCashItemInfoManager.CashStateType.CashStateType_HONOR))
+        bool isGoldLabel = mCashType != csCashItemInfoManager.CashStateType.CashStateType_GEM && mCashType != csCashItemInfoManager.CashStateType.CashStateType_HONOR;
+        if (_cashType != mCashType && !(isGoldLabel && _cashType == csCashItemInfoManager.CashStateType.CashStateType_GOLD))
         {
             return;
         }

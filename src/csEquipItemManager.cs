@@ -529,8 +529,9 @@ public class csEquipItemManager
 		}
 		
 		
-		// "NULL" is the table's marker for no special option. The special option takes the place of
-		// one bonus stat; the others keep the grade's tier row.
+		// The tier row follows the grade. "NULL" is the table's marker for no special option; a
+		// special option takes the place of one bonus stat.
+		int tierIndex = size - 1;
 		if(_specialOption != "NULL")
 			size--; //특수옵션 적용
 		
@@ -540,11 +541,11 @@ public class csEquipItemManager
 		List<Dictionary<string,string> >	optionArray = new List<Dictionary<string, string>>();
 		foreach(List<Dictionary<string,string> > list in equipStateType.Values)
 		{
-			// Each stat type list holds one row per tier, indexed by the grade's number of bonus
-			// stats; types with fewer than four tiers are left out.
+			// Each stat type list holds one row per tier; types with fewer than four tiers are left
+			// out.
 			if(list.Count >= 4)
 			{
-				Dictionary<string,string>	option	= list[(_specialOption != "NULL") ? size : size - 1];
+				Dictionary<string,string>	option	= list[tierIndex];
 				string						opKey	= option["key"];
 				
 				// These stat types are never rolled as bonus stats.
